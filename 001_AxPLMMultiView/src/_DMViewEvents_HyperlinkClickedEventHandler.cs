@@ -1,0 +1,7 @@
+namespace AxPLMMultiView
+{
+    /// <summary>
+    /// Signature that HyperlinkClicked subscribers must match.
+    /// </summary>
+    public delegate void _DMViewEvents_HyperlinkClickedEventHandler(object sender, _DMViewEvents_HyperlinkClickedEvent e);
+}

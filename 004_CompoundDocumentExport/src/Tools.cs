@@ -1,0 +1,76 @@
+using System;
+
+namespace CompoundDocumentExport
+{
+	public class Tools
+	{
+		public static string ReverseSpecialChars(string Input)
+		{
+			string ResultString = Input.Replace("&ouml;", "ö").Replace("&Ouml;", "Ö").Replace("&auml;", "ä").Replace("&Auml;", "Ä").Replace("&uuml;", "ü").Replace("&Uuml;", "Ü");
+			return ResultString;
+		}
+
+		public static string ReplaceSpecialChars(string Input)
+		{
+			string ResultString = Input.Replace("ö", "&ouml;").Replace("Ö", "&Ouml;").Replace("ä", "&auml;").Replace("Ä", "&Auml;").Replace("ü", "&uuml;").Replace("Ü", "&Uuml;");
+			return ResultString;
+		}
+
+		public static string GetExtendedFileProperties(string Filepath)
+		{
+			if(!System.IO.File.Exists(Filepath))
+				return null;
+			try{
+				System.Text.StringBuilder SB = new System.Text.StringBuilder();
+				RCDSOFile.OleDocumentPropertiesClass PO = new RCDSOFile.OleDocumentPropertiesClass();
+				try{
+					PO.Open(Filepath, true, RCDSOFile.dsoFileOpenOptions.dsoOptionDefault);
+					Type t = PO.GetType();
+					System.Reflection.PropertyInfo[] info = t.GetProperty("SummaryProperties").PropertyType.GetProperties();
+					SB.Append("SummaryProperties");
+					SB.Append("\n");
+					foreach(System.Reflection.PropertyInfo pi in info)
+					{
+						object SI = (object)pi.GetValue(PO.SummaryProperties, null);
+						if(SI!=null)
+						{
+							SB.Append(pi.Name);
+							SB.Append("=");
+							SB.Append(SI);
+							SB.Append("\n");
+						}
+					}
+				}
+				catch(Exception)
+				{
+				}
+
+
+				try{
+					if(PO.CustomProperties.Count>0)
+					{
+						SB.Append("CustomProperties");
+						SB.Append("\n");
+						for(int x=0; x<PO.CustomProperties.Count; x++)
+						{
+							SB.Append(PO.CustomProperties[x].Name);
+							SB.Append("=");
+							SB.Append((object)PO.CustomProperties[x].Value);
+							SB.Append("\n");
+						}
+					}
+					PO.Close(false);
+					return SB.ToString();
+				}
+				catch(Exception)
+				{
+					return null;
+				}
+				finally{PO.Close(false);}
+			}
+			catch(Exception){
+				return null;
+			}
+		}
+	}
+}
