@@ -48,6 +48,12 @@ namespace PLMMultiView
         [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.InternalCall)]
         [DispId(11)]
         public virtual extern void ShowPDF([MarshalAs(UnmanagedType.BStr), In] string bstrTargetFilePath);
+        [DispId(6)]
+        public virtual extern string bstrFilename { get; set; }
+        [DispId(12)]
+        public virtual extern int lDocID { get; set; }
+        [DispId(13)]
+        public virtual extern string strDocID { get; set; }
     }
 
     /// <summary>
@@ -75,11 +81,10 @@ namespace PLMMultiView
     /// Hidden from COM; used only to carry HyperlinkClicked from the sink to .NET subscribers with
     /// the same parameter list.
     /// </summary>
-    [TypeLibType(TypeLibTypeFlags.FHidden)]
     [ComVisible(false)]
     public delegate void _DMViewEvents_HyperlinkClickedEventHandler([In] int lRCID, [MarshalAs(UnmanagedType.BStr), In] string bstrURL);
 
-    [ComVisible(false), TypeLibType(TypeLibTypeFlags.FHidden)]
+    [ComVisible(false)]
     public delegate void _DMViewEvents_NewHyperlinkClickedEventHandler([In] int lRCID, [In] int lBmkID, [In] int lDrawingID, [MarshalAs(UnmanagedType.BStr), In] string bstrComplURL);
 
     /// <summary>
@@ -127,8 +132,8 @@ namespace PLMMultiView
     }
 
     /// <summary>
-    /// Dispatch interface of the control. DispId 6 is not used, so new members must not assume
-    /// consecutive ids.
+    /// Dispatch interface of the control. The properties use DispIds 6, 12 and 13, so new members
+    /// must not assume consecutive ids.
     /// </summary>
     [TypeLibType(TypeLibTypeFlags.FDispatchable), InterfaceType(ComInterfaceType.InterfaceIsIDispatch), Guid("25D0D728-D16D-4E46-B6D6-F69381BFDBDA")]
     [ComImport]
@@ -164,5 +169,44 @@ namespace PLMMultiView
         [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.InternalCall)]
         [DispId(11)]
         void ShowPDF([MarshalAs(UnmanagedType.BStr), In] string bstrTargetFilePath);
+        [DispId(6)]
+        string bstrFilename { get; set; }
+        [DispId(12)]
+        int lDocID { get; set; }
+        [DispId(13)]
+        string strDocID { get; set; }
+    }
+
+    [ComImport, Guid("25D0D728-D16D-4E46-B6D6-F69381BFDBDA"), CoClass(typeof(MViewClass))]
+    public interface MView : _DMView
+    {
+    }
+
+    /// <summary>
+    /// Empty, because MViewClass declares no events; the event provider adds them by add_/remove_.
+    /// </summary>
+    [ComVisible(false)]
+    public interface _DMViewEvents_Event
+    {
+    }
+
+    internal sealed partial class _DMViewEvents_EventProvider
+    {
+        /// <summary>
+        /// Unadvises every sink still connected and releases the connection point.
+        /// </summary>
+        public void Finalize()
+        {
+            lock(this)
+            {
+                if(m_ConnectionPoint == null)
+                    return;
+                foreach(_DMViewEvents_SinkHelper tmp in m_aEventSinkHelpers)
+                    m_ConnectionPoint.Unadvise(tmp.m_dwCookie);
+                System.Runtime.InteropServices.Marshal.ReleaseComObject(m_ConnectionPoint);
+                m_ConnectionPoint = null;
+                m_aEventSinkHelpers = null;
+            }
+        }
     }
 }

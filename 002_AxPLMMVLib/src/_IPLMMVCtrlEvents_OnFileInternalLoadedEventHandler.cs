@@ -1,0 +1,4 @@
+namespace AxPLMMVLib
+{
+    public delegate void _IPLMMVCtrlEvents_OnFileInternalLoadedEventHandler(object sender, _IPLMMVCtrlEvents_OnFileInternalLoadedEvent e);
+}
