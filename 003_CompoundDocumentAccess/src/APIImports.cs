@@ -4,7 +4,7 @@ using System.Runtime.InteropServices;
 
 namespace CompoundDocumentAccess;
 
-public class APIImports
+public partial class APIImports
 {
     // structures needed for p/invokes
 
@@ -184,14 +184,21 @@ public class APIImports
         PID_CHARCOUNT2 = 0x0011
     }
 
+    public enum STGTY
+    {
+        STGTY_STORAGE = 1,
+        STGTY_STREAM = 2,
+        STGTY_LOCKBYTES = 3,
+        STGTY_PROPERTY = 4
+    }
+
     #endregion
 
     // API imports
 
     #region Storage API
 
-    [DllImport("Ole32.dll")]
-    private static extern int StgOpenStorage(
+    private static partial int StgOpenStorage(
         [MarshalAs(UnmanagedType.LPWStr)] string wcsName,
         IStorage pstgPriority,
         int grfMode,
@@ -200,8 +207,7 @@ public class APIImports
         out IStorage storage
     );
 
-    [DllImport("Ole32.dll")]
-    private static extern int StgCreateDocfile(
+    private static partial int StgCreateDocfile(
         [MarshalAs(UnmanagedType.LPWStr)] string wcsName,
         int grfMode,
         int reserved,

@@ -172,7 +172,7 @@ namespace CompoundDocumentAccess
 			{
 				return;
 			}
-			string CompoundName = Path.Split(new char[] {'\\'})[Path.Split(new char[] {'\\'}).Length - 1];
+			string CompoundName = System.IO.Path.GetFileName(Path);
 			APIImports.IStorage myStorage = Storage;
 			APIImports.IStorage myNewStorage;
 			myStorage.CreateStorage(CompoundName, m_AccessMode, 0, 0, out myNewStorage);
@@ -303,7 +303,7 @@ namespace CompoundDocumentAccess
 		private static string GetContainedPath(string BaseFolder, string ItemName)
 		{
 			string BasePrefix = BaseFolder.TrimEnd(new char[] {'\\'}) + "\\";
-			string BaseFull = System.IO.Path.GetFullPath(BasePrefix).TrimEnd(new char[] {'\\', '/'}) + "\\";
+			string BaseFull = System.IO.Path.GetFullPath(BasePrefix).TrimEnd(new char[] {'\\', '/'}) + System.IO.Path.DirectorySeparatorChar;
 			string FullPath = System.IO.Path.GetFullPath(BasePrefix + ItemName).TrimEnd(new char[] {'\\', '/'});
 			// Length check rejects a name that resolves to the base folder itself, such as "." or
 			// an empty name.

@@ -206,7 +206,7 @@ namespace CompoundDocumentAccess
 			}
 			// A path ending in a backslash yields an empty last segment, so the storage would be
 			// created with an empty name.
-			string CompoundName = Path.Split(new char[] {'\\'})[Path.Split(new char[] {'\\'}).Length - 1];
+			string CompoundName = System.IO.Path.GetFileName(Path);
 			APIImports.IStorage myStorage = Document;
 			APIImports.IStorage myNewStorage;
 			// The new storage is released at once so the CompoundDirectory below can reopen it by

@@ -69,6 +69,10 @@ namespace CompoundDocumentAccess
 
 		public byte[] ContentBytes
 		{
+			get
+			{
+				return GetContent();
+			}
 			set
 			{
 				SetContent(value);
@@ -183,24 +187,6 @@ namespace CompoundDocumentAccess
 				System.IO.Directory.CreateDirectory(Path);
 			}
 			string TargetPath = GetContainedPath(Path, Filename);
-			string filename_filepath = TargetPath;
-			System.IO.FileStream f_read;
-			if (System.IO.File.Exists(filename_filepath))
-			{
-				f_read = System.IO.File.OpenRead(filename_filepath);
-				filename_filepath = null;
-				// An existing file of the same length counts as already exported and is left
-				// untouched.
-				if (f_read.Length == this.Stats.cbSize)
-				{
-					f_read.Close();
-					f_read = null;
-					return;
-				}
-				
-				f_read.Close();
-				f_read = null;
-			}
 			System.IO.StreamWriter Writer = new System.IO.StreamWriter(TargetPath, false);
 			int LastCount = -1;
 			long Count = 0;
@@ -261,7 +247,7 @@ namespace CompoundDocumentAccess
 		private static string GetContainedPath(string BaseFolder, string ItemName)
 		{
 			string BasePrefix = BaseFolder.TrimEnd(new char[] {'\\'}) + "\\";
-			string BaseFull = System.IO.Path.GetFullPath(BasePrefix).TrimEnd(new char[] {'\\', '/'}) + "\\";
+			string BaseFull = System.IO.Path.GetFullPath(BasePrefix).TrimEnd(new char[] {'\\', '/'}) + System.IO.Path.DirectorySeparatorChar;
 			string FullPath = System.IO.Path.GetFullPath(BasePrefix + ItemName);
 			if (FullPath.Length <= BaseFull.Length || !FullPath.StartsWith(BaseFull, StringComparison.OrdinalIgnoreCase))
 			{
