@@ -100,9 +100,9 @@ namespace CalvoZo
         /// <returns>The expanded array.</returns>
         public static Array RedimPreserveArray(Array Array, int NewSize)
         {
-            // The result is always an object array, whatever the source element type, and a
-            // NewSize smaller than the source length makes CopyTo throw.
-            Array NewArr = new object[NewSize];
+            // The result has the source's element type, and a NewSize smaller than the source
+            // length makes CopyTo throw.
+            Array NewArr = Array.CreateInstance(Array.GetType().GetElementType(), NewSize);
             Array.CopyTo(NewArr, 0);
             return NewArr;
         }

@@ -148,13 +148,17 @@ namespace CalvoZo
             int CompareValue = 0; 
             int X_Int, Y_Int;
             DateTime X_Date, Y_Date;
+            double X_Double, Y_Double;
 
-            // Unlike the generic overload, this one has no double step, so "1.5" and "2" are
-            // compared as text.
             if ((int.TryParse(X_Text, out X_Int) && int.TryParse(Y_Text, out Y_Int)))
             {
                 // If both sides are integers, do a numeric sort
                 CompareValue = (X_Int > Y_Int) ? 1 : ((X_Int == Y_Int /*EQUALITY OK in int*/) ? 0 : -1);
+            }
+            else if (double.TryParse(X_Text, out X_Double) && double.TryParse(Y_Text, out Y_Double))
+            {
+                // If both sides are doubles, do a numeric sort
+                CompareValue = (X_Double > Y_Double) ? 1 : ((X_Double == Y_Double) ? 0 : -1);
             }
             else if ((DateTime.TryParse(X_Text, out X_Date) && DateTime.TryParse(Y_Text, out Y_Date)))
             {

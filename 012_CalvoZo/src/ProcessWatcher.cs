@@ -44,12 +44,9 @@ namespace CalvoZo
         /// </summary>
         /// <param name="processName">The name of the process to watch.</param>
         public ProcessWatcher(string processName)
-        {
-            // Query the PerformanceCounter for the specified process
-            this.CpuUsageCounter = new PerformanceCounter("Process", "% Processor Time", processName);
-
             // This process could have multiple instances; just get the first one
-            this.m_ProcessId = Process.GetProcessesByName(processName)[0].Id;
+            : this(Process.GetProcessesByName(processName)[0].Id)
+        {
         }
 
         /// <summary>
@@ -58,10 +55,13 @@ namespace CalvoZo
         /// <param name="processId">The ID of the process to watch.</param>
         public ProcessWatcher(int processId)
         {
-            // The counter instance is picked by process name, so with several processes of the
-            // same name it may track a different one than processId.
-            this.CpuUsageCounter = new PerformanceCounter("Process", "% Processor Time",
-                Process.GetProcessById(processId).ProcessName);
+            // Mono names the counter instance "<id>/<name>"; Windows names it by process name, so
+            // there, with several processes of the same name, it may track another one.
+            string instanceName = Process.GetProcessById(processId).ProcessName;
+            foreach (string name in new PerformanceCounterCategory("Process").GetInstanceNames())
+                if (name.StartsWith(processId + "/"))
+                    instanceName = name;
+            this.CpuUsageCounter = new PerformanceCounter("Process", "% Processor Time", instanceName);
             this.m_ProcessId = processId;
         }
 

@@ -131,11 +131,15 @@ namespace CalvoZo.BitflagDisplay
         {
             // ItemCheck fires before the checked state changes, so NewValue holds the state to
             // store. An indeterminate check also counts as set.
-            m_Flags[e.Index].IsSet = (e.NewValue != CheckState.Unchecked);
+            if (m_Flags[e.Index].IsSet != (e.NewValue != CheckState.Unchecked))
+                m_Flags[e.Index].IsSet = (e.NewValue != CheckState.Unchecked);
         }
 
         private void m_Flags_FlagChanged(BitFlag ChangedFlag, ulong NewTotal)
         {
+            // A flag set through Flags, e.g. by Total, shows in its check box.
+            if (GetItemChecked(m_Flags.IndexOf(ChangedFlag)) != ChangedFlag.IsSet)
+                SetItemChecked(m_Flags.IndexOf(ChangedFlag), ChangedFlag.IsSet);
             // Nothing is raised when no handler is attached.
             if (FlagChanged != null)
             {

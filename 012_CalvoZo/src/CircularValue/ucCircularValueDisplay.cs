@@ -38,9 +38,9 @@ namespace CalvoZo.CircularValue
         int m_MaxValue = 100;
         int m_DegreeOffset = 90;
         /// <summary>
-        /// Stays at 1 until MinValue or MaxValue is assigned, even though MaxValue starts at 100.
+        /// Starts at 3.6, the scale of the initial range 0 to 100.
         /// </summary>
-        double m_DegreesPerUnit = 1;
+        double m_DegreesPerUnit = 3.6;
 
         System.Drawing.SolidBrush m_BackgroundBrush = new System.Drawing.SolidBrush(Color.White);
         System.Drawing.SolidBrush m_CenterBrush = new System.Drawing.SolidBrush(Color.Black);
@@ -201,9 +201,9 @@ namespace CalvoZo.CircularValue
 
         private void DrawIndicator(ValueIndicator indicator, System.Drawing.Graphics context)
         {
-            // The angle is Value times the scale. For example, Value 25 at 3.6 gives 90°, which
-            // points at 3 o'clock.
-            double degrees = indicator.Value * m_DegreesPerUnit;
+            // The angle is the distance from MinValue times the scale. For example, Value 25 at
+            // 3.6 gives 90°, which points at 3 o'clock.
+            double degrees = (indicator.Value - m_MinValue) * m_DegreesPerUnit;
             this.DrawLine(degrees, indicator.DrawingPen, context);
         }
 

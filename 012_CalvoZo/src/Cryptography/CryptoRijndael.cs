@@ -79,10 +79,9 @@ namespace CalvoZo.Cryptography
     		CryptoStream csDecrypt = new CryptoStream(msDecrypt, decryptor, CryptoStreamMode.Read);
 
 			// The buffer has the ciphertext's length, and padding removal makes the plaintext
-			// shorter, so the tail stays zero. For example, 32 bytes of ciphertext from 20 bytes
-			// of text give 20 bytes followed by 12 zero bytes.
+			// shorter, so it is cut to the bytes read.
 			byte[] buffer = new byte[Data.Length];
-			csDecrypt.Read(buffer, 0, buffer.Length);
+			Array.Resize(ref buffer, csDecrypt.Read(buffer, 0, buffer.Length));
 
 			return buffer;
 		}
@@ -128,9 +127,8 @@ namespace CalvoZo.Cryptography
 			string data = myEncoder.GetString(Decrypt(encryptedData, key, iv));
 			//Remove the padding, which adds extra new lines to the end of the decrypted string.
 			char[] trimChars = new char[1];
-			// new char[1] holds a single '\0', so Trim removes NUL characters at both ends. That
-			// strips the zero tail left by Decrypt, and also any NULs at the start or end of the
-			// real text.
+			// new char[1] holds a single '\0', so Trim removes NUL characters at both ends of the
+			// text.
 			return data.Trim(trimChars);
 		}
 	}

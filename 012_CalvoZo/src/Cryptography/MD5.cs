@@ -9,7 +9,7 @@ namespace CalvoZo.Cryptography
         public static string GetHash(string input, Encoding encoding)
         {
             MD5CryptoServiceProvider x = new MD5CryptoServiceProvider();
-            byte[] bytes = Encoding.Default.GetBytes(input);
+            byte[] bytes = encoding.GetBytes(input);
             byte[] hash = x.ComputeHash(bytes);
             // The 16-byte hash becomes a 24-character Base64 string.
             string result = Convert.ToBase64String(hash);

@@ -54,12 +54,12 @@ namespace CalvoZo.Forms
 			// the modifier bits.
 			Keys keyCode=(Keys)((int)m.WParam)&Keys.KeyCode;
 
+			// A handler that returns true keeps the key message from being dispatched.
 			if(m.Msg==WM_KEYDOWN)
-				OnShortcutKeyDown(keyCode);
+				return OnShortcutKeyDown(keyCode);
 			else if(m.Msg==WM_KEYUP)
-				OnShortcutKeyUp(keyCode);
+				return OnShortcutKeyUp(keyCode);
 
-			// Messages are always passed on, whatever the shortcut handlers return.
 			return false;
 		}
 

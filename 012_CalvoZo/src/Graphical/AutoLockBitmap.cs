@@ -100,10 +100,11 @@ namespace CalvoZo.Graphical
 					B = ptr[(0) * width + 0];
 					G = ptr[(0) * width + 1];
 					R = ptr[(0) * width + 2];
-					// 24bpp pixels have no alpha byte, so A stays 0 and the returned colour is
-					// fully transparent.
+					// 24bpp pixels have no alpha byte, so they are opaque.
 					if (width > 3)
 						A = ptr[(0) * width + 3];
+					else
+						A = 255;
 				}
 
 				Bitmap.UnlockBits(Data);
@@ -191,16 +192,12 @@ namespace CalvoZo.Graphical
 		{
 			int sx = x1;
 			int sy = y1;
-			// Only moves right and down: a line with x2 < x1 or y2 < y1 draws nothing past the
-			// start, and the end point itself is never drawn. E.g. (0,0) to (3,1) sets (0,0),
-			// (1,1), (2,1).
-			while ((sx < x2) || (sy < y2))
+			// The end point itself is never drawn. E.g. (0,0) to (3,1) sets (0,0), (1,1), (2,1).
+			while ((sx != x2) || (sy != y2))
 			{
 				SetPixel(sx, sy, DrawColor);
-				if (sx < x2)
-					sx++;
-				if (sy < y2)
-					sy++;
+				sx += System.Math.Sign(x2 - sx);
+				sy += System.Math.Sign(y2 - sy);
 			}
 		}
 	}

@@ -24,7 +24,7 @@ namespace CalvoZo.Graphical
             /// <summary>
             /// Indicates that the TIFF format, "Intel ordering" is used.
             /// </summary>
-            TiffFormatII = 0x2A004949,
+            TiffFormatII = 0x002A4949,
 
             /// <summary>
             /// Indicates that the TIFF format, "Motorola ordering" is used.

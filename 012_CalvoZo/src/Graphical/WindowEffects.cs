@@ -37,9 +37,9 @@ namespace CalvoZo.Graphical
                 {
                     EllipsePath.AddEllipse(Window.Width / 2 - CurrentHeight / 2, Window.Height / 2 - CurrentWidth / 2, CurrentHeight, CurrentWidth);
                     // Integer division means a pass shorter than TickDivisor ticks shrinks
-                    // nothing, and the loop simply tries again.
+                    // nothing; the remainder is kept for the next pass.
                     tick = (int)(DateTime.Now.Ticks - start) / TickDivisor;
-                    start = DateTime.Now.Ticks;
+                    start += tick * TickDivisor;
                     CurrentHeight -= (int)tick;
                     CurrentWidth -= (int)tick;
 
@@ -72,7 +72,7 @@ namespace CalvoZo.Graphical
                 {
                     RectanglePath.AddRectangle(new Rectangle(Window.Width / 2 - CurrentHeight / 2, Window.Height / 2 - CurrentWidth / 2, CurrentHeight, CurrentWidth));
                     tick = (int)(DateTime.Now.Ticks - start) / TickDivisor;
-                    start = DateTime.Now.Ticks;
+                    start += tick * TickDivisor;
                     CurrentHeight -= (int)tick;
                     CurrentWidth -= (int)tick;
 
@@ -105,7 +105,7 @@ namespace CalvoZo.Graphical
                 {
                     RectanglePath.AddRectangle(new Rectangle(0, Window.Height / 2 - CurrentHeight / 2, Window.Width, CurrentHeight));
                     tick = (int)(DateTime.Now.Ticks - start) / TickDivisor;
-                    start = DateTime.Now.Ticks;
+                    start += tick * TickDivisor;
                     CurrentHeight -= (int)tick;
 
                     Window.Region = new Region(RectanglePath);
@@ -138,7 +138,7 @@ namespace CalvoZo.Graphical
                 {
                     RectanglePath.AddRectangle(new Rectangle(Window.Width / 2 - CurrentHeight / 2, 0, CurrentHeight, Window.Height));
                     tick = (int)(DateTime.Now.Ticks - start) / TickDivisor;
-                    start = DateTime.Now.Ticks;
+                    start += tick * TickDivisor;
                     CurrentHeight -= (int)tick;
 
                     Window.Region = new Region(RectanglePath);

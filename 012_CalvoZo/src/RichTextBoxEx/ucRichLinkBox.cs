@@ -20,15 +20,16 @@ namespace CalvoZo.RichTextBoxEx
         {
             m_Protocols = new ArrayList();
             // "@Protocol" is a placeholder replaced by each protocol string before matching; the
-            // default wants a letter or 1-9 run then one whitespace character.
-            m_DetectionString = @"@Protocol[a-zA-Z1-9]+[ \t\n\r\f\v]";
+            // default takes the run of characters up to the next whitespace character.
+            m_DetectionString = @"@Protocol[^ \t\n\r\f\v]+";
             m_DetectDefaultProtocols = false;
             m_IgnoreCase = true;
+            DetectUrls = false;
 
             this.TextChanged += new EventHandler(ucRichLinkBox_TextChanged);
         }
 
-        string[] DefaultProtocols = {"http://", "ftp://", "gopher://", "mailto://"};
+        string[] DefaultProtocols = {"http://", "ftp://", "gopher://", "mailto:"};
 
         ArrayList m_Protocols;
         string m_DetectionString;
@@ -50,7 +51,7 @@ namespace CalvoZo.RichTextBoxEx
             set { m_Protocols = value; }    //If not readonly, the props window does not support changes to the
                                             //collection element(s), just the reference(pointer?), oO
         }
-        [DefaultValue(@"@Protocol[a-zA-Z1-9]+[ \t\n\r\f\v]")]
+        [DefaultValue(@"@Protocol[^ \t\n\r\f\v]+")]
         public string DetectionString
         {
             get { return m_DetectionString; }

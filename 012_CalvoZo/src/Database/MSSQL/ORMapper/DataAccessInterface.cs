@@ -55,7 +55,7 @@ namespace CalvoZo.Database.MSSQL.ORMapper
             }
 
             List<SqlParameter> oSqlParameters = new List<SqlParameter>();
-            FieldInfo[] fields = t.GetFields(BindingFlags.Public);
+            FieldInfo[] fields = t.GetFields(BindingFlags.Public | BindingFlags.Instance);
 
             Dictionary<string, string> member2FieldAndTablePairs = new Dictionary<string, string>();
 
@@ -95,7 +95,7 @@ namespace CalvoZo.Database.MSSQL.ORMapper
                         if (fieldAttrib.IsKey)
                         {
                             strSB = strSB.Replace("{Where_Field}", " AND " + fieldAttrib.Field + " = @" + fieldAttrib.Table + "#" + fieldAttrib.Field + " {Where_Field}");
-                            strSB = strSB.Replace("{Where_Clause}", " WHERE " + fieldAttrib.Field + " = @" + fieldAttrib.Table + "#" + fieldAttrib.Field);
+                            strSB = strSB.Replace("{Where_Clause}", " WHERE " + fieldAttrib.Field + " = @" + fieldAttrib.Table + "#" + fieldAttrib.Field + " {Where_Field}");
 
                             // The parameter name is "@" plus the alias, and the member's current
                             // value is read here, before any query runs.
@@ -123,7 +123,7 @@ namespace CalvoZo.Database.MSSQL.ORMapper
                         if (fieldAttrib.IsKey)
                         {
                             strSB = strSB.Replace("{Where_Field}", " AND " + fieldAttrib.Field + " = @" + classTable + "#" + fieldAttrib.Field + " {Where_Field}");
-                            strSB = strSB.Replace("{Where_Clause}", " WHERE " + fieldAttrib.Field + " = @" + classTable + "#" + fieldAttrib.Field);
+                            strSB = strSB.Replace("{Where_Clause}", " WHERE " + fieldAttrib.Field + " = @" + classTable + "#" + fieldAttrib.Field + " {Where_Field}");
 
                             oSqlParameters.Add(new SqlParameter("@" + classTable + "#" + fieldAttrib.Field, field.GetValue(orMappedClass)));
                         }
@@ -166,7 +166,7 @@ namespace CalvoZo.Database.MSSQL.ORMapper
                         if (propAttrib.IsKey)
                         {
                             strSB = strSB.Replace("{Where_Field}", " AND " + propAttrib.Field + " = @" + propAttrib.Table + "#" + propAttrib.Field + " {Where_Field}");
-                            strSB = strSB.Replace("{Where_Clause}", " WHERE " + propAttrib.Field + " = @" + propAttrib.Table + "#" + propAttrib.Field);
+                            strSB = strSB.Replace("{Where_Clause}", " WHERE " + propAttrib.Field + " = @" + propAttrib.Table + "#" + propAttrib.Field + " {Where_Field}");
 
                             oSqlParameters.Add(new SqlParameter("@" + propAttrib.Table + "#" + propAttrib.Field, property.GetValue(orMappedClass, null)));
                         }
@@ -190,7 +190,7 @@ namespace CalvoZo.Database.MSSQL.ORMapper
                         if (propAttrib.IsKey)
                         {
                             strSB.Replace("{Where_Field}", " AND " + propAttrib.Field + " = @" + classTable + "#" + propAttrib.Field + " {Where_Field}");
-                            strSB.Replace("{Where_Clause}", " WHERE " + propAttrib.Field + " = @" + classTable + "#" + propAttrib.Field);
+                            strSB.Replace("{Where_Clause}", " WHERE " + propAttrib.Field + " = @" + classTable + "#" + propAttrib.Field + " {Where_Field}");
 
                             oSqlParameters.Add(new SqlParameter("@" + classTable + "#" + propAttrib.Field, property.GetValue(orMappedClass, null)));
                         }
@@ -263,16 +263,16 @@ namespace CalvoZo.Database.MSSQL.ORMapper
 
             foreach (FieldInfo field in fields)
             {
-                // Fields are assigned without checking, so an alias with no returned value throws
-                // KeyNotFoundException.
-                field.SetValue(orMappedClass, dbResults[member2FieldAndTablePairs[field.Name]]);
+                // Unmapped fields and key fields, whose alias is not selected, are left unchanged.
+                if (member2FieldAndTablePairs.ContainsKey(field.Name) && dbResults.ContainsKey(member2FieldAndTablePairs[field.Name]))
+                    field.SetValue(orMappedClass, dbResults[member2FieldAndTablePairs[field.Name]]);
             }
 
             foreach (PropertyInfo property in properties)
             {
-                // Read-only properties and properties whose alias came back with no value are left
-                // unchanged.
-                if (property.CanWrite && dbResults.ContainsKey(member2FieldAndTablePairs[property.Name]))
+                // Read-only and unmapped properties and properties whose alias came back with no
+                // value are left unchanged.
+                if (property.CanWrite && member2FieldAndTablePairs.ContainsKey(property.Name) && dbResults.ContainsKey(member2FieldAndTablePairs[property.Name]))
                 {
                     property.SetValue(orMappedClass, dbResults[member2FieldAndTablePairs[property.Name]], null);
                 }
