@@ -1,0 +1,40 @@
+using System.Diagnostics;
+using System.Threading;
+using CalvoZo;
+using Xunit;
+
+namespace PCDViewer.Tests.CalvoZo
+{
+    public class ProcessWatcherTests
+    {
+        static Process Start(string file, string args)
+        {
+            return Process.Start(new ProcessStartInfo(file, args) { UseShellExecute = false });
+        }
+
+        [Fact]
+        public void MeasuresABusyChildAndKillsAnIdleOne()
+        {
+            Process busy = Start("sh", "-c \"while :; do :; done\""), idle = Start("sleep", "30");
+            try
+            {
+                using (ProcessWatcher w = new ProcessWatcher(busy.Id))
+                {
+                    w.GetCpuUsage();
+                    Thread.Sleep(500);
+                    Assert.True(w.GetCpuUsage() > 10);
+                }
+                using (ProcessWatcher w = new ProcessWatcher(idle.Id))
+                {
+                    w.StartTimeoutCheck(300);
+                    Assert.True(idle.WaitForExit(5000));
+                }
+            }
+            finally
+            {
+                foreach (Process p in new[] { busy, idle })
+                    if (!p.HasExited) p.Kill();
+            }
+        }
+    }
+}
