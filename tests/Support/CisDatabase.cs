@@ -1,0 +1,61 @@
+using System;
+using System.Configuration;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Xml.Linq;
+using Xunit;
+
+namespace PCDViewer.Tests.Support
+{
+    /// <summary>
+    /// Starts the SQL Server stand-in (stubs/SqlServer) on a free port with a fresh database from
+    /// sql/CIS.sql and points the "CIS" connection string of this assembly's configuration file,
+    /// which PlanetTools.Connector reads, at it. A test class gets its own database with
+    /// [Collection("CIS")] and IClassFixture&lt;CisDatabase&gt;; the collection keeps such classes
+    /// from running at the same time.
+    /// </summary>
+    public sealed class CisDatabase : IDisposable
+    {
+        readonly Process server;
+        readonly string file = Path.Combine(Path.GetTempPath(), "cis-" + Guid.NewGuid().ToString("N") + ".db");
+
+        public CisDatabase()
+        {
+            string root = AppDomain.CurrentDomain.BaseDirectory;
+            while (!File.Exists(Path.Combine(root, "sql", "CIS.sql")))
+                root = Path.GetDirectoryName(root.TrimEnd(Path.DirectorySeparatorChar));
+            string dll = Directory.GetFiles(Path.Combine(root, "stubs", "SqlServer", "bin"), "SqlServer.dll", SearchOption.AllDirectories)
+                .OrderByDescending(File.GetLastWriteTimeUtc).First();
+            server = Process.Start(new ProcessStartInfo(Environment.GetEnvironmentVariable("DOTNET_HOST_PATH") ?? "dotnet",
+                $"\"{dll}\" --port 0 --schema \"{Path.Combine(root, "sql", "CIS.sql")}\" --db \"{file}\"")
+                { UseShellExecute = false, RedirectStandardOutput = true });
+            string line = server.StandardOutput.ReadLine() ?? throw new InvalidOperationException("The SQL Server stand-in did not start.");
+            ConnectionString = "Data Source=127.0.0.1," + line.Substring(line.LastIndexOf(':') + 1) + ";Initial Catalog=CIS";
+
+            string config = AppDomain.CurrentDomain.SetupInformation.ConfigurationFile;
+            XDocument doc = File.Exists(config) ? XDocument.Load(config) : new XDocument(new XElement("configuration"));
+            XElement section = doc.Root.Element("connectionStrings");
+            if (section == null)
+                doc.Root.Add(section = new XElement("connectionStrings"));
+            section.Elements("add").Where(e => (string)e.Attribute("name") == "CIS").Remove();
+            section.Add(new XElement("add", new XAttribute("name", "CIS"), new XAttribute("connectionString", ConnectionString)));
+            doc.Save(config);
+            ConfigurationManager.RefreshSection("connectionStrings");
+        }
+
+        public string ConnectionString { get; }
+
+        public void Dispose()
+        {
+            server.Kill();
+            server.WaitForExit();
+            File.Delete(file);
+        }
+    }
+
+    [CollectionDefinition("CIS")]
+    public class CisCollection
+    {
+    }
+}
