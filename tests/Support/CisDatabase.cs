@@ -3,14 +3,17 @@ using System.Configuration;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
-using System.Xml.Linq;
+using System.Reflection;
 using Xunit;
+
+// Forms and the stand-in's connections share one process: the test classes run one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 namespace PCDViewer.Tests.Support
 {
     /// <summary>
     /// Starts the SQL Server stand-in (stubs/SqlServer) on a free port with a fresh database from
-    /// sql/CIS.sql and points the "CIS" connection string of this assembly's configuration file,
+    /// sql/CIS.sql and points the "CIS" connection string of the loaded configuration,
     /// which PlanetTools.Connector reads, at it. A test class gets its own database with
     /// [Collection("CIS")] and IClassFixture&lt;CisDatabase&gt;; the collection keeps such classes
     /// from running at the same time.
@@ -33,15 +36,12 @@ namespace PCDViewer.Tests.Support
             string line = server.StandardOutput.ReadLine() ?? throw new InvalidOperationException("The SQL Server stand-in did not start.");
             ConnectionString = "Data Source=127.0.0.1," + line.Substring(line.LastIndexOf(':') + 1) + ";Initial Catalog=CIS";
 
-            string config = AppDomain.CurrentDomain.SetupInformation.ConfigurationFile;
-            XDocument doc = File.Exists(config) ? XDocument.Load(config) : new XDocument(new XElement("configuration"));
-            XElement section = doc.Root.Element("connectionStrings");
-            if (section == null)
-                doc.Root.Add(section = new XElement("connectionStrings"));
-            section.Elements("add").Where(e => (string)e.Attribute("name") == "CIS").Remove();
-            section.Add(new XElement("add", new XAttribute("name", "CIS"), new XAttribute("connectionString", ConnectionString)));
-            doc.Save(config);
-            ConfigurationManager.RefreshSection("connectionStrings");
+            // Mono's RefreshSection does not reread the file, so the loaded collection is changed.
+            ConnectionStringSettingsCollection settings = ConfigurationManager.ConnectionStrings;
+            (typeof(ConfigurationElement).GetField("readOnly", BindingFlags.NonPublic | BindingFlags.Instance)
+                ?? typeof(ConfigurationElement).GetField("_bReadOnly", BindingFlags.NonPublic | BindingFlags.Instance)).SetValue(settings, false);
+            settings.Remove("CIS");
+            settings.Add(new ConnectionStringSettings("CIS", ConnectionString));
         }
 
         public string ConnectionString { get; }
