@@ -51,6 +51,9 @@ static class Engine
 	}
 
 	// Splits a batch at ';' outside quotes and comments, drops "dbo." and lower-cases @names.
+	// A parameter name as SQLite takes it: lower case, '#' spelled out.
+	internal static string Name(string name) => name.ToLowerInvariant().Replace("#", "_x23_");
+
 	static List<string> Split(string sql)
 	{
 		var list = new List<string>();
@@ -78,13 +81,22 @@ static class Engine
 			else if (c == '@')
 			{
 				int j = i + 1;
-				while (j < sql.Length && (char.IsLetterOrDigit(sql[j]) || sql[j] == '_')) j++;
-				sb.Append(sql.Substring(i, j - i).ToLowerInvariant());
+				while (j < sql.Length && (char.IsLetterOrDigit(sql[j]) || sql[j] == '_' || sql[j] == '#')) j++;
+				sb.Append(Name(sql.Substring(i, j - i)));
 				i = j - 1;
 			}
 			else if ((c == 'd' || c == 'D') && (i == 0 || !char.IsLetterOrDigit(sql[i - 1]) && sql[i - 1] != '_')
 				&& string.Compare(sql, i, "dbo.", 0, 4, StringComparison.OrdinalIgnoreCase) == 0)
 				i += 3;
+			else if ((char.IsLetter(c) || c == '_') && (i == 0 || !char.IsLetterOrDigit(sql[i - 1]) && sql[i - 1] != '_'))
+			{
+				// T-SQL allows '#' inside a name ("Table#Field" aliases); SQLite needs it quoted.
+				int j = i + 1;
+				while (j < sql.Length && (char.IsLetterOrDigit(sql[j]) || sql[j] == '_' || sql[j] == '#')) j++;
+				string word = sql.Substring(i, j - i);
+				sb.Append(word.Contains('#') ? "\"" + word + "\"" : word);
+				i = j - 1;
+			}
 			else
 				sb.Append(c);
 		}
