@@ -421,12 +421,13 @@ namespace Infragistics.Win.UltraWinTree
 				AfterSelect( this, new SelectEventArgs() );
 		}
 
-		/// <summary>Selects the clicked node (Ctrl and Shift extend an extended selection) and makes it active.</summary>
+		/// <summary>
+		/// Selects the clicked node (Ctrl and Shift extend an extended selection; a right click keeps
+		/// a selection that holds the node) and makes it active.
+		/// </summary>
 		private void ClickNode( UltraTreeNode node, bool right )
 		{
 			bool extended = Override.SelectionType == SelectType.Extended;
-			if ( right && Selection.Contains( node ) )
-				return;
 			if ( extended && !right && ( ModifierKeys & Keys.Control ) != 0 )
 			{
 				if ( !Selection.Remove( node ) )
@@ -440,7 +441,7 @@ namespace Infragistics.Win.UltraWinTree
 					if ( n is UltraTreeNode && n.Bounds.Y >= from && n.Bounds.Y <= to )
 						Selection.Add( (UltraTreeNode)n );
 			}
-			else
+			else if ( !right || !Selection.Contains( node ) )
 			{
 				Selection.Clear();
 				Selection.Add( node );
