@@ -900,16 +900,15 @@ namespace CustomerInformationLib
 		}
 
 		/// <summary>
-		/// This queries the source connection, so it reports whether the member already has this
-		/// role in the source. Only when no such row exists in the source is an assignment inserted
-		/// into the target.
+		/// Reports whether the member already has this role in the target. Only when no such row
+		/// exists there is an assignment inserted into the target.
 		/// </summary>
 		private bool CheckRoleAssign(int roleID,int memberID)
 		{
 			bool x=false;
 			string strQuery="SELECT CUSTOMER_MEMBER_ID FROM ADM_ROLE_ASSIGN WHERE CUSTOMER_MEMBER_ID = " + memberID + " AND ROLE_ID = " + roleID + "";
 
-			SqlConnection sqlCon=new SqlConnection(m_SourceCon);
+			SqlConnection sqlCon=new SqlConnection(m_TargetCon);
 			SqlCommand sqlComm = new SqlCommand(strQuery,sqlCon);
 			sqlComm.Connection.Open();
 			try

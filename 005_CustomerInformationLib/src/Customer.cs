@@ -98,7 +98,7 @@ namespace CustomerInformationLib
 			_Country = "";
 			_CountryID = -1;
 			_CreditorNo = 0;
-			_CustomerMemberData = new CustomerMemberCollection();
+			_CustomerMemberData = null;
 			_CustomerNo = 0;
 			_DebitorNo = 0;
 			_EMail = "";
@@ -137,7 +137,7 @@ namespace CustomerInformationLib
 			_Country = "";
 			_CountryID = -1;
 			_CreditorNo = 0;
-			_CustomerMemberData = new CustomerMemberCollection();
+			_CustomerMemberData = null;
 			_CustomerNo = 0;
 			_DebitorNo = 0;
 			_EMail = "";
@@ -177,7 +177,7 @@ namespace CustomerInformationLib
 			_Country = "";
 			_CountryID = -1;
 			_CreditorNo = 0;
-			_CustomerMemberData = new CustomerMemberCollection();
+			_CustomerMemberData = null;
 			_CustomerNo = 0;
 			_DebitorNo = 0;
 			_EMail = "";
@@ -258,9 +258,8 @@ namespace CustomerInformationLib
 		[Category(""), Description("")]
 		public CustomerMemberCollection CustomerMemberData
 		{
-			// The constructors always create an empty collection, so the lazy load runs only after
-			// this property has been set to null. If that load throws, an empty collection is used
-			// and the error is not passed on.
+			// The loading constructors leave the collection null, so it is loaded on first access.
+			// If that load throws, an empty collection is used and the error is not passed on.
 			get
 			{
 				if (this._CustomerMemberData == null)
@@ -1767,12 +1766,12 @@ namespace CustomerInformationLib
 					else
 						this._TypeID = 0;
 
-					if(!myReader.IsDBNull(21))
+					if(!myReader.IsDBNull(22))
 						this._LockID = Convert.ToInt32(myReader["lockid"]);
 					else
 						this._LockID = 0;
 
-					if(!myReader.IsDBNull(22))
+					if(!myReader.IsDBNull(21))
 						this._Catchword = myReader["catchword"].ToString();
 					else
 						this._Catchword = "";

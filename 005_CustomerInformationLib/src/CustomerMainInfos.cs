@@ -776,10 +776,10 @@ namespace CustomerInformationLib
 				if ( DtaRead.IsDBNull(20) == false )
 					{this._TypeID = System.Convert.ToInt32(DtaRead["type"]);}
 				else {this._TypeID = 0;}
-				if ( DtaRead.IsDBNull(21) == false )
+				if ( DtaRead.IsDBNull(22) == false )
 					{this._LockID = System.Convert.ToInt32(DtaRead["lockid"]);}
 				else {this._LockID = 0;}
-				if ( DtaRead.IsDBNull(22) == false )
+				if ( DtaRead.IsDBNull(21) == false )
 					{this._Catchword = DtaRead["catchword"].ToString();}
 				else {this._Catchword = "";}
 				if ( DtaRead.IsDBNull(23) == false )

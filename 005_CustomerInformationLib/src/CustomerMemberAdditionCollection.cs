@@ -150,6 +150,8 @@ namespace CustomerInformationLib
                 // failed insert leaves the list unchanged.
                 additionToAdd=new CustomerMemberAdddition();
 				additionToAdd.ID=newID;
+				additionToAdd.CustomerMemberID=_CustomerMemberID;
+				additionToAdd.customerMemberAdditionType=_CustomerMemberAdditionType;
 				additionToAdd.AdditionValue=__value;
 				additionToAdd.isMainAddition=false;
 				additionToAdd.autoUpdate=false;

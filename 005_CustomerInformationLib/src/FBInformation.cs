@@ -240,6 +240,7 @@ namespace CustomerInformationLib
                     // Column ordinals for the null checks follow the SELECT order (2 is TEXT_DE
                     // aliased as description, 9 is DCC_RANGE); reordering the SELECT list shifts
                     // every index.
+                    if (!rd.IsDBNull(1)) { _ParentID = Convert.ToInt32(rd["PARENT_ID"]); } else { _ParentID = -1; }
                     if (!rd.IsDBNull(2)) { _Description = rd["description"].ToString(); } else { _Description = ""; }
                     // SHORT_TEXT fills both FBNo and ShortText, so the two always match after a
                     // fetch unless a setter changes one later.

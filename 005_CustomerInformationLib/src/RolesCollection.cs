@@ -138,6 +138,7 @@ namespace CustomerInformationLib
 					RoleWork.RoleName = Reader["ROLE_NAME"].ToString();
 										
 					Add(RoleWork);
+					Keys[RoleWork.ProjectID] = RoleWork;
 				}
 			}
 			Command.Connection.Close();
