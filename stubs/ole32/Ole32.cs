@@ -3,7 +3,9 @@
 // format through the OpenMcdf package. The file is opened with no sharing, as the code always
 // asks for STGM_SHARE_EXCLUSIVE; a Commit writes everything to disk, and releasing the root
 // storage (Marshal.ReleaseComObject, see Marshal.cs) closes the file. A rename is a copy plus a
-// delete. The access and share flags of nested elements are not checked.
+// delete. The access and share flags of nested elements are not checked. Only the root is kept
+// open: OpenMcdf writes a storage's or stream's whole directory entry back as it was read, so a
+// nested element is opened afresh by name for each call, and later additions beside it survive.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -29,14 +31,18 @@ public partial class APIImports
 internal class Ole32Storage : APIImports.IStorage
 {
     private const uint E_NOTIMPL = 0x80004001;
-    private readonly OpenMcdf.Storage m_Storage;
+    private readonly Ole32Storage m_Parent;
+    private readonly string m_Name;
     private readonly RootStorage m_Root;
 
-    private Ole32Storage(OpenMcdf.Storage Storage, RootStorage Root)
+    private Ole32Storage(Ole32Storage Parent, string Name, RootStorage Root)
     {
-        m_Storage = Storage;
+        m_Parent = Parent;
+        m_Name = Name;
         m_Root = Root;
     }
+
+    internal OpenMcdf.Storage m_Storage => m_Parent == null ? m_Root : m_Parent.m_Storage.OpenStorage(m_Name);
 
     internal static int Open(string Name, int grfMode, FileMode Mode, out APIImports.IStorage Storage)
     {
@@ -47,7 +53,7 @@ internal class Ole32Storage : APIImports.IStorage
             // OpenMcdf reads while it writes, so write-only access opens the file read-write.
             File = new FileStream(Name, Mode, (grfMode & 3) == APIImports.STGM_ACCESS_READ ? FileAccess.Read : FileAccess.ReadWrite, FileShare.None);
             RootStorage Root = Mode == FileMode.CreateNew ? RootStorage.Create(File, OpenMcdf.Version.V3, StorageModeFlags.None) : RootStorage.Open(File, StorageModeFlags.None);
-            Storage = new Ole32Storage(Root, Root);
+            Storage = new Ole32Storage(null, null, Root);
             return 0;
         }
         catch (Exception e)
@@ -88,7 +94,7 @@ internal class Ole32Storage : APIImports.IStorage
     /// </summary>
     internal void Release()
     {
-        if (m_Storage == m_Root)
+        if (m_Parent == null)
         {
             m_Root.Dispose();
         }
@@ -97,7 +103,7 @@ internal class Ole32Storage : APIImports.IStorage
     public uint CreateStream(string pwcsName, int grfMode, int reserved1, int reserved2, out UCOMIStream ppstm)
     {
         UCOMIStream Result = null;
-        uint hr = Call(() => Result = new Ole32Stream(m_Storage.CreateStream(pwcsName), m_Root));
+        uint hr = Call(() => { m_Storage.CreateStream(pwcsName).Dispose(); Result = new Ole32Stream(this, pwcsName, m_Root); });
         ppstm = Result;
         return hr;
     }
@@ -105,7 +111,7 @@ internal class Ole32Storage : APIImports.IStorage
     public uint OpenStream(string pwcsName, nint reserved1, int grfMode, int reserved2, out UCOMIStream ppstm)
     {
         UCOMIStream Result = null;
-        uint hr = Call(() => Result = new Ole32Stream(m_Storage.OpenStream(pwcsName), m_Root));
+        uint hr = Call(() => { m_Storage.OpenStream(pwcsName).Dispose(); Result = new Ole32Stream(this, pwcsName, m_Root); });
         ppstm = Result;
         return hr;
     }
@@ -113,7 +119,7 @@ internal class Ole32Storage : APIImports.IStorage
     public uint CreateStorage(string pwcsName, int grfMode, int reserved1, int reserved2, out APIImports.IStorage ppstg)
     {
         APIImports.IStorage Result = null;
-        uint hr = Call(() => Result = new Ole32Storage(m_Storage.CreateStorage(pwcsName), m_Root));
+        uint hr = Call(() => { m_Storage.CreateStorage(pwcsName); Result = new Ole32Storage(this, pwcsName, m_Root); });
         ppstg = Result;
         return hr;
     }
@@ -122,7 +128,7 @@ internal class Ole32Storage : APIImports.IStorage
         int reserved, out APIImports.IStorage ppstg)
     {
         APIImports.IStorage Result = null;
-        uint hr = Call(() => Result = new Ole32Storage(m_Storage.OpenStorage(pwcsName), m_Root));
+        uint hr = Call(() => { m_Storage.OpenStorage(pwcsName); Result = new Ole32Storage(this, pwcsName, m_Root); });
         ppstg = Result;
         return hr;
     }
@@ -238,27 +244,44 @@ internal class Ole32Enum : APIImports.IEnumSTATSTG
 
 /// <summary>
 /// A stream in direct mode: every write reaches the file's directory at once, and Commit flushes
-/// the whole file to disk.
+/// the whole file to disk. Each call opens the stream at the seek position kept here, and closing
+/// it writes its directory entry.
 /// </summary>
 internal class Ole32Stream : UCOMIStream
 {
-    private readonly CfbStream m_Stream;
+    private readonly Ole32Storage m_Parent;
+    private readonly string m_Name;
     private readonly RootStorage m_Root;
+    private long m_Position;
 
-    internal Ole32Stream(CfbStream Stream, RootStorage Root)
+    internal Ole32Stream(Ole32Storage Parent, string Name, RootStorage Root)
     {
-        m_Stream = Stream;
+        m_Parent = Parent;
+        m_Name = Name;
         m_Root = Root;
+    }
+
+    private long Use(Func<CfbStream, long> Action)
+    {
+        using CfbStream Stream = m_Parent.m_Storage.OpenStream(m_Name);
+        Stream.Position = m_Position;
+        long Result = Action(Stream);
+        m_Position = Stream.Position;
+        return Result;
     }
 
     public void Read(byte[] pv, int cb, IntPtr pcbRead)
     {
         int Count = 0;
-        int Last;
-        while (Count < cb && (Last = m_Stream.Read(pv, Count, cb - Count)) > 0)
+        Use(Stream =>
         {
-            Count += Last;
-        }
+            int Last;
+            while (Count < cb && (Last = Stream.Read(pv, Count, cb - Count)) > 0)
+            {
+                Count += Last;
+            }
+            return Count;
+        });
         if (pcbRead != IntPtr.Zero)
         {
             System.Runtime.InteropServices.Marshal.WriteInt32(pcbRead, Count);
@@ -267,8 +290,7 @@ internal class Ole32Stream : UCOMIStream
 
     public void Write(byte[] pv, int cb, IntPtr pcbWritten)
     {
-        m_Stream.Write(pv, 0, cb);
-        m_Stream.Flush();
+        Use(Stream => { Stream.Write(pv, 0, cb); return cb; });
         if (pcbWritten != IntPtr.Zero)
         {
             System.Runtime.InteropServices.Marshal.WriteInt32(pcbWritten, cb);
@@ -277,7 +299,7 @@ internal class Ole32Stream : UCOMIStream
 
     public void Seek(long dlibMove, int dwOrigin, IntPtr plibNewPosition)
     {
-        long Position = m_Stream.Seek(dlibMove, (SeekOrigin)dwOrigin);
+        long Position = Use(Stream => Stream.Seek(dlibMove, (SeekOrigin)dwOrigin));
         if (plibNewPosition != IntPtr.Zero)
         {
             System.Runtime.InteropServices.Marshal.WriteInt64(plibNewPosition, Position);
@@ -286,8 +308,7 @@ internal class Ole32Stream : UCOMIStream
 
     public void SetSize(long libNewSize)
     {
-        m_Stream.SetLength(libNewSize);
-        m_Stream.Flush();
+        Use(Stream => { Stream.SetLength(libNewSize); return libNewSize; });
     }
 
     public void CopyTo(UCOMIStream pstm, long cb, IntPtr pcbRead, IntPtr pcbWritten)
@@ -317,8 +338,9 @@ internal class Ole32Stream : UCOMIStream
 
     public void Stat(out STATSTG pstatstg, int grfStatFlag)
     {
-        pstatstg = Ole32Storage.GetStat(m_Stream.EntryInfo);
-        pstatstg.cbSize = m_Stream.Length;
+        STATSTG Stat = new STATSTG();
+        Use(Stream => { Stat = Ole32Storage.GetStat(Stream.EntryInfo); return Stat.cbSize = Stream.Length; });
+        pstatstg = Stat;
     }
 
     public void Clone(out UCOMIStream ppstm)
