@@ -49,8 +49,6 @@ namespace CompoundDocumentExport
 		public string DisplayText
 		{
 			get { return m_DisplayText; }
-			// Only the stream is written here, so the DisplayText getter keeps the value read at
-			// load time.
 			set 
 			{ 
 				if(m_ParentCollection != null && m_ParentCollection[value] != null)
@@ -58,6 +56,7 @@ namespace CompoundDocumentExport
 					throw new ApplicationException("A Directory with that name already exists.");
 				}
 				m_Directory.Streams.GetStreamByName("DirectoryInfo").SetContent(value);
+				m_DisplayText = value;
 				if(m_ParentCollection != null)
 				{
 					m_ParentCollection.UpdateKeys();
@@ -347,7 +346,7 @@ namespace CompoundDocumentExport
 				// Uses the last folder name of the path, e.g. "C:\data\Invoices\" gives
 				// "Invoices".
 				DisplayText = Path.TrimEnd(new char[]{'\\'});
-				DisplayText = DisplayText.Substring(DisplayText.LastIndexOf("\\")+1, DisplayText.Length - (DisplayText.LastIndexOf("\\") + 1));
+				DisplayText = System.IO.Path.GetFileName(DisplayText);
 			}
 
 			ExportDirectory objExportDir;
@@ -397,7 +396,7 @@ namespace CompoundDocumentExport
 			for(int i = 0; i < strDirectories.Length; i++)
 			{
 				strDirName = strDirectories[i].TrimEnd(new char[]{'\\'});
-				strDirName = strDirName.Substring(strDirName.LastIndexOf("\\")+1, strDirName.Length - (strDirName.LastIndexOf("\\") + 1));
+				strDirName = System.IO.Path.GetFileName(strDirName);
 				if(ParentDir.Directories[strDirName] == null)
 				{
 					ExportDirectory NewParent = ParentDir.AddDirectory(strDirName, Properties);

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Windows.Forms;
 using CompoundDocument = CompoundDocumentAccess.CompoundDocument;
-using PropertyCollection = CompoundDocumentAccess.PropertyCollection;
 using CustomerInformationLib;
 using CalvoZo;
 
@@ -122,7 +121,7 @@ namespace CompoundDocumentExport
             {
                 // Unhook the old collection first so edits to it no longer overwrite the stream.
                 if (m_Properties != null)
-                    m_Properties.PropertyChanged -= new CompoundDocumentAccess.PropertyCollection.PropertyChangedDelegate(m_Properties_PropertyChanged);
+                    m_Properties.PropertyChanged -= new PropertyCollection.PropertyChangedDelegate(m_Properties_PropertyChanged);
 
                 m_Properties = value;
                 // The stream is rewritten before the new handler is attached; a null value throws
@@ -138,7 +137,7 @@ namespace CompoundDocumentExport
                 // From here on every property change reserializes the whole collection into the
                 // stream.
                 if (m_Properties != null)
-                    m_Properties.PropertyChanged += new CompoundDocumentAccess.PropertyCollection.PropertyChangedDelegate(m_Properties_PropertyChanged);
+                    m_Properties.PropertyChanged += new PropertyCollection.PropertyChangedDelegate(m_Properties_PropertyChanged);
             }
         }
 
@@ -156,7 +155,7 @@ namespace CompoundDocumentExport
             set
             {
                 if (m_PropertyTemplates != null)
-                    m_PropertyTemplates.PropertyChanged -= new CompoundDocumentAccess.PropertyCollection.PropertyChangedDelegate(m_PropertyTemplates_PropertyChanged);
+                    m_PropertyTemplates.PropertyChanged -= new PropertyCollection.PropertyChangedDelegate(m_PropertyTemplates_PropertyChanged);
 
                 m_PropertyTemplates = value;
                 if (m_Doc.Streams["PropertyTemplates"] != null)
@@ -168,7 +167,7 @@ namespace CompoundDocumentExport
                 }
 
                 if (m_PropertyTemplates != null)
-                    m_PropertyTemplates.PropertyChanged += new CompoundDocumentAccess.PropertyCollection.PropertyChangedDelegate(m_PropertyTemplates_PropertyChanged);
+                    m_PropertyTemplates.PropertyChanged += new PropertyCollection.PropertyChangedDelegate(m_PropertyTemplates_PropertyChanged);
             }
         }
 
@@ -425,8 +424,7 @@ namespace CompoundDocumentExport
         }
 
         /// <summary>
-        /// The file is appended one byte per call, then the buffer's last byte is passed to
-        /// SetDatabase(byte[]).
+        /// The file is appended one byte per call.
         /// </summary>
         public void SetDatabase(string Filepath)
         {
@@ -445,7 +443,6 @@ namespace CompoundDocumentExport
             m_Doc.Streams["DocumentDatabase"].Stream.Commit(0);
 
             SR.Close();
-            SetDatabase(Content);
         }
 
         /// <summary>
@@ -518,7 +515,7 @@ namespace CompoundDocumentExport
             if ((DisplayText == null) || (DisplayText.Length == 0))
             {
                 DisplayText = Path.TrimEnd('\\');
-                DisplayText = DisplayText.Substring(DisplayText.LastIndexOf("\\") + 1, DisplayText.Length - (DisplayText.LastIndexOf("\\") + 1));
+                DisplayText = System.IO.Path.GetFileName(DisplayText);
             }
             ExportDirectory newDir;
             // Importing into an existing directory of the same name merges into it instead of
@@ -563,7 +560,7 @@ namespace CompoundDocumentExport
                 // Create new DisplayText
                 DisplayText = Directories[i].TrimEnd('\\');
                 // Same last-segment rule as the display text above: "C:\\A\\B" gives "B".
-                DisplayText = DisplayText.Substring(DisplayText.LastIndexOf("\\") + 1, DisplayText.Length - (DisplayText.LastIndexOf("\\") + 1));
+                DisplayText = System.IO.Path.GetFileName(DisplayText);
 
                 // Create new folder if neccesarry
                 ExportDirectory Folder;

@@ -1,5 +1,5 @@
 using System;
-using CustomerInformation;
+using CustomerInformationLib;
 using CompoundDocumentAccess;
 
 namespace CompoundDocumentExport

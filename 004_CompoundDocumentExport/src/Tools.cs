@@ -72,5 +72,40 @@ namespace CompoundDocumentExport
 				return null;
 			}
 		}
+
+		/// <summary>
+		/// Writes the properties back that GetExtendedFileProperties read: "Name=Value" lines under
+		/// the headers "SummaryProperties" and "CustomProperties".
+		/// </summary>
+		public static void SetExtendedFileProperties(string Filepath, string Properties)
+		{
+			if(!System.IO.File.Exists(Filepath) || Properties == null)
+				return;
+			try{
+				RCDSOFile.OleDocumentPropertiesClass PO = new RCDSOFile.OleDocumentPropertiesClass();
+				PO.Open(Filepath, false, RCDSOFile.dsoFileOpenOptions.dsoOptionDefault);
+				string Section = "";
+				foreach(string Line in Properties.Split('\n'))
+				{
+					int Pos = Line.IndexOf("=");
+					if(Pos < 0)
+						Section = Line;
+					else if(Section == "SummaryProperties")
+					{
+						System.Reflection.PropertyInfo pi = PO.SummaryProperties.GetType().GetProperty(Line.Substring(0, Pos));
+						if(pi != null && pi.CanWrite)
+							pi.SetValue(PO.SummaryProperties, Convert.ChangeType(Line.Substring(Pos + 1), pi.PropertyType), null);
+					}
+					else if(Section == "CustomProperties")
+					{
+						object Value = Line.Substring(Pos + 1);
+						PO.CustomProperties.Add(Line.Substring(0, Pos), ref Value);
+					}
+				}
+				PO.Close(true);
+			}
+			catch(Exception){
+			}
+		}
 	}
 }
