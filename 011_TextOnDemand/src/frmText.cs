@@ -2276,6 +2276,8 @@ namespace TextOnDemand
                     node.Nodes.Add(myNode);
                     node.Override.ShowExpansionIndicator = ShowExpansionIndicator.Always;
                     node.Expanded  = true;
+                    // Expanding a collapsed node reloads its children, the new one last.
+                    myNode = node.Nodes[node.Nodes.Count - 1];
                     node.Selected  = false;
                     myNode.Selected = true;
                     myNode.BeginEdit();
@@ -2301,6 +2303,12 @@ namespace TextOnDemand
         private void DeleteNode(UltraTreeNode node)
         {
             TextTreeInfo tti = new TextTreeInfo(Convert.ToInt32(node.Tag));
+
+            // The texts of the child nodes become unassigned too, before those nodes are deleted.
+            if(tti.HasChild)
+            {
+                new TextOnDemand(m_Connection).ExecuteSQL("UPDATE CIS_TEXTE SET NODE_ID = -1 WHERE NODE_ID IN (SELECT ID FROM CIS_TEXT_HIERARCHY WHERE PARENT_ID = ?)", new object[] { tti.NodeTag });
+            }
             
             // Only rows whose PARENT_ID is this node are deleted here. Rows further down are not
             // touched by this statement.
@@ -2315,14 +2323,6 @@ namespace TextOnDemand
             strSQL = "UPDATE CIS_TEXTE SET NODE_ID = -1 WHERE NODE_ID = " + tti.NodeTag + "";
             new TextOnDemand(m_Connection).ExecuteSQL(strSQL);
 
-            if(tti.HasChild)
-            {
-                TextTreeInfo tChild = new TextTreeInfo(tti.NodeTag);
-                strSQL = "UPDATE CIS_TEXTE SET NODE_ID = -1 WHERE NODE_ID = " + tChild.NodeTag + "";
-                new TextOnDemand(m_Connection).ExecuteSQL(strSQL);
-                tChild = null;
-            }
-            
             tti = null;
             // The tree node is removed locally after the database statements, without reloading
             // the tree.
@@ -2346,7 +2346,7 @@ namespace TextOnDemand
         /// Moves made here change only the tree control. This handler issues no database update for
         /// NODE_POS or PARENT_ID.
         /// </summary>
-        private void trvText_DragOver(object sender, System.Windows.Forms.DragEventArgs e)
+        private void trvText_DragDrop(object sender, System.Windows.Forms.DragEventArgs e)
         {
             				UltraTreeNode oTreeNode;
 				SelectedNodesCollection aSelNodeCol;
@@ -2422,7 +2422,7 @@ namespace TextOnDemand
             this.UltraTree_DropHightLight_DrawFilter.ClearDropHighlight();
         }
         
-        private void trvText_DragDrop(object sender, System.Windows.Forms.DragEventArgs e)
+        private void trvText_DragOver(object sender, System.Windows.Forms.DragEventArgs e)
         {
             UltraTreeNode oTreeNode;
             System.Drawing.Point oPoint;
