@@ -255,7 +255,6 @@ namespace CompoundDocumentExport
 			// btnOK
 			// 
 			this.btnOK.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right)));
-			this.btnOK.DialogResult = System.Windows.Forms.DialogResult.OK;
 			this.btnOK.FlatStyle = System.Windows.Forms.FlatStyle.Popup;
 			this.btnOK.Location = new System.Drawing.Point(840, 504);
 			this.btnOK.Name = "btnOK";
@@ -447,6 +446,7 @@ namespace CompoundDocumentExport
 		{
 			UpdatePCD();
 			WriteOffice();
+			this.DialogResult = DialogResult.OK;
 		}
 		#endregion
 
@@ -605,8 +605,8 @@ namespace CompoundDocumentExport
 				Mem.CanPermit = ckbPermission.Checked;
 				Mem.HasChecked = false;
 				Mem.HasPermited = false;
-				Mem.Username = GetMemberUsername(Mem);
-				Mem.password = GetMemberPassword(Mem);
+				Mem.Username = ((string[])Logins[lbRec.Items[i].ToString()])[0];
+				Mem.password = ((string[])Logins[lbRec.Items[i].ToString()])[1];
 				cmc.Add(Mem);
 			}
 			if(m_Doc.CustomProperties["Receivers"] != null)
