@@ -52,7 +52,7 @@ namespace CompoundDocumentExport
 			{
 				MessageBox.Show("Das übergebene Dokument ist ungültig." + Environment.NewLine +
 					"Versenden abgebrochen.", "Fehler", MessageBoxButtons.OK, MessageBoxIcon.Error);
-				this.Close();
+				this.Load += delegate { this.Close(); };
 			}
 			m_Editor = Editor;
 		}
@@ -64,7 +64,7 @@ namespace CompoundDocumentExport
 			{
 				MessageBox.Show("Das übergebene Dokument ist ungültig." + Environment.NewLine +
 					"Versenden abgebrochen.", "Fehler", MessageBoxButtons.OK, MessageBoxIcon.Error);
-				this.Close();
+				this.Load += delegate { this.Close(); };
 			}
 			try
 			{
@@ -788,7 +788,7 @@ namespace CompoundDocumentExport
 				"'" + DateTime.Now.ToShortDateString() + " " + DateTime.Now.ToShortTimeString() + 
 				"','" + DateTime.Now.ToShortDateString() + " " + DateTime.Now.ToShortTimeString() + 
 				"',@Subject,@Message" + 
-				"," + m_Editor.ID + "," + ((CustomerMember)Members[lbRec.Items[0]]).ID + "," + m_Editor.ID + ")";
+				"," + m_Editor.ID + "," + (lbRec.Items.Count > 0 ? ((CustomerMember)Members[lbRec.Items[0]]).ID.ToString() : "NULL") + "," + m_Editor.ID + ")";
 			cmd.Parameters.Add(new SqlParameter("@Subject", txtTitle.Text));
 			cmd.Parameters.Add(new SqlParameter("@Message", txtText.Text));
 			Con.Open();

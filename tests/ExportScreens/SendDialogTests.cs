@@ -120,5 +120,19 @@ namespace PCDViewer.Tests.ExportScreens
             Assert.Equal(DialogResult.Cancel, Run(form => Ui.Button(form, "Abbrechen").PerformClick()));
             new ExportDocument(pcs).ReleaseDocument();
         }
+
+        [Fact]
+        public void OkWithoutReceiversWritesTheMailWithoutRecipient()
+        {
+            Assert.Equal(DialogResult.OK, Run(form => Ui.Button(form, "OK").PerformClick()));
+            Assert.Equal(DBNull.Value, Cis.Value("SELECT RECIPIENT_ID FROM CIS_PO_EMAILS WHERE SENDER_ID = 1"));
+        }
+
+        [Fact]
+        public void WithoutDocumentTheDialogSaysSoAndDoesNotOpen()
+        {
+            Ui.WhenShown("MessageBoxForm", box => box.DialogResult = DialogResult.OK);
+            Assert.Equal(DialogResult.Cancel, new frmSendAsEmail(new CustomerMember(1), null).ShowDialog());
+        }
     }
 }
