@@ -65,7 +65,6 @@ namespace PCDViewer.Tests.ExportScreens
                 rec.SetSelected(0, true);
                 Ui.Find<Button>(form, "btnDelete").PerformClick();
                 kept = rec.Items.Cast<string>().ToArray();
-                Ui.Shot("send-receivers");
                 form.txtTitle.Text = "Angebot";
                 Ui.Button(form, "OK").PerformClick();
             }));
@@ -97,7 +96,6 @@ namespace PCDViewer.Tests.ExportScreens
                 {
                     Ui.WhenShown("frmCreateLogin", login =>
                     {
-                        Ui.Shot("send-createlogin");
                         ((frmCreateLogin)login).txtUsername.Text = "dora";
                         ((frmCreateLogin)login).txtPassword.Text = "neu";
                         Ui.Button(login, "OK").PerformClick();

@@ -1,6 +1,4 @@
 using System;
-using System.Diagnostics;
-using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 
@@ -15,7 +13,10 @@ namespace PCDViewer.Tests.ExportScreens
         public static Button Button(Control parent, string text) =>
             All(parent).OfType<Button>().Single(b => b.Text == text);
 
-        static System.Collections.Generic.IEnumerable<Control> All(Control parent) =>
+        public static ToolStripItem Item(ToolStrip strip, string text) =>
+            strip.Items.Cast<ToolStripItem>().Single(i => i.Text == text);
+
+        public static System.Collections.Generic.IEnumerable<Control> All(Control parent) =>
             parent.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(All(c)));
 
         static Exception failure;
@@ -53,15 +54,6 @@ namespace PCDViewer.Tests.ExportScreens
                 }
             };
             timer.Start();
-        }
-
-        public static void Shot(string name)
-        {
-            if (Environment.GetEnvironmentVariable("SHOTS") is string dir)
-            {
-                Application.DoEvents();
-                Process.Start(new ProcessStartInfo("import", "-window root " + Path.Combine(dir, name + ".png")) { UseShellExecute = false }).WaitForExit();
-            }
         }
     }
 }
