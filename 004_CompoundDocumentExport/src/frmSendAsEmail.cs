@@ -52,7 +52,7 @@ namespace CompoundDocumentExport
 			{
 				MessageBox.Show("Das übergebene Dokument ist ungültig." + Environment.NewLine +
 					"Versenden abgebrochen.", "Fehler", MessageBoxButtons.OK, MessageBoxIcon.Error);
-				this.Close();
+				this.Load += delegate { this.Close(); };
 			}
 			m_Editor = Editor;
 		}
@@ -64,7 +64,7 @@ namespace CompoundDocumentExport
 			{
 				MessageBox.Show("Das übergebene Dokument ist ungültig." + Environment.NewLine +
 					"Versenden abgebrochen.", "Fehler", MessageBoxButtons.OK, MessageBoxIcon.Error);
-				this.Close();
+				this.Load += delegate { this.Close(); };
 			}
 			try
 			{
@@ -255,7 +255,6 @@ namespace CompoundDocumentExport
 			// btnOK
 			// 
 			this.btnOK.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right)));
-			this.btnOK.DialogResult = System.Windows.Forms.DialogResult.OK;
 			this.btnOK.FlatStyle = System.Windows.Forms.FlatStyle.Popup;
 			this.btnOK.Location = new System.Drawing.Point(840, 504);
 			this.btnOK.Name = "btnOK";
@@ -447,6 +446,7 @@ namespace CompoundDocumentExport
 		{
 			UpdatePCD();
 			WriteOffice();
+			this.DialogResult = DialogResult.OK;
 		}
 		#endregion
 
@@ -605,8 +605,8 @@ namespace CompoundDocumentExport
 				Mem.CanPermit = ckbPermission.Checked;
 				Mem.HasChecked = false;
 				Mem.HasPermited = false;
-				Mem.Username = GetMemberUsername(Mem);
-				Mem.password = GetMemberPassword(Mem);
+				Mem.Username = ((string[])Logins[lbRec.Items[i].ToString()])[0];
+				Mem.password = ((string[])Logins[lbRec.Items[i].ToString()])[1];
 				cmc.Add(Mem);
 			}
 			if(m_Doc.CustomProperties["Receivers"] != null)
@@ -788,7 +788,7 @@ namespace CompoundDocumentExport
 				"'" + DateTime.Now.ToShortDateString() + " " + DateTime.Now.ToShortTimeString() + 
 				"','" + DateTime.Now.ToShortDateString() + " " + DateTime.Now.ToShortTimeString() + 
 				"',@Subject,@Message" + 
-				"," + m_Editor.ID + "," + ((CustomerMember)Members[lbRec.Items[0]]).ID + "," + m_Editor.ID + ")";
+				"," + m_Editor.ID + "," + (lbRec.Items.Count > 0 ? ((CustomerMember)Members[lbRec.Items[0]]).ID.ToString() : "NULL") + "," + m_Editor.ID + ")";
 			cmd.Parameters.Add(new SqlParameter("@Subject", txtTitle.Text));
 			cmd.Parameters.Add(new SqlParameter("@Message", txtText.Text));
 			Con.Open();
