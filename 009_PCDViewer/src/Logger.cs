@@ -30,6 +30,7 @@ namespace PCDViewer
 			{
 				// Append mode adds to an existing file; any failure below is swallowed and that
 				// entry is lost.
+				System.IO.Directory.CreateDirectory(Global.TempPath + "Logs");
 				using (System.IO.StreamWriter Writer = new System.IO.StreamWriter(Path, true))
 				{
 					//Format for entries is:
