@@ -198,7 +198,7 @@ namespace PCDViewer
 					{
 						if ( Convert.ToInt32(UserTable.Rows[i].ItemArray[0]) == SelUser ) 
 						{
-							cmbUsername.SelectedValue = UserTable.Rows[i].ItemArray[2].ToString();
+							cmbUsername.SelectedIndex = i;
 							break;
 						}
 					}
@@ -220,7 +220,7 @@ namespace PCDViewer
 				// get the ID of the selected row
 				for (int i=0;i<Users.Rows.Count;i++) 
 				{
-					if (Users.Rows[i].ItemArray[2].ToString() == this.cmbUsername.SelectedValue.ToString() ) 
+					if (i == this.cmbUsername.SelectedIndex) 
 					{
 						this.m_SelID = Convert.ToInt32( Users.Rows[i].ItemArray[0] );
 					}

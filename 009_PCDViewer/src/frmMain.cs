@@ -447,7 +447,7 @@ namespace PCDViewer
 			string s;
 			if(Directory.Exists(Paths[0]))
 			{
-				s = Paths[0].Split('\\')[Paths[0].Split('\\').Length - 1];
+				s = Path.GetFileName(Paths[0]);
 			}
 			else
 			{
@@ -467,12 +467,13 @@ namespace PCDViewer
 				bool dir = Directory.Exists(p);
 
 				if(dir)
-					ed.AddDirectory(p, p.Split('\\')[p.Split('\\').Length - 1], new CompoundDocumentExport.PropertyCollection());
+					ed.AddDirectory(p, Path.GetFileName(p), new CompoundDocumentExport.PropertyCollection());
 				else
 					ed.AddFile(p, new CompoundDocumentExport.PropertyCollection());
 			}
 			fIP.Close();
 			ed.FileAdding -= new CompoundDocumentExport.Global.FileAddingDelegate(ed_FileAdding);
+			ed.ReleaseDocument();
 
 			// Finished, now open the new one.
 			OpenFile(newpcsname);
@@ -531,7 +532,11 @@ namespace PCDViewer
 				}
 
 				if(!Cancel)
+				{
+					this.m_Documents.Remove(ed);
+					ed.ReleaseDocument();
 					return;
+				}
 
 				frmDocument fd = new frmDocument(ed);
 				fd.MdiParent = this;
@@ -661,7 +666,7 @@ namespace PCDViewer
 
 				if(Global.DesignerMode)
 				{
-					regKeyClassesRoot = Registry.CurrentUser.OpenSubKey("Software").OpenSubKey("classes");
+					regKeyClassesRoot = Registry.CurrentUser.OpenSubKey("Software").OpenSubKey("classes", true);
 
 					if(regKeyClassesRoot.OpenSubKey("folder") == null)
 					{
@@ -787,6 +792,8 @@ namespace PCDViewer
 		{
 			if(sfd.ShowDialog() == DialogResult.OK)
 			{
+				if(File.Exists(sfd.FileName))
+					File.Delete(sfd.FileName);
 				ExportDocument ed = new ExportDocument(sfd.FileName);
 				ed.Topic = "UserCreatedFile";
 				ed.IsBlankFile = true;
@@ -860,7 +867,7 @@ namespace PCDViewer
 
 			if(sfd.ShowDialog() == DialogResult.OK)
 			{
-				File.Copy(filename, sfd.FileName);
+				File.Copy(filename, sfd.FileName, true);
 				OpenFile(sfd.FileName);
 			}
 		}
@@ -869,7 +876,11 @@ namespace PCDViewer
 		{
 			if(sfd.ShowDialog() == DialogResult.OK)
 			{
-				File.Copy(this.ActiveMdiChild.Text, sfd.FileName);
+				// the open document is locked, so it is closed while it is copied
+				string Filepath = this.ActiveMdiChild.Text;
+				this.ActiveMdiChild.Close();
+				File.Copy(Filepath, sfd.FileName, true);
+				OpenFile(Filepath);
 				OpenFile(sfd.FileName);
 			}
 		}

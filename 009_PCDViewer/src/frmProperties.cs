@@ -315,8 +315,6 @@ namespace PCDViewer
 				this.AllowEdit = true;
 			}
 
-			this.IsInitializing = false;
-
 			System.Text.StringBuilder sb = new System.Text.StringBuilder();
 
 			// add names of selected items to name textbox
@@ -369,6 +367,8 @@ namespace PCDViewer
 					this.AllowEdit = false;
 				}
 			}
+
+			this.IsInitializing = false;
 
 			// remove last ", " from textbox
 			sb = sb.Remove(sb.Length-2,2);

@@ -1094,6 +1094,9 @@ namespace PCDViewer
 			}
 			else
 				BlankFile = false;
+
+			tvTree.AllowDrop = lvFiles.AllowDrop = BlankFile;
+			miStructure.Visible = BlankFile;
 		}
 
 		/// <summary>
@@ -1297,7 +1300,7 @@ namespace PCDViewer
 					fIP.pbProgress.Value = 0;
 					bool boolOverwrite = false;
 					string sPath = (string)Paths.GetValue(i);
-					string sName = sPath.Split('\\')[sPath.Split('\\').Length - 1];
+					string sName = System.IO.Path.GetFileName(sPath);
 					bool boolIsFolder = System.IO.Directory.Exists(sPath);
 					TreeNode treeNode = new TreeNode(sName, 1, 1);
 					// Defaults 
@@ -1323,7 +1326,7 @@ namespace PCDViewer
 									treeNode = GetNodeByTag(tvTree.SelectedNode, tParDir.Directories[sName], false);
 								}
 								else
-									return;
+									continue;
 							}
 							else
 							{
@@ -1344,7 +1347,7 @@ namespace PCDViewer
 									boolOverwrite = true;
 								}
 								else
-									return;
+									continue;
 							}
 							CompoundDocumentExport.ExportFile tFile = tParDir.AddFile(Paths[i].ToString(), pc);
 							if( Global.ShowFilesInTree )
@@ -1372,7 +1375,7 @@ namespace PCDViewer
 									treeNode = GetNodeByTag(tvTree.SelectedNode, tDoc.Directories[sName], false);
 								}
 								else
-									return;
+									continue;
 							}
 							else
 							{
@@ -1393,7 +1396,7 @@ namespace PCDViewer
 									boolOverwrite = true;
 								}
 								else
-									return;
+									continue;
 							}
 							CompoundDocumentExport.ExportFile tFile = tDoc.AddFile(Paths[i].ToString(), pc);
 							if( Global.ShowFilesInTree )
@@ -1832,11 +1835,11 @@ namespace PCDViewer
 
 		private void tvTree_KeyDown(object sender, System.Windows.Forms.KeyEventArgs e)			
 		{
-			if (e.KeyCode ==  Global.DelKey)
+			if (e.KeyCode ==  Global.DelKey && BlankFile)
 			{
 				DeleteSelected();
 			}
-			else if (e.KeyCode == Global.InsKey)
+			else if (e.KeyCode == Global.InsKey && BlankFile)
 			{
 				NewFolder();
 			}
@@ -1932,14 +1935,14 @@ namespace PCDViewer
 				return;
 			}
 
-			ExportFile File = (ExportFile)lvFiles.SelectedItems[0].Tag;
+			ExportFile File = (ExportFile)lvFiles.Items[e.Item].Tag;
 			File.Filename = e.Label;		
 			lvFiles.LabelEdit = false;
 		}
 
 		private void lvFiles_BeforeLabelEdit(object sender, System.Windows.Forms.LabelEditEventArgs e)
 		{
-			ExportFile File = (ExportFile)lvFiles.SelectedItems[0].Tag;
+			ExportFile File = (ExportFile)lvFiles.Items[e.Item].Tag;
 			if (!File.AllowModify)
 				e.CancelEdit = true;
 
