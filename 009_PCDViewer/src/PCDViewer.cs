@@ -86,9 +86,9 @@ namespace PCDViewer
 	public class Global
 	{
 		/// <summary>
-		/// The path always ends with a directory separator.
+		/// Trimming first keeps one separator; the path always ends with a backslash.
 		/// </summary>
-		public static string TempPath = Path.Combine(System.Environment.GetFolderPath(System.Environment.SpecialFolder.LocalApplicationData), "PCDViewer") + Path.DirectorySeparatorChar;
+		public static string TempPath = (System.Environment.GetFolderPath(System.Environment.SpecialFolder.LocalApplicationData)).TrimEnd('\\') + "\\PCDViewer\\";
 		public static string DefaultExtension = ".pcs";
 		public static frmProperties EditProperties = new frmProperties();
 		public static Keys DelKey = Keys.Delete;

@@ -752,7 +752,9 @@ namespace PCDViewer
 					}
 					else if (Doc.Frontpage.ValueType == typeof(Bitmap) || Doc.Frontpage.ValueType == typeof(Image))
 					{
-						((Bitmap)Doc.Frontpage.Value).Save(sFrontpagePath);
+						// written through a stream, whose path handling is the same as for the other files
+						using (System.IO.Stream st = System.IO.File.Create(sFrontpagePath))
+							((Bitmap)Doc.Frontpage.Value).Save(st, ((Bitmap)Doc.Frontpage.Value).RawFormat);
 					}
 					else
 					{
