@@ -53,6 +53,7 @@ namespace PCDViewer
             this.Name = "frmTree";
             this.StartPosition = System.Windows.Forms.FormStartPosition.CenterParent;
             this.Text = "Baumauswahl";
+            this.Closed += new System.EventHandler(this.frmTree_Closed);
             this.ResumeLayout(false);
         }
         /// <summary>
@@ -98,6 +99,14 @@ namespace PCDViewer
         private void tvMain_DoubleClick(object sender, EventArgs e)
         {
             if (this.tvMain.SelectedNode != null) this.DialogResult = DialogResult.OK;
+        }
+        /// <summary>
+        /// Keeps the chosen node readable after the dialog: on Mono a tree forgets its selection
+        /// when its window is destroyed, which closing the dialog does to the form's controls.
+        /// </summary>
+        private void frmTree_Closed(object sender, EventArgs e)
+        {
+            this.Controls.Remove(this.tvMain);
         }
         /// <summary>
         /// Gets the tags of the selected node and of all its sub nodes.

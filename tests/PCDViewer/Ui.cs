@@ -85,6 +85,7 @@ namespace PCDViewer.Tests.Program
             List<string> messages = new List<string>();
             Queue<Action<Form>> queue = new Queue<Action<Form>>(answers);
             Form last = null, seen = null;
+            int ticks = 0;
             using (Timer timer = new Timer { Interval = 100 })
             {
                 timer.Tick += (s, e) =>
@@ -93,10 +94,10 @@ namespace PCDViewer.Tests.Program
                     if (f == null || f == last)
                         return;
                     if (f != seen)
-                    {
-                        seen = f;  // answered on the next tick, once it is set up
-                        return;
-                    }
+                        ticks = 0;
+                    seen = f;
+                    if (++ticks < 3)
+                        return;  // answered once its dialog loop runs
                     last = f;
                     FieldInfo text = f.GetType().GetField("msgbox_text", Any);
                     if (text != null)
