@@ -107,6 +107,7 @@ namespace PCDViewer.Tests.Program
                 };
                 timer.Start();
                 action();
+                Application.DoEvents();
             }
             Assert(queue.Count == 0, queue.Count + " Dialog(e) kamen nicht");
             return messages;
@@ -121,6 +122,8 @@ namespace PCDViewer.Tests.Program
         /// <summary>Types the path into a file dialog and presses Open or Save.</summary>
         public static Action<Form> File(string path) => f =>
         {
+            Control view = All(f).First(c => c.GetType().Name == "MWFFileView");  // Mono's dialog may start in a missing folder
+            view.GetType().GetMethod("ChangeDirectory", new[] { typeof(object), typeof(string) }).Invoke(view, new object[] { null, Path.GetDirectoryName(path) });
             All(f).OfType<ComboBox>().First(c => c.GetType() == typeof(ComboBox) && c.DropDownStyle == ComboBoxStyle.DropDown).Text = path;
             All(f).OfType<Button>().First(b => b.Text == "Open" || b.Text == "Save").PerformClick();
         };
@@ -193,7 +196,8 @@ namespace PCDViewer.Tests.Program
             return main;
         }
 
-        public static frmDocument Active(frmMain main) => (frmDocument)main.ActiveMdiChild;
+        /// <summary>The active document window; Mono activates a window opened from a dialog only once it is clicked.</summary>
+        public static frmDocument Active(frmMain main) => (frmDocument)(main.ActiveMdiChild ?? main.MdiChildren.LastOrDefault());
     }
 }
 
@@ -210,6 +214,8 @@ namespace PCDViewer.Tests.Program
         {
             foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f is frmDocument || f is frmMain).Reverse().ToList())
                 f.Close();
+            if (Global.EditProperties.IsDisposed)
+                Global.EditProperties = new frmProperties();  // shared by the tests as by the windows of one run
             Global.EditProperties.Hide();
             Directory.Delete(Dir, true);
         }
