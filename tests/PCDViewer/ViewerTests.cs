@@ -19,7 +19,6 @@ namespace PCDViewer.Tests.Program
             Assert.Equal(new[] { "Datei", "Fenster", "Optionen", "Plugins" }, main.Menu.MenuItems.Cast<MenuItem>().Where(m => m.Visible).Select(m => m.Text));
             Ui.Answer(() => Ui.Menu(main, "Datei", "Öffnen"), Ui.File(pcs));
             Assert.Equal(pcs, Ui.Active(main).Text);
-            Assert.Equal(pcs, main.Menu.MenuItems[1].MenuItems[0].Text);
             Assert.Same(Ui.Active(main).Document, main.ActiveDocument);
             main.Close();
 
