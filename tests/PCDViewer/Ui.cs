@@ -212,8 +212,11 @@ namespace PCDViewer.Tests.Program
 
         public void Dispose()
         {
-            foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f is frmDocument || f is frmMain).Reverse().ToList())
-                f.Close();
+            Ui.Answer(() =>
+            {
+                foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f is frmDocument || f is frmMain).Reverse().ToList())
+                    f.Close();
+            });
             if (Global.EditProperties.IsDisposed)
                 Global.EditProperties = new frmProperties();  // shared by the tests as by the windows of one run
             Global.EditProperties.Hide();
