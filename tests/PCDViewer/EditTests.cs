@@ -91,7 +91,7 @@ namespace PCDViewer.Tests.Program
             Ui.Call(props, "lvProps_MouseDown", list, new MouseEventArgs(MouseButtons.Left, 1, 150, 5, 0));
             Ui.Call(props, "lvProps_DoubleClick", list, System.EventArgs.Empty);
             Ui.Get<TextBox>(props, "m_txtInput").Text = "4712";
-            Ui.Call(props, "m_txtInput_LostFocus", null, System.EventArgs.Empty);
+            props.ActiveControl = list;  // the edit box loses the focus
             Assert.Equal(new object[] { "4712", "4712" }, new[] { "plan.txt", "b.txt" }.Select(f => plans.Files[f].CustomProperties["Projekt"].Value));
             Ui.Call(props, "lvProps_KeyDown", list, new KeyEventArgs(Keys.Insert));
             string added = plans.Files["b.txt"].CustomProperties[plans.Files["b.txt"].CustomProperties.Count - 1].Name;
