@@ -857,6 +857,7 @@ namespace TextOnDemand
 				| System.Windows.Forms.AnchorStyles.Right)));
 			this.txtKBZ.BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle;
 			this.utm3.SetContextMenuUltra(this.txtKBZ, "PopupMenuTool2");
+			this.utm3.SetContextMenuUltra(this.richTextbox1, "PopupMenuTool1");
 			this.txtKBZ.Location = new System.Drawing.Point(108, 6);
 			this.txtKBZ.MaxLength = 100;
 			this.txtKBZ.Name = "txtKBZ";

@@ -393,6 +393,8 @@ namespace Infragistics.Win.UltraWinToolbars
 				return;
 			ContextMenuStrip menu = new ContextMenuStrip();
 			AddItems( popup.Tools, menu.Items, true );
+			// Mono shows a control's own ContextMenu (a TextBox has one) before its ContextMenuStrip.
+			control.ContextMenu = null;
 			control.ContextMenuStrip = menu;
 		}
 

@@ -241,6 +241,30 @@ namespace PCDViewer.Tests.TextModules
             Assert.Equal("Liefrung schnell", kbz.Text);
         }
 
+        [Fact]
+        public void ARightClickOnEitherBoxOffersTheSpellCheck()
+        {
+            Open();
+            foreach (Control box in new[] { F<Control>("txtKBZ"), F<Control>("richTextbox1") })
+            {
+                // Mono shows a control's own ContextMenu first, and waits in it until it closes.
+                Assert.Null(typeof(Control).GetField("context_menu", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(box));
+                box.GetType().GetMethod("WndProc", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(box, new object[] { Message.Create(box.Handle, 0x7B, box.Handle, (IntPtr)0x00140014) });
+                Assert.True(box.ContextMenuStrip.Visible);
+                Assert.Contains("Rechtschreibprüfung", box.ContextMenuStrip.Items.Cast<ToolStripItem>().Select(i => i.Text));
+                box.ContextMenuStrip.Close();
+            }
+            Control text = F<Control>("richTextbox1");
+            text.Text = "Lieferung schnel";
+            Answer(d =>
+            {
+                d.Controls.OfType<ListBox>().Single().SelectedItem = "schnell";
+                Press(d, "Ändern");
+            });
+            Click(text, "Rechtschreibprüfung");
+            Assert.Equal("Lieferung schnell", text.Text);
+        }
+
         /// <summary>Ends the label edit of the node with a new text, as Enter in the edit box does.</summary>
         void Rename(UltraTreeNode node, string text)
         {
