@@ -373,8 +373,8 @@ namespace CompoundDocumentExport
 			}
 
 			// Relays this folder's per-file progress through the root's FileAdding event only
-			// while its files are imported.
-			ParentDir.FileAdding += new Global.FileAddingDelegate(ParentDir_FileAdding);
+			// while its files are imported; the root's own files raise it themselves.
+			if(ParentDir != this) ParentDir.FileAdding += new Global.FileAddingDelegate(ParentDir_FileAdding);
 
 			string[] strFiles = Directory.GetFiles(Path);
 			for(int i = 0; i < strFiles.Length; i ++)

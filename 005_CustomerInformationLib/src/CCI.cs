@@ -2541,6 +2541,7 @@ namespace CustomerInformationLib
 					// The result of InsertMemberData is not used. A failed member insert leaves
 					// this method's status unchanged.
 					InsertMemberData(customerMemberID);
+					InsertSiteLogin(customerMemberID);
 				}
 			}
 			catch(Exception ex)

@@ -137,6 +137,24 @@ namespace PCDViewer.Tests.CompoundDocumentExport
         }
 
         [Fact]
+        public void FolderContentsAreImportedIntoAFolderWithProgress()
+        {
+            Disk("src/a.txt", "A");
+            Disk("src/sub/b.txt", "B");
+            var names = new List<string>();
+            ExportDocument doc = new ExportDocument(Pcs);
+            ExportDirectory folder = doc.AddDirectory("Ordner");
+            folder.FileAdding += (name, percent) => names.Add(name);
+            folder.AddItemsFromDirectory(Path.Combine(dir, "src"));
+            Assert.Equal(new[] { "a.txt", "b.txt" }, names);
+
+            doc = Reopen(doc);
+            Assert.NotNull(doc.Directories["Ordner"].Files["a.txt"]);
+            Assert.NotNull(doc.Directories["Ordner"].Directories["sub"].Files["b.txt"]);
+            doc.ReleaseDocument();
+        }
+
+        [Fact]
         public void CustomPropertiesTemplatesAndReceiversSurviveReopening()
         {
             ExportDocument doc = new ExportDocument(Pcs);

@@ -38,4 +38,31 @@ namespace PCDViewer.Tests.CustomerInformation
             }
         }
     }
+
+    // A class of its own: the copy leaves "CIS" at its target, so each copy needs its own source.
+    [Collection("CIS")]
+    public class CciLoginTests : IClassFixture<CisDatabase>
+    {
+        readonly CisDatabase source;
+
+        public CciLoginTests(CisDatabase source)
+        {
+            this.source = source;
+        }
+
+        [Fact]
+        public void CopiesTheMembersLogin()
+        {
+            Customer customer = Customer.newCustomer(new CustomerMember { Surname = "Admin" }, "CIS");
+            int member = Convert.ToInt32(Cis.Value("SELECT ID FROM CIS_CUSTOMER_MEMBER WHERE CUSTOMER_ID = " + customer.ID));
+            Cis.Exec("INSERT INTO CIS_SITE_LOGIN (ID, CUSTOMER_MEMBER_ID, USERNAME, PASSWORD) VALUES (4, " + member + ", 'muster', 'geheim')");
+
+            using (CisDatabase target = new CisDatabase())
+            {
+                new CCI(source.ConnectionString, target.ConnectionString, customer.ID, member).CopyData();
+                PermissionData login = new PermissionData(member);
+                Assert.Equal((4, "muster", "geheim"), (login.SiteLoginID, login.Username, login.Password));
+            }
+        }
+    }
 }
