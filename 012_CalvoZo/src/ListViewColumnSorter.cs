@@ -85,7 +85,7 @@ namespace CalvoZo
                 // If both sides are integers, do a numeric sort
                 CompareValue = (X_Int > Y_Int) ? 1 : ((X_Int == Y_Int /*EQUALITY OK in int*/) ? 0 : -1);
             }
-            else if (double.TryParse(X_Text, out X_Double) && double.TryParse(Y_Text, out Y_Double))
+            else if (double.TryParse(X_Text, System.Globalization.NumberStyles.Float, null, out X_Double) && double.TryParse(Y_Text, System.Globalization.NumberStyles.Float, null, out Y_Double))
             {
                 // If both sides are doubles, do a numeric sort
                 CompareValue = (X_Double > Y_Double) ? 1 : ((X_Double == Y_Double) ? 0 : -1);
@@ -155,7 +155,7 @@ namespace CalvoZo
                 // If both sides are integers, do a numeric sort
                 CompareValue = (X_Int > Y_Int) ? 1 : ((X_Int == Y_Int /*EQUALITY OK in int*/) ? 0 : -1);
             }
-            else if (double.TryParse(X_Text, out X_Double) && double.TryParse(Y_Text, out Y_Double))
+            else if (double.TryParse(X_Text, System.Globalization.NumberStyles.Float, null, out X_Double) && double.TryParse(Y_Text, System.Globalization.NumberStyles.Float, null, out Y_Double))
             {
                 // If both sides are doubles, do a numeric sort
                 CompareValue = (X_Double > Y_Double) ? 1 : ((X_Double == Y_Double) ? 0 : -1);

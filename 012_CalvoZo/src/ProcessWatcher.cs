@@ -71,8 +71,8 @@ namespace CalvoZo
         ~ProcessWatcher()
         {
             // This also runs when the constructor threw before the counter was assigned, in which
-            // case the counter is null here.
-            CpuUsageCounter.Dispose();
+            // case there is no counter to dispose.
+            CpuUsageCounter?.Dispose();
         }
 
         #endregion

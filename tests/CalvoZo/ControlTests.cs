@@ -1,6 +1,7 @@
 using System;
 using System.Drawing;
 using System.Drawing.Drawing2D;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
@@ -84,6 +85,35 @@ namespace PCDViewer.Tests.CalvoZo
                 Assert.Equal("Weber,Bach,Adler", order(2));
                 lv.ClickColumn(2);
                 Assert.Equal("Adler,Bach,Weber", order(2));
+            }
+        }
+
+        [Fact]
+        public void ColumnSorterSortsGermanDatesAsDatesAndDecimalCommasAsNumbers()
+        {
+            CultureInfo culture = CultureInfo.CurrentCulture;
+            System.Threading.Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+            ClickListView lv = new ClickListView { View = View.Details };
+            lv.Columns.Add("Betrag"); lv.Columns.Add("Datum");
+            foreach (string[] row in new[] { new[] { "2,5", "15.01.2024" }, new[] { "10,25", "03.02.2024" }, new[] { "9,75", "01.12.2023" }, new[] { "1,5", "31.01.2024" } })
+                lv.Items.Add(new ListViewItem(row));
+            ListViewColumnSorter sorter = new ListViewColumnSorter(lv);
+            lv.ListViewItemSorter = sorter;
+            try
+            {
+                using (Show(lv))
+                {
+                    Func<int, string> order = c => string.Join(";", lv.Items.Cast<ListViewItem>().Select(i => i.SubItems[c].Text));
+                    lv.ClickColumn(1);
+                    Assert.Equal("03.02.2024;31.01.2024;15.01.2024;01.12.2023", order(1));
+                    Assert.True(sorter.Compare(lv.Items[0], lv.Items[1]) < 0);
+                    lv.ClickColumn(0);
+                    Assert.Equal("10,25;9,75;2,5;1,5", order(0));
+                }
+            }
+            finally
+            {
+                System.Threading.Thread.CurrentThread.CurrentCulture = culture;
             }
         }
 
@@ -217,6 +247,20 @@ namespace PCDViewer.Tests.CalvoZo
                 Assert.Equal(Keys.F5, down);
                 Assert.Equal(Keys.F5, up);
             }
+        }
+
+        [Fact]
+        public void AClosedShortcutFormNoLongerFiltersTheApplicationsKeys()
+        {
+            ShortcutForm f = new ShortcutForm();
+            int seen = 0;
+            f.ShortcutKeyDown += (s, e) => { seen++; return true; };
+            f.Show();
+            f.Close();
+            // Mono's message loop passes every message to Application.FilterMessage, which net48 does not publish.
+            object[] args = { Message.Create(IntPtr.Zero, 0x100, (IntPtr)(int)Keys.Q, IntPtr.Zero) };
+            Assert.False((bool)typeof(Application).GetMethod("FilterMessage").Invoke(null, args));
+            Assert.Equal(0, seen);
         }
 
         [Fact]

@@ -33,8 +33,10 @@ namespace PCDViewer.Tests.CalvoZo
             using (SqlConnection con = new SqlConnection(db.ConnectionString))
             {
                 con.Open();
-                new SqlCommand("INSERT INTO CIS_CUSTOMER (ID, CUSTOMER_NO, NAME, CITY) VALUES (2, 7, 'Planet', 'Bern'); " +
-                    "INSERT INTO CIS_CUSTOMER (ID, CUSTOMER_NO, NAME, CITY) VALUES (3, 8, 'Andere', 'Zug')", con).ExecuteNonQuery();
+                new SqlCommand("DELETE FROM CIS_CUSTOMER WHERE ID > 1; " +
+                    "INSERT INTO CIS_CUSTOMER (ID, CUSTOMER_NO, NAME, CITY) VALUES (2, 7, 'Planet', 'Bern'); " +
+                    "INSERT INTO CIS_CUSTOMER (ID, CUSTOMER_NO, NAME, CITY) VALUES (3, 8, 'Andere', 'Zug'); " +
+                    "INSERT INTO CIS_CUSTOMER (ID, CUSTOMER_NO, NAME, CITY) VALUES (4, 9, NULL, NULL)", con).ExecuteNonQuery();
             }
         }
 
@@ -57,6 +59,14 @@ namespace PCDViewer.Tests.CalvoZo
             k = Load(2, 8);
             Assert.Equal("-", k.Name);
             Assert.Equal("-", k.City);
+        }
+
+        [Fact]
+        public void LoadGivesNullForANullColumn()
+        {
+            Kunde k = Load(4, 9);
+            Assert.Null(k.Name);
+            Assert.Null(k.City);
         }
     }
 }

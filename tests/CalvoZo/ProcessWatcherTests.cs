@@ -36,5 +36,16 @@ namespace PCDViewer.Tests.CalvoZo
                     if (!p.HasExited) p.Kill();
             }
         }
+
+        [Fact]
+        public void AnUnknownProcessIdThrowsOnlyToTheCaller()
+        {
+            // The test host hides exceptions of finalizers (legacyUnhandledExceptionPolicy), a child process does not.
+            string code = "try { new CalvoZo.ProcessWatcher(int.MaxValue); } catch (System.ArgumentException e) { System.Console.Write(e.GetType().Name); } System.GC.Collect(); System.GC.WaitForPendingFinalizers();";
+            Process p = Process.Start(new ProcessStartInfo("csharp", "-r:\"" + typeof(ProcessWatcher).Assembly.Location + "\" -e \"" + code + "\"") { UseShellExecute = false, RedirectStandardOutput = true });
+            Assert.Equal("ArgumentException", p.StandardOutput.ReadToEnd());
+            p.WaitForExit();
+            Assert.Equal(0, p.ExitCode);
+        }
     }
 }

@@ -14,6 +14,7 @@ namespace CalvoZo.Forms
 			// The filter is registered for the application's message loop, so it sees every
 			// message of that thread, not only those sent to this form.
 			Application.AddMessageFilter(this);
+			Disposed += delegate { Application.RemoveMessageFilter(this); };
 		}
 
 		#region IMessageFilter Members

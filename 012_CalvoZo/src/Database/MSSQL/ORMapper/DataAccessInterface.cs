@@ -250,7 +250,7 @@ namespace CalvoZo.Database.MSSQL.ORMapper
                                         // first value read is kept.
                                         if (!dbResults.ContainsKey(name))
                                         {
-                                            dbResults.Add(name, odr[i]);
+                                            dbResults.Add(name, odr.IsDBNull(i) ? null : odr[i]);
                                         }
                                     }
                                 }
