@@ -603,7 +603,7 @@ namespace PCDViewer
 
 		private void miExit_Click(object sender, System.EventArgs e)
 		{
-			for(int i = 0; i < this.MdiChildren.Length; i++)
+			for(int i = this.MdiChildren.Length - 1; i >= 0; i--)
 			{
 				if(this.MdiChildren[i] is frmDocument)
 					this.MdiChildren[i].Close();
@@ -945,7 +945,7 @@ namespace PCDViewer
 		{
 			foreach(IPCSViewerPlugin plugin in PluginManager.Instance.Plugins)
 			{
-				if(!plugin.OnExit())
+				if(plugin.IsActive && !plugin.OnExit())
 					e.Cancel = true;
 			}
 		}		

@@ -1839,9 +1839,14 @@ namespace PCDViewer
 		{
 			if (e.KeyCode ==  Global.DelKey && BlankFile)
 			{
-				DeleteSelected();
+				// The keys obey the rights of the context menu's "Löschen" and "Neuer Ordner".
+				bool Allowed = lvFiles.SelectedItems.Count > 0 || (tvTree.SelectedNode != null && ((IExportBaseItem)tvTree.SelectedNode.Tag).AllowDelete);
+				foreach (ListViewItem Item in lvFiles.SelectedItems)
+					Allowed = Allowed && ((ExportFile)Item.Tag).AllowDelete;
+				if (Allowed)
+					DeleteSelected();
 			}
-			else if (e.KeyCode == Global.InsKey && BlankFile)
+			else if (e.KeyCode == Global.InsKey && BlankFile && tvTree.SelectedNode != null && tvTree.SelectedNode.Tag is IExportParentItem && ((IExportParentItem)tvTree.SelectedNode.Tag).AllowAdd)
 			{
 				NewFolder();
 			}

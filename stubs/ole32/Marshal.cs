@@ -27,5 +27,11 @@ internal static class Marshal
 
     public static int ReadInt32(IntPtr ptr) => System.Runtime.InteropServices.Marshal.ReadInt32(ptr);
 
-    public static void ThrowExceptionForHR(int errorCode) => System.Runtime.InteropServices.Marshal.ThrowExceptionForHR(errorCode);
+    public static void ThrowExceptionForHR(int errorCode)
+    {
+        // Mono gives the share violation (the file is open elsewhere) an empty message.
+        if (errorCode == unchecked((int)0x80070020))
+            throw new System.Runtime.InteropServices.COMException("The process cannot access the file because it is being used by another process.", errorCode);
+        System.Runtime.InteropServices.Marshal.ThrowExceptionForHR(errorCode);
+    }
 }

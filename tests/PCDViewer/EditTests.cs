@@ -69,6 +69,23 @@ namespace PCDViewer.Tests.Program
         }
 
         [Fact]
+        public void DelAndInsertObeyTheRightsOfTheSelectedItems()
+        {
+            ucPCDViewer viewer = Open(out ExportDocument doc);
+            ExportDirectory plans = doc.Directories["Pläne"];
+            plans.AllowDelete = false;
+            plans.AllowAdd = false;
+            plans.Files["plan.txt"].AllowDelete = false;
+            Ui.SelectNode(viewer, "Pläne");
+            Ui.Key(viewer, Keys.Insert);
+            Ui.Key(viewer, Keys.Delete);
+            Ui.SelectFiles(viewer, "plan.txt");
+            Ui.Key(viewer, Keys.Delete);
+            Assert.Equal(new[] { "Details" }, plans.Directories.Cast<ExportDirectory>().Select(d => d.DisplayText));
+            Assert.NotNull(doc.Directories["Pläne"].Files["plan.txt"]);
+        }
+
+        [Fact]
         public void PropertiesAreEditedAddedDeletedAndPermitted()
         {
             ucPCDViewer viewer = Open(out ExportDocument doc);

@@ -38,6 +38,16 @@ namespace PCDViewer.Tests.Program
                 Assert.Equal("Verbunden mit Planet Compound Document Viewer\nGesperrt: " + locked + "\nGeöffnet: " + open + "\nGeschlossen: " + open + "\n0 Dokument(e) offen",
                     protocol.Replace("\r", ""));
 
+                // Beenden closes every document window; the plug-in's "No" keeps the viewer without them.
+                Ui.Answer(() => Ui.Menu(main, "Datei", "Öffnen"), Ui.File(open));
+                Ui.Answer(() => Ui.Menu(main, "Datei", "Öffnen"), Ui.File(Ui.Document(Dir, "b.pcs", false)));
+                Assert.Single(Ui.Answer(() => Ui.Menu(main, "Datei", "Beenden"), Ui.Press(DialogResult.No)));
+                Assert.True(main.Visible);
+                Assert.Empty(main.MdiChildren);
+                Ui.Answer(() => Ui.Menu(main, "Datei", "Beenden"), Ui.Press(DialogResult.Yes));
+                Assert.True(main.IsDisposed);
+
+                main = Ui.Start();
                 Ui.Answer(() => Ui.Menu(main, "Plugins", "Einstellungen"), f =>
                 {
                     ListViewItem item = ((ListView)f.Controls["lvPlugins"]).Items.Cast<ListViewItem>().Single();
@@ -47,10 +57,7 @@ namespace PCDViewer.Tests.Program
                 });
                 Assert.False(PluginManager.Instance.Plugins[0].IsActive);
                 Assert.Throws<System.InvalidOperationException>(() => Ui.Menu(main, "Plugins", "Protokoll"));
-
-                Ui.Answer(() => main.Close(), Ui.Press(DialogResult.No));
-                Assert.True(main.Visible);
-                Ui.Answer(() => main.Close(), Ui.Press(DialogResult.Yes));
+                Ui.Answer(() => Ui.Menu(main, "Datei", "Beenden"));  // a switched-off plug-in is not asked
                 Assert.True(main.IsDisposed);
             }
             finally
