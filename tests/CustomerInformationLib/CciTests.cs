@@ -37,18 +37,6 @@ namespace PCDViewer.Tests.CustomerInformation
                 Assert.Equal(true, Cis.Value("SELECT FLAG_READ FROM ADM_ROLE_PERMISSIONS WHERE ROLE_ID = 1 AND TABLE_NAME = 'CIS_CUSTOMER'"));
             }
         }
-    }
-
-    // A class of its own: the copy leaves "CIS" at its target, so each copy needs its own source.
-    [Collection("CIS")]
-    public class CciLoginTests : IClassFixture<CisDatabase>
-    {
-        readonly CisDatabase source;
-
-        public CciLoginTests(CisDatabase source)
-        {
-            this.source = source;
-        }
 
         [Fact]
         public void CopiesTheMembersLogin()

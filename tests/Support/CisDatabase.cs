@@ -21,6 +21,7 @@ namespace PCDViewer.Tests.Support
     public sealed class CisDatabase : IDisposable
     {
         readonly Process server;
+        readonly ConnectionStringSettings previous = ConfigurationManager.ConnectionStrings["CIS"];
         readonly string file = Path.Combine(Path.GetTempPath(), "cis-" + Guid.NewGuid().ToString("N") + ".db");
 
         public CisDatabase()
@@ -51,6 +52,9 @@ namespace PCDViewer.Tests.Support
             server.Kill();
             server.WaitForExit();
             File.Delete(file);
+            // A second database (e.g. a copy's target) hands "CIS" back to the one before it.
+            ConfigurationManager.ConnectionStrings.Remove("CIS");
+            ConfigurationManager.ConnectionStrings.Add(previous);
         }
     }
 
