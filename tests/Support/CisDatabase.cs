@@ -54,7 +54,8 @@ namespace PCDViewer.Tests.Support
             File.Delete(file);
             // A second database (e.g. a copy's target) hands "CIS" back to the one before it.
             ConfigurationManager.ConnectionStrings.Remove("CIS");
-            ConfigurationManager.ConnectionStrings.Add(previous);
+            if (previous != null)
+                ConfigurationManager.ConnectionStrings.Add(previous);
         }
     }
 
