@@ -1,8 +1,11 @@
 // Stand-in for OLE structured storage (ole32.dll: StgCreateDocfile, StgOpenStorage, IStorage,
 // IEnumSTATSTG, IStream), which Mono does not have. It keeps the compound files in the real
 // format through the OpenMcdf package. The file is opened with no sharing, as the code always
-// asks for STGM_SHARE_EXCLUSIVE; a Commit writes everything to disk, and releasing the root
-// storage (Marshal.ReleaseComObject, see Marshal.cs) closes the file. A rename is a copy plus a
+// asks for STGM_SHARE_EXCLUSIVE, and locked with flock, as Mono keeps FileShare.None only within
+// one process: a file that another process holds, read-only or read-write, is refused with the
+// share violation (0x80070020). A Commit writes everything to disk, and releasing the root
+// storage (Marshal.ReleaseComObject, see Marshal.cs) closes the file and with it the lock, as
+// does the end of the process. A rename is a copy plus a
 // delete. The access and share flags of nested elements are not checked. Only the root is kept
 // open: OpenMcdf writes a storage's or stream's whole directory entry back as it was read, so a
 // nested element is opened afresh by name for each call, and later additions beside it survive.
@@ -42,6 +45,12 @@ internal class Ole32Storage : APIImports.IStorage
         m_Root = Root;
     }
 
+    private const int LOCK_EX = 2;
+    private const int LOCK_NB = 4;
+
+    [DllImport("libc")]
+    private static extern int flock(int fd, int operation);
+
     internal OpenMcdf.Storage m_Storage => m_Parent == null ? m_Root : m_Parent.m_Storage.OpenStorage(m_Name);
 
     internal static int Open(string Name, int grfMode, FileMode Mode, out APIImports.IStorage Storage)
@@ -52,6 +61,8 @@ internal class Ole32Storage : APIImports.IStorage
         {
             // OpenMcdf reads while it writes, so write-only access opens the file read-write.
             File = new FileStream(Name, Mode, (grfMode & 3) == APIImports.STGM_ACCESS_READ ? FileAccess.Read : FileAccess.ReadWrite, FileShare.None);
+            if (flock((int)File.SafeFileHandle.DangerousGetHandle(), LOCK_EX | LOCK_NB) != 0)
+                throw new IOException(null, unchecked((int)0x80070020));
             RootStorage Root = Mode == FileMode.CreateNew ? RootStorage.Create(File, OpenMcdf.Version.V3, StorageModeFlags.None) : RootStorage.Open(File, StorageModeFlags.None);
             Storage = new Ole32Storage(null, null, Root);
             return 0;

@@ -1,4 +1,5 @@
 using System;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Text;
@@ -38,6 +39,27 @@ namespace PCDViewer.Tests.CompoundDocumentAccess
             doc = Open();
             Assert.Equal("abc", doc.Streams["GUID"].GetContentString(Encoding.UTF8));
             doc.ReleaseDocument();
+        }
+
+        [Fact]
+        public void AFileThatAnotherProcessHoldsIsRefusedUntilItEnds()
+        {
+            Open().ReleaseDocument();
+            // The child loads the part from the build folder, beside OpenMcdf (not from the shadow copy),
+            // opens read-only, says so, and keeps the document until its input ends.
+            string code = "new CompoundDocumentAccess.CompoundDocument(\\\"" + Pcs + "\\\", true, false); System.Console.WriteLine(1); System.Console.ReadLine();";
+            Process p = Process.Start(new ProcessStartInfo("csharp", "-r:\"" + new Uri(typeof(CompoundDocument).Assembly.CodeBase).LocalPath + "\" -e \"" + code + "\"") { UseShellExecute = false, RedirectStandardInput = true, RedirectStandardOutput = true });
+            try
+            {
+                Assert.Equal("1", p.StandardOutput.ReadLine());
+                Assert.Equal(unchecked((int)0x80070020), Assert.ThrowsAny<Exception>(() => Open()).HResult);
+            }
+            finally
+            {
+                p.StandardInput.Close();
+                p.WaitForExit();
+            }
+            Open().ReleaseDocument();
         }
 
         [Fact]
