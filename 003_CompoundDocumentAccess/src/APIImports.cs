@@ -214,8 +214,7 @@ public partial class APIImports
         out IStorage storage
     );
 
-    [DllImport("ole32.dll")]
-    private static extern int StgOpenStorageEx(
+    private static partial int StgOpenStorageEx(
         [MarshalAs(UnmanagedType.LPWStr)] string pwcsName,
         int grfMode,
         int stgfmt,

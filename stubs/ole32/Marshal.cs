@@ -1,5 +1,6 @@
 // Stand-in for the COM reference release of the ole32 stand-in (see Ole32.cs): the part's code
-// closes storages with Marshal.ReleaseComObject, which accepts only COM objects. Inside the
+// closes storages with Marshal.ReleaseComObject, which accepts only COM objects; releasing a root
+// storage or a property set storage closes the file. Inside the
 // CompoundDocumentAccess namespace this class takes the place of
 // System.Runtime.InteropServices.Marshal: it releases the stand-in's objects and hands every
 // other call on to the real Marshal.
@@ -11,9 +12,10 @@ internal static class Marshal
 {
     public static int ReleaseComObject(object o)
     {
-        if (o is Ole32Storage || o is Ole32Stream || o is Ole32Enum)
+        if (o is Ole32Storage || o is Ole32Stream || o is Ole32Enum || o is Ole32PropertySetStorage || o is Ole32PropertyStorage || o is Ole32PropertyEnum)
         {
             (o as Ole32Storage)?.Release();
+            (o as Ole32PropertySetStorage)?.Release();
             return 0;
         }
         return System.Runtime.InteropServices.Marshal.ReleaseComObject(o);

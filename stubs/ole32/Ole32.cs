@@ -1,5 +1,6 @@
 // Stand-in for OLE structured storage (ole32.dll: StgCreateDocfile, StgOpenStorage, IStorage,
-// IEnumSTATSTG, IStream), which Mono does not have. It keeps the compound files in the real
+// IEnumSTATSTG, IStream), which Mono does not have; StgOpenStorageEx and the property sets are in
+// PropertySets.cs. It keeps the compound files in the real
 // format through the OpenMcdf package. The file is opened with no sharing, as the code always
 // asks for STGM_SHARE_EXCLUSIVE, and locked with flock, as Mono keeps FileShare.None only within
 // one process: a file that another process holds, read-only or read-write, is refused with the
@@ -28,6 +29,14 @@ public partial class APIImports
     private static partial int StgCreateDocfile(string wcsName, int grfMode, int reserved, out IStorage storage)
     {
         return Ole32Storage.Open(wcsName, grfMode, FileMode.CreateNew, out storage);
+    }
+
+    private static partial int StgOpenStorageEx(string pwcsName, int grfMode, int stgfmt, int grfAttrs,
+        nint pStgOptions, nint reserved2, ref Guid riid, out object ppObjectOpen)
+    {
+        int Result = Ole32Storage.Open(pwcsName, grfMode, FileMode.Open, out IStorage Storage);
+        ppObjectOpen = Result == 0 ? new Ole32PropertySetStorage((Ole32Storage)Storage) : null;
+        return Result;
     }
 }
 

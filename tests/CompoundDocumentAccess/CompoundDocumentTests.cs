@@ -2,6 +2,8 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Runtime.CompilerServices;
+using System.Runtime.InteropServices;
 using System.Text;
 using CompoundDocumentAccess;
 using Xunit;
@@ -60,6 +62,65 @@ namespace PCDViewer.Tests.CompoundDocumentAccess
                 p.WaitForExit();
             }
             Open().ReleaseDocument();
+        }
+
+        private static APIImports.PROPSPEC[] Ids(params int[] ids) =>
+            ids.Select(i => new APIImports.PROPSPEC { ulKind = APIImports.PRPSPEC.PRSPEC_PROPID, ID_or_LPWSTR = i }).ToArray();
+
+        // Outside the part there is no COM release: the file is closed when the objects are collected.
+        private static void Collect()
+        {
+            GC.Collect();
+            GC.WaitForPendingFinalizers();
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void WriteSummary()
+        {
+            Guid summary = APIImports.FMTIDs.FMTID_SUMMARY;
+            APIImports.GetProperties(Pcs).Create(ref summary, IntPtr.Zero, 2, (uint)(APIImports.STGM_SHARE_EXCLUSIVE | APIImports.STGM_ACCESS_READWRITE), out APIImports.IPropertyStorage set);
+            IntPtr title = Marshal.StringToCoTaskMemAnsi("Prüfbericht");
+            Assert.Equal(0, set.WriteMultiple(2, Ids((int)APIImports.pidBasic.PID_TITLE, (int)APIImports.pidBasic.PID_PAGECOUNT), new[]
+            {
+                new APIImports.PropVariant { Type = APIImports.vtTypes.VT_LPSTR, Value = (long)title },
+                new APIImports.PropVariant { Type = APIImports.vtTypes.VT_I4, Value = 7 }
+            }, 2));
+            Marshal.FreeCoTaskMem(title);
+            APIImports.STGC flags = APIImports.STGC.STGC_DEFAULT;
+            set.Commit(ref flags);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void ReadSummary()
+        {
+            APIImports.IPropertySetStorage sets = APIImports.GetProperties(Pcs);
+            Guid fmtid = APIImports.FMTIDs.FMTID_SUMMARY;
+            sets.Open(ref fmtid, 0, out APIImports.IPropertyStorage set);
+            var values = new APIImports.PropVariant[2];
+            Assert.Equal(0, set.ReadMultiple(2, Ids((int)APIImports.pidBasic.PID_TITLE, (int)APIImports.pidBasic.PID_PAGECOUNT), values));
+            Assert.Equal("Prüfbericht", Marshal.PtrToStringAnsi((IntPtr)values[0].Value));
+            Assert.Equal(7, values[1].Value);
+            fmtid = APIImports.FMTIDs.FMTID_DOCSUMMARY;
+            Assert.Equal(unchecked((int)0x80030002), Assert.Throws<COMException>(() => sets.Open(ref fmtid, 0, out set)).HResult);
+        }
+
+        [Fact]
+        public void SummaryPropertiesAreWrittenAndReadBackThroughGetProperties()
+        {
+            CompoundDocument doc = Open();
+            Add(doc, "GUID", "abc");
+            string name = "F";
+            doc.AddDirectory(ref name);
+            doc.ReleaseDocument();
+            WriteSummary();
+            Collect();
+            ReadSummary();
+            Collect();
+
+            doc = Open();
+            Assert.Equal("abc", doc.Streams["GUID"].ContentString);
+            Assert.NotNull(doc.Directories["F"]);
+            doc.ReleaseDocument();
         }
 
         [Fact]
