@@ -75,9 +75,12 @@ internal class Ole32PropertySetStorage : APIImports.IPropertySetStorage
         var Sections = ReadSections(Name);
         int Index = Sections.FindIndex(s => s.Key == Fmtid);
         if (Index >= 0) Sections[Index] = new(Fmtid, Section);
-        else if (Fmtid == APIImports.FMTIDs.FMTID_USERDEFINED && Sections.Count == 0)
-            Sections.AddRange(new KeyValuePair<Guid, byte[]>[] { new(APIImports.FMTIDs.FMTID_DOCSUMMARY, new Ole32PropertyStorage(this, APIImports.FMTIDs.FMTID_DOCSUMMARY, 1200).Section()), new(Fmtid, Section) });
-        else Sections.Insert(Fmtid == APIImports.FMTIDs.FMTID_USERDEFINED ? Sections.Count : 0, new(Fmtid, Section));
+        else
+        {
+            if (Fmtid == APIImports.FMTIDs.FMTID_USERDEFINED && Sections.Count == 0)
+                Sections.Add(new(APIImports.FMTIDs.FMTID_DOCSUMMARY, new Ole32PropertyStorage(this, APIImports.FMTIDs.FMTID_DOCSUMMARY, 1200).Section()));
+            Sections.Insert(Fmtid == APIImports.FMTIDs.FMTID_USERDEFINED ? Sections.Count : 0, new(Fmtid, Section));
+        }
 
         var Data = new MemoryStream();
         var Writer = new BinaryWriter(Data);
