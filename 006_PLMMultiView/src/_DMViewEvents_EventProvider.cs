@@ -52,6 +52,9 @@ namespace PLMMultiView
         {
             lock(this)
             {
+                // The list is null until the first add and after the last remove.
+                if(m_aEventSinkHelpers == null)
+                    return;
                 int count = m_aEventSinkHelpers.Count ;
                 for (int i = 0 ; i < count ; i++)
                 {
@@ -99,6 +102,9 @@ namespace PLMMultiView
         {
             lock(this)
             {
+                // The list is null until the first add and after the last remove.
+                if(m_aEventSinkHelpers == null)
+                    return;
                 int count = m_aEventSinkHelpers.Count ;
                 for (int i = 0 ; i < count ; i++)
                 {

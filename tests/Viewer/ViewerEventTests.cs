@@ -25,5 +25,14 @@ namespace PCDViewer.Tests.Viewer
 
             Assert.Equal("Trueplan.dwg73plan.dwg.rml;1,2,3pcs://a;1,2,3,4,5,6pcs://b;c.txt8,9;", got);
         }
+
+        [Fact]
+        public void MultiViewHandlersRemovedWithNoneSubscribedAreIgnored()
+        {
+            System.Type type = typeof(PLMMultiView.MView).Assembly.GetType("PLMMultiView._DMViewEvents_EventProvider");
+            object provider = System.Activator.CreateInstance(type, new object[] { null });
+            type.GetMethod("remove_NewHyperlinkClicked").Invoke(provider, new object[] { null });
+            type.GetMethod("remove_HyperlinkClicked").Invoke(provider, new object[] { null });
+        }
     }
 }
