@@ -127,12 +127,13 @@ namespace PCSViewerPluginBase
         /// <param name="item"> The <see cref="PCSViewerPlugin"/> object to remove. </param>
 		public void Remove( IPCSViewerPlugin item )	
 		{
-			// The key entry is removed by name before the item leaves the list.
+			// If the item held its name's key entry, the table is rebuilt once the item has left
+			// the list, so a same-named plugin that remains takes the name over.
+			List.Remove( item );
 			if ( item.Name != null && 
                  item.Name != "" && 
-                 Keys.Contains( item.Name ) )
-				Keys.Remove( item.Name );
-			List.Remove( item );
+                 Keys[ item.Name ] == item )
+				UpdateKeys();
 		}	
 
         /// <summary>

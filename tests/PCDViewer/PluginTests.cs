@@ -66,5 +66,26 @@ namespace PCDViewer.Tests.Program
                 PluginManager.Instance.RefreshPlugins();
             }
         }
+
+        class Named : PCSViewerPlugin
+        {
+            public override string Name { get { return "Protokoll"; } }
+            public override string Description { get { return ""; } }
+            public override string Version { get { return ""; } }
+        }
+
+        [Fact]
+        public void ANameIsFoundWhileAPluginOfThatNameRemains()
+        {
+            PluginCollection plugins = new PluginCollection();
+            Named first = new Named(), second = new Named();
+            plugins.Add(first);
+            plugins.Add(second);
+            plugins.Remove(second);
+            Assert.Same(first, plugins["Protokoll"]);
+            plugins.Add(second);
+            plugins.Remove(first);
+            Assert.Same(second, plugins["Protokoll"]);
+        }
     }
 }
