@@ -2806,6 +2806,11 @@ namespace TextOnDemand
 			// The variable name is put in front of the long text, followed by a newline, and saved
 			// at once.
 			richTextbox1.Text = varText + "\n" + richTextbox1.Text;
+            // With no record shown there is nothing to save.
+            if(txtID.Text == "")
+            {
+                return;
+            }
             TextOnDemand txtOnDemand = new TextOnDemand(Convert.ToInt32(txtID.Text));
             txtOnDemand.Bezeichnung = richTextbox1.Text;
             txtOnDemand.TextAutoUpdate(true);

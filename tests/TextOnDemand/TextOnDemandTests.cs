@@ -433,6 +433,13 @@ namespace PCDViewer.Tests.TextModules
             On(vars, "OnDoubleClick", EventArgs.Empty);
             Assert.Equal("[KUNDE]\nSehr geehrte Damen und Herren", Sql("SELECT BEZEICHNUNG FROM CIS_TEXTE WHERE ID = 2"));
 
+            // With no text shown, the name only goes into the long text.
+            F<TabControl>("ultraTabControl1").SelectedIndex = 0;
+            Mouse(Tree, MouseButtons.Left, Middle(Tree.Nodes[1].Bounds));
+            On(Tree, "OnDoubleClick", EventArgs.Empty);
+            On(vars, "OnDoubleClick", EventArgs.Empty);
+            Assert.Equal("[KUNDE]\n", F<RichTextBox>("richTextbox1").Text);
+
             Answer(Yes);
             Click(vars, "Variable löschen");
             Assert.Empty(vars.Items);
