@@ -2426,13 +2426,18 @@ namespace TextOnDemand
         private void trvText_DragOver(object sender, System.Windows.Forms.DragEventArgs e)
         {
             UltraTreeNode oTreeNode;
+            UltraTreeNode oParent;
             System.Drawing.Point oPoint;
 
             // Drag event coordinates are in screen space and must be converted before hit-testing
             // the tree.
             oPoint = this.trvText.PointToClient(new System.Drawing.Point(e.X, e.Y));
             oTreeNode = this.trvText.GetNodeFromPoint(oPoint);
-            if (oTreeNode == null) 
+            // A selected node cannot go into its own subtree, so nothing is dropped below it.
+            oParent = oTreeNode == null ? null : oTreeNode.Parent;
+            while (oParent != null && !oParent.Selected)
+                oParent = oParent.Parent;
+            if (oTreeNode == null || oParent != null) 
             {
                 e.Effect = DragDropEffects.None; //Drop is not allowed at this position
                 this.UltraTree_DropHightLight_DrawFilter.ClearDropHighlight();

@@ -190,6 +190,11 @@ namespace Infragistics.Win.UltraWinTree
 			get { return new TreeNodesCollection( base.Nodes, this ); }
 		}
 
+		public new UltraTreeNode Parent
+		{
+			get { return base.Parent as UltraTreeNode; }
+		}
+
 		public bool IsRootLevelNode
 		{
 			get { return Parent == null; }
@@ -245,7 +250,7 @@ namespace Infragistics.Win.UltraWinTree
 				return;
 			Move( () =>
 			{
-				TreeNodeCollection nodes = node.Parent != null ? node.Parent.Nodes : node.TreeView.Nodes;
+				TreeNodeCollection nodes = node.Parent != null ? ( (TreeNode)node.Parent ).Nodes : node.TreeView.Nodes;
 				nodes.Insert( node.Index + ( position == NodePosition.Next ? 1 : 0 ), this );
 				ShowImage();
 			} );

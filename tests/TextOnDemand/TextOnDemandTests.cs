@@ -368,6 +368,13 @@ namespace PCDViewer.Tests.TextModules
             Assert.Equal(DragDropEffects.Copy, e.Effect);
             over(Tree.Nodes[0], 1, "OnDragDrop");
             Assert.Equal(new[] { "Technik", "Briefe" }, Texts(Tree.Nodes));
+
+            // No node is dropped into the subtree of a dragged node.
+            UltraTreeNode letters = Tree.Nodes[1];
+            Mouse(Tree, MouseButtons.Left, Middle(letters.Bounds));
+            letters.Expanded = true;
+            over(letters.Nodes[0], 1, "OnDragOver");
+            Assert.Equal(DragDropEffects.None, e.Effect);
         }
 
         [Fact]
