@@ -368,6 +368,13 @@ namespace PCDViewer.Tests.TextModules
             Assert.Equal(DragDropEffects.Copy, e.Effect);
             over(Tree.Nodes[0], 1, "OnDragDrop");
             Assert.Equal(new[] { "Technik", "Briefe" }, Texts(Tree.Nodes));
+
+            // No node is dropped into the subtree of a dragged node.
+            UltraTreeNode letters = Tree.Nodes[1];
+            Mouse(Tree, MouseButtons.Left, Middle(letters.Bounds));
+            letters.Expanded = true;
+            over(letters.Nodes[0], 1, "OnDragOver");
+            Assert.Equal(DragDropEffects.None, e.Effect);
         }
 
         [Fact]
@@ -432,6 +439,13 @@ namespace PCDViewer.Tests.TextModules
             vars.Items[0].Selected = true;
             On(vars, "OnDoubleClick", EventArgs.Empty);
             Assert.Equal("[KUNDE]\nSehr geehrte Damen und Herren", Sql("SELECT BEZEICHNUNG FROM CIS_TEXTE WHERE ID = 2"));
+
+            // With no text shown, the name only goes into the long text.
+            F<TabControl>("ultraTabControl1").SelectedIndex = 0;
+            Mouse(Tree, MouseButtons.Left, Middle(Tree.Nodes[1].Bounds));
+            On(Tree, "OnDoubleClick", EventArgs.Empty);
+            On(vars, "OnDoubleClick", EventArgs.Empty);
+            Assert.Equal("[KUNDE]\n", F<RichTextBox>("richTextbox1").Text);
 
             Answer(Yes);
             Click(vars, "Variable löschen");
