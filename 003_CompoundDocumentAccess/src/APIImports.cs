@@ -103,17 +103,25 @@ public partial class APIImports
     }
 
     /// <summary>
-    /// Sixteen bytes in total: a 2-byte type, three reserved shorts and an 8-byte payload, matching
-    /// the native PROPVARIANT header. Strings and vectors keep only pointers in Value, so that
-    /// memory belongs to the property storage and not to this struct.
+    /// A 2-byte type, three reserved shorts and the payload, matching the native PROPVARIANT: 16
+    /// bytes in a 32-bit process and 24 in a 64-bit one. Strings and vectors keep only pointers in
+    /// the payload, so that memory belongs to the property storage and not to this struct.
     /// </summary>
+    [StructLayout(LayoutKind.Explicit)]
     public struct PropVariant
     {
-        public vtTypes Type;
-        public short Reserved1;
-        public short Reserved2;
-        public short Reserved3;
-        public long Value; // overlapped with (if vector then 4 bytes element count and 4 bytes offset to first element)
+        [FieldOffset(0)] public vtTypes Type;
+        [FieldOffset(2)] public short Reserved1;
+        [FieldOffset(4)] public short Reserved2;
+        [FieldOffset(6)] public short Reserved3;
+        [FieldOffset(8)] public long Value; // overlapped with Blob
+        [FieldOffset(8)] public BLOB Blob; // a vector likewise: element count and pointer to the first element
+    }
+
+    public struct BLOB
+    {
+        public int cbSize;
+        public nint pBlobData;
     }
 
     public struct STATPROPSTG
@@ -124,8 +132,10 @@ public partial class APIImports
     }
 
     /// <summary>
-    /// The three times are FILETIME values held as 64-bit integers.
+    /// The three times are FILETIME values held as 64-bit integers, packed to 4 bytes as the
+    /// native FILETIME is, so mtime sits at offset 36.
     /// </summary>
+    [StructLayout(LayoutKind.Sequential, Pack = 4)]
     public struct STATPROPSETSTG
     {
         public Guid fmtid;
@@ -263,8 +273,8 @@ public partial class APIImports
     public static int STGFMT_DOCFILE = 5;
 
     /// <summary>
-    /// The Commit method on IStorage takes these as a plain int, while IPropertyStorage.Commit
-    /// takes them by ref.
+    /// The Commit method on IStorage takes these as a plain int, and IPropertyStorage.Commit
+    /// takes them by value as well.
     /// </summary>
     [Flags]
     public enum STGC : int
@@ -306,9 +316,9 @@ public partial class APIImports
     public interface IPropertySetStorage
     {
         /// <summary>
-        /// Create and Open must stay in the same order as the native vtable. Moving or inserting
-        /// any method in these ComImport interfaces shifts the slots and calls the wrong native
-        /// function.
+        /// Create, Open, Delete and Enum must stay in the same order as the native vtable. Moving or
+        /// inserting any method in these ComImport interfaces shifts the slots and calls the wrong
+        /// native function.
         /// </summary>
         uint Create(
             [MarshalAs(UnmanagedType.Struct)] ref Guid rfmtid,
@@ -327,6 +337,8 @@ public partial class APIImports
             uint  grfMode,
             out IPropertyStorage propertyStorage
         );
+
+        void Delete([MarshalAs(UnmanagedType.Struct)] ref Guid rfmtid);
 
         void Enum(ref IEnumSTATPROPSETSTG ppenum);
     }
@@ -404,7 +416,7 @@ public partial class APIImports
         // [IN] STGC_DANGEROUSLYCOMMITMERELYTODISKCACHE (4) - with debugging purposes only
 
         void Commit(
-            ref STGC grfCommitFlags
+            STGC grfCommitFlags
         );
 
         void Revert();
@@ -434,7 +446,7 @@ public partial class APIImports
     /// </summary>
     [
         ComImport,
-        Guid("0000013A-0000-0000-C000-000000000046"),
+        Guid("0000013B-0000-0000-C000-000000000046"),
         InterfaceType(ComInterfaceType.InterfaceIsIUnknown)
     ]
     public interface IEnumSTATPROPSETSTG

@@ -7,8 +7,9 @@
 // A set is read when it is opened and written to the file by Create and Commit. ReadMultiple and
 // WriteMultiple take property ids and the types VT_EMPTY, VT_I2, VT_I4, VT_BOOL, VT_FILETIME,
 // VT_LPSTR and VT_LPWSTR; values of other types and the names dictionary are written back as they
-// were read. Names, times, class ids, Revert, Skip and Clone answer E_NOTIMPL. With no COM between
-// caller and stand-in, a member without PreserveSig throws its failure as the interop would.
+// were read. Deleting a set, names, times, class ids, Revert, Skip and Clone answer E_NOTIMPL. With
+// no COM between caller and stand-in, a member without PreserveSig throws its failure as the
+// interop would.
 // Releasing the property set storage with Marshal.ReleaseComObject (see Marshal.cs) closes the
 // file; a caller outside the part has no COM release, so there the file is closed when the
 // caller's objects are collected or the process ends.
@@ -125,6 +126,8 @@ internal class Ole32PropertySetStorage : APIImports.IPropertySetStorage
         propertyStorage = new Ole32PropertyStorage(this, Fmtid, Section);
         return 0;
     }
+
+    public void Delete(ref Guid rfmtid) => throw new NotImplementedException();
 
     public void Enum(ref APIImports.IEnumSTATPROPSETSTG ppenum)
     {
@@ -268,7 +271,7 @@ internal class Ole32PropertyStorage : APIImports.IPropertyStorage
     public void SetTimes(ref long pctime, ref long patime, ref long pmtime) => throw new NotImplementedException();
     public void SetClass(ref Guid clsid) => throw new NotImplementedException();
 
-    public void Commit(ref APIImports.STGC grfCommitFlags) => m_Sets.Write(m_Fmtid, Section());
+    public void Commit(APIImports.STGC grfCommitFlags) => m_Sets.Write(m_Fmtid, Section());
 
     /// <summary>
     /// As on Windows, the dictionary (0), the code page (1) and the other special ids are not listed.

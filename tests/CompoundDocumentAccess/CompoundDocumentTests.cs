@@ -86,8 +86,7 @@ namespace PCDViewer.Tests.CompoundDocumentAccess
                 new APIImports.PropVariant { Type = APIImports.vtTypes.VT_I4, Value = 7 }
             }, 2));
             Marshal.FreeCoTaskMem(title);
-            APIImports.STGC flags = APIImports.STGC.STGC_DEFAULT;
-            set.Commit(ref flags);
+            set.Commit(APIImports.STGC.STGC_DEFAULT);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -222,6 +221,14 @@ namespace PCDViewer.Tests.CompoundDocumentAccess
             Assert.Equal(big, File.ReadAllBytes(Path.Combine(output, "F", "F")));
             doc.ReleaseDocument();
             Assert.True(new FileInfo(Pcs).Length < before);
+        }
+
+        [Fact]
+        public void PropertySetStructsHaveTheNativeLayout()
+        {
+            Assert.Equal(8 + 2 * IntPtr.Size, Marshal.SizeOf(typeof(APIImports.PropVariant)));
+            Assert.Equal(36, (int)Marshal.OffsetOf(typeof(APIImports.STATPROPSETSTG), "mtime"));
+            Assert.Equal(64, Marshal.SizeOf(typeof(APIImports.STATPROPSETSTG)));
         }
     }
 }
