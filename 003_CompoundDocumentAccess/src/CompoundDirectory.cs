@@ -172,7 +172,7 @@ namespace CompoundDocumentAccess
 			{
 				return;
 			}
-			string CompoundName = System.IO.Path.GetFileName(Path);
+			string CompoundName = System.IO.Path.GetFileName(Path.TrimEnd(new char[] {'\\', '/'}));
 			APIImports.IStorage myStorage = Storage;
 			APIImports.IStorage myNewStorage;
 			myStorage.CreateStorage(CompoundName, m_AccessMode, 0, 0, out myNewStorage);
@@ -322,6 +322,7 @@ namespace CompoundDocumentAccess
 		#region Disposable
 		public void Dispose()
 		{
+			Directories.ReleaseAllObjects();
 			Marshal.ReleaseComObject(m_myStorage);
 		}
 		#endregion

@@ -29,12 +29,15 @@ namespace CompoundDocumentAccess
 		}
 
 		/// <summary>
-		/// Leaves m_Read and m_Write false, so m_AccessMode stays 0 and the file is opened with the
-		/// flags derived from two false values.
+		/// Opens the file for reading and writing with exclusive sharing, as the parameterless
+		/// constructor sets it up.
 		/// </summary>
 		public CompoundDocument(string Path)
 		{
 			m_DocumentPath = Path;
+			m_Read = true;
+			m_Write = true;
+			UpdateAccessMode();
 			LoadCompoundDocument();
 		}
 
@@ -204,9 +207,9 @@ namespace CompoundDocumentAccess
 			{
 				return;
 			}
-			// A path ending in a backslash yields an empty last segment, so the storage would be
-			// created with an empty name.
-			string CompoundName = System.IO.Path.GetFileName(Path);
+			// Trailing separators are dropped first, as they would leave an empty last segment and
+			// so an empty storage name.
+			string CompoundName = System.IO.Path.GetFileName(Path.TrimEnd(new char[] {'\\', '/'}));
 			APIImports.IStorage myStorage = Document;
 			APIImports.IStorage myNewStorage;
 			// The new storage is released at once so the CompoundDirectory below can reopen it by

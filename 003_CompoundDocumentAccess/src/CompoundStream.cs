@@ -258,7 +258,10 @@ namespace CompoundDocumentAccess
 		
 		public void Dispose()
 		{
-			Marshal.ReleaseComObject(this.m_myStream);
+			if (this.m_myStream != null)
+			{
+				Marshal.ReleaseComObject(this.m_myStream);
+			}
 		}
 	}
 }

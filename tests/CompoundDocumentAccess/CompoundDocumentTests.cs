@@ -41,6 +41,13 @@ namespace PCDViewer.Tests.CompoundDocumentAccess
             doc = Open();
             Assert.Equal("abc", doc.Streams["GUID"].GetContentString(Encoding.UTF8));
             doc.ReleaseDocument();
+
+            // A document opened by its path alone reads, writes and holds the file exclusively.
+            doc = new CompoundDocument(Pcs);
+            Add(doc, "Topic", "x");
+            Assert.ThrowsAny<Exception>(() => Open());
+            Assert.Equal("abc", doc.Streams["GUID"].GetContentString(Encoding.UTF8));
+            doc.ReleaseDocument();
         }
 
         [Fact]
@@ -139,6 +146,7 @@ namespace PCDViewer.Tests.CompoundDocumentAccess
             doc.ReleaseDocument();
 
             doc = Open();
+            doc.Streams["Text_2"].Dispose();
             CompoundStream text = doc.Streams["Text"];
             CompoundStream file = doc.Directories["Dir"].Streams["big.bin"];
             Assert.Equal("Grüße", text.GetContentString(Encoding.UTF8));
@@ -173,7 +181,8 @@ namespace PCDViewer.Tests.CompoundDocumentAccess
             doc.Directories["A"].AddDirectory(ref name);
             name = "f";
             doc.Directories["A"].Directories["B"].AddFile(ref name, "1");
-            doc.AddDirectoryFromFileSystem(Path.Combine(dir, "tree"));
+            doc.AddDirectoryFromFileSystem(Path.Combine(dir, "tree") + Path.DirectorySeparatorChar);
+            doc.Directories["A"].AddDirectoryFromFileSystem(Path.Combine(dir, "tree", "sub") + Path.DirectorySeparatorChar);
             Add(doc, "old", "x");
             Add(doc, "gone", "y");
             name = "Empty";
@@ -184,6 +193,7 @@ namespace PCDViewer.Tests.CompoundDocumentAccess
             Assert.Equal("1", doc.Directories["A"].Directories["B"].Streams["f"].ContentString);
             Assert.Equal("A", doc.Directories["tree"].Streams["a.txt"].ContentString);
             Assert.Equal("B", doc.Directories["tree"].Directories["sub"].Streams["b.txt"].ContentString);
+            Assert.Equal("B", doc.Directories["A"].Directories["sub"].Streams["b.txt"].ContentString);
             doc.Streams["old"].Name = "new";
             doc.Directories["tree"].Name = "baum";
             doc.Streams.Remove(doc.Streams["gone"]);
