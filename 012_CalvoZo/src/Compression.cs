@@ -19,11 +19,11 @@ namespace CalvoZo
                                         CompressionMode mode)
         {
             // The caller's source position is restored at the end, and the destination is always
-            // left rewound to 0.
+            // cut to the data written and left rewound to 0.
             long position = source.Position;
 
-            // The whole source is read into one buffer sized to source.Length, so the source must
-            // be seekable and fit in memory.
+            // The buffer is sized to source.Length, so the source must be seekable; to compress,
+            // the whole source is read into it and must fit in memory.
             byte[] buffer = new byte[source.Length];
 
             source.Position = 0;
@@ -31,27 +31,26 @@ namespace CalvoZo
 
             if (mode == CompressionMode.Compress)
             {
-                GZipStream gz = new GZipStream(destination, mode);
+                GZipStream gz = new GZipStream(destination, mode, true);
                
 
                 source.Read(buffer, 0, buffer.Length);
                 gz.Write(buffer, 0, buffer.Length);
 
-                // Flush pushes the compressed data into the destination before its position is
-                // reset.
-                gz.Flush(); 
+                // Close writes the final block and the gzip trailer into the destination, which
+                // stays open, before its position is reset.
+                gz.Close(); 
             }
             else
             {
                 GZipStream gz = new GZipStream(source, mode);
 
-                // The number of bytes read goes to the console, but the full buffer length is
-                // written to the destination regardless.
-                Console.WriteLine(gz.Read(buffer,0,buffer.Length));
-
-                destination.Write(buffer, 0, buffer.Length);
+                // The data is read to its end, whatever its size against the compressed length,
+                // and only the bytes read are written.
+                gz.CopyTo(destination);
             }
             source.Position = position;
+            destination.SetLength(destination.Position);
             destination.Position = 0;
         }
 

@@ -1,7 +1,10 @@
 using System;
 using System.IO;
+using System.IO.Compression;
+using System.Linq;
 using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
+using System.Text;
 using CalvoZo;
 using CalvoZo.Serialization;
 using Xunit;
@@ -76,6 +79,48 @@ namespace PCDViewer.Tests.CalvoZo
             SerializationInfo info = new SerializationInfo(typeof(Kunde), new FormatterConverter());
             Tools.GetObjectData(info, new Kunde("x", 1));
             Assert.Throws<SerializationTypeMismatchException>(() => Tools.FillObject(new Kontakt(), info));
+        }
+
+        // Compression is internal to CalvoZo.
+        static void Gzip(string method, params object[] args)
+        {
+            typeof(General).Assembly.GetType("CalvoZo.Compression").GetMethod(method, args.Select(a => a.GetType() == typeof(string) ? typeof(string) : typeof(Stream)).ToArray()).Invoke(null, args);
+        }
+
+        [Fact]
+        public void CompressionWritesAndReadsPlainGzip()
+        {
+            foreach (string text in new[] { "Hallo", string.Concat(Enumerable.Repeat("Grüße aus Köln. ", 100)) })
+            {
+                byte[] data = Encoding.UTF8.GetBytes(text);
+                MemoryStream packed = new MemoryStream(), unpacked = new MemoryStream();
+                Gzip("Compress", new MemoryStream(data), packed);
+                MemoryStream check = new MemoryStream();
+                new GZipStream(packed, CompressionMode.Decompress, true).CopyTo(check);
+                Assert.Equal(data, check.ToArray());
+                Gzip("Decompress", packed, unpacked);
+                Assert.Equal(data, unpacked.ToArray());
+            }
+        }
+
+        [Fact]
+        public void CompressionReplacesALongerDestinationFile()
+        {
+            string src = Path.GetTempFileName(), dest = Path.GetTempFileName();
+            try
+            {
+                File.WriteAllText(src, "Hallo");
+                File.WriteAllText(dest, new string('x', 5000));
+                Gzip("Compress", src, dest);
+                File.WriteAllText(src, new string('x', 5000));
+                Gzip("Decompress", dest, src);
+                Assert.Equal("Hallo", File.ReadAllText(src));
+            }
+            finally
+            {
+                File.Delete(src);
+                File.Delete(dest);
+            }
         }
     }
 }
