@@ -216,8 +216,13 @@ namespace CalvoZo.Database.MSSQL.ORMapper
 
                     foreach (string key in sqlCommandByTableAndCon[conString].Keys)
                     {
-                        fullCommandTxt.AppendLine(sqlCommandByTableAndCon[conString][key] + ";");
+                        // A table that no column is read from (no members, or keys only) is left out,
+                        // and so is a connection with nothing to read.
+                        if (!sqlCommandByTableAndCon[conString][key].StartsWith("SELECT {Fields}"))
+                            fullCommandTxt.AppendLine(sqlCommandByTableAndCon[conString][key] + ";");
                     }
+                    if (fullCommandTxt.Length == 0)
+                        continue;
 
                     // Leftover placeholders are removed, so ", {Fields}" disappears after the last
                     // appended column.
@@ -228,7 +233,8 @@ namespace CalvoZo.Database.MSSQL.ORMapper
                     using (SqlCommand ocmd = new SqlCommand(fullCommandTxt.ToString(), ocon))
                     {
                         // Every key parameter collected above is attached to each connection's
-                        // command.
+                        // command, and released again below, as a parameter belongs to one
+                        // command at a time.
                         ocmd.Parameters.AddRange(oSqlParameters.ToArray());
 
                         ocon.Open();
@@ -257,6 +263,7 @@ namespace CalvoZo.Database.MSSQL.ORMapper
                             }
                             while (odr.NextResult());
                         } // odr CLOSE
+                        ocmd.Parameters.Clear();
                     }  // ocmd CLOSE
                 } // ocon CLOSE
             }
