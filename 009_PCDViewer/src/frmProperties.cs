@@ -469,11 +469,14 @@ namespace PCDViewer
 			for (i=0;i<this.lvProps.Columns.Count;i++) 
 			{
 				if ( 
-					this.MousePos.X > LeftAccumulator &&
+					this.MousePos.X >= LeftAccumulator &&
 					this.MousePos.X < LeftAccumulator + this.lvProps.Columns[i].Width
 					) break;
 				LeftAccumulator += this.lvProps.Columns[i].Width;
 			}
+
+			// no column under the mouse
+			if (i == this.lvProps.Columns.Count) return;
 
 			this.m_ActiveColumn = i;
 

@@ -105,6 +105,12 @@ namespace PCDViewer.Tests.Program
             Ui.SelectFiles(viewer, "plan.txt", "b.txt");
             ListView list = Ui.Get<ListView>(props, "lvProps");
             list.Items[0].Selected = true;
+            foreach (int x in new[] { 500, 128 })  // right of the last column nothing is edited, on the border of Name and Wert the value
+            {
+                Ui.Call(props, "lvProps_MouseDown", list, new MouseEventArgs(MouseButtons.Left, 1, x, 5, 0));
+                Ui.Call(props, "lvProps_DoubleClick", list, System.EventArgs.Empty);
+                Assert.Equal(x == 128, Ui.Get<TextBox>(props, "m_txtInput").Visible);
+            }
             Ui.Call(props, "lvProps_MouseDown", list, new MouseEventArgs(MouseButtons.Left, 1, 150, 5, 0));
             Ui.Call(props, "lvProps_DoubleClick", list, System.EventArgs.Empty);
             Ui.Get<TextBox>(props, "m_txtInput").Text = "4712";
