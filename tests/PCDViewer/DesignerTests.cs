@@ -16,6 +16,7 @@ namespace PCDViewer.Tests.Program
             try
             {
                 Registry.CurrentUser.CreateSubKey(@"Software\classes").Close();  // present on every Windows
+                Registry.CurrentUser.DeleteSubKeyTree(@"Software\classes\folder", false);  // a profile without the folder key
                 frmMain main = Ui.Start();
                 Assert.Equal("Planet Compound Document Designer", main.Text);
                 Assert.Contains("-create", (string)Registry.CurrentUser.OpenSubKey(@"Software\classes\folder\shell\Createpcs\command").GetValue(""));
@@ -27,9 +28,11 @@ namespace PCDViewer.Tests.Program
                 Assert.Equal(new object[] { "UserCreatedFile", true, true }, new object[] { doc.Topic, doc.IsBlankFile, doc.CustomProperties["UserCreated"].Value });
 
                 string template = Ui.Document(Dir, "vorlage.pcs", true), fromFile = Path.Combine(Dir, "datei.pcs"), fromWindow = Path.Combine(Dir, "fenster.pcs");
-                Ui.Answer(() => Ui.Menu(main, "Datei", "Neu...", "Aus Vorlage...", "Datei"), Ui.File(template), Ui.File(fromFile));
+                foreach (string target in new[] { fromFile, fromWindow })
+                    File.WriteAllText(target, "alt");  // replaced after the prompt
+                Ui.Answer(() => Ui.Menu(main, "Datei", "Neu...", "Aus Vorlage...", "Datei"), Ui.File(template), Ui.File(fromFile), Ui.Press(DialogResult.OK));
                 Assert.Equal(fromFile, Ui.Active(main).Text);
-                Ui.Answer(() => Ui.Menu(main, "Datei", "Neu...", "Aus Vorlage...", "Fenster"), Ui.File(fromWindow));
+                Ui.Answer(() => Ui.Menu(main, "Datei", "Neu...", "Aus Vorlage...", "Fenster"), Ui.File(fromWindow), Ui.Press(DialogResult.OK));
                 Assert.Equal(fromWindow, Ui.Active(main).Text);
                 Assert.NotNull(Ui.Active(main).Document.Directories["Pläne"].Files["plan.txt"]);
                 Assert.Contains(main.MdiChildren, f => f.Text == fromFile);
@@ -55,6 +58,7 @@ namespace PCDViewer.Tests.Program
             finally
             {
                 Global.DesignerMode = false;
+                Registry.CurrentUser.DeleteSubKeyTree(@"Software\classes\folder", false);
             }
         }
     }

@@ -15,13 +15,14 @@ namespace PCDViewer.Tests.Program
             frmMain main = Ui.Start(Ui.Document(Dir, "a.pcs", true, true));
             ExportDocument doc = Ui.Active(main).Document;
             CustomerMemberCollection receivers = (CustomerMemberCollection)doc.CustomProperties["Receivers"].Value;
+            receivers[1].password = "geheim";  // two receivers share a password
             Assert.Equal(new[] { "Das eingegebene Passwort ist falsch." },
                 Ui.Answer(() => Ui.Menu(main, "Optionen", "Geprüft"), Ui.Login("aberg", "pass"), Ui.Press(DialogResult.OK), Ui.Login("aberg", "geheim")));
             Assert.True(receivers[0].HasChecked);
             Assert.False((bool)doc.CustomProperties["CheckDone"].Value);
-            Ui.Answer(() => Ui.Menu(main, "Optionen", "Geprüft"), Ui.Login("mmuster", "pass"));
+            Ui.Answer(() => Ui.Menu(main, "Optionen", "Geprüft"), Ui.Login("mmuster", "geheim"));
             Assert.True((bool)doc.CustomProperties["CheckDone"].Value);
-            Ui.Answer(() => Ui.Menu(main, "Optionen", "Genehmigt"), Ui.Login("mmuster", "pass"));
+            Ui.Answer(() => Ui.Menu(main, "Optionen", "Genehmigt"), Ui.Login("mmuster", "geheim"));
             Assert.Equal(new[] { false, true }, new[] { receivers[0].HasPermited, receivers[1].HasPermited });
             Assert.False((bool)doc.CustomProperties["PermissionDone"].Value);
 
