@@ -54,7 +54,8 @@ namespace CalvoZo.Graph
         {
             // In the designer the control paints nothing.
             if(!DesignMode)
-                this.CreateGraphics().DrawImage(DrawBackground(), 0, 0);
+                using (Image image = DrawBackground())
+                    e.Graphics.DrawImage(image, 0, 0);
         }
 
         /// <summary>
@@ -76,17 +77,19 @@ namespace CalvoZo.Graph
                 int Value_Height = this.Font.Height + 5;
 
                 Pen p = new Pen(this.ForeColor, 2);
+                SolidBrush b = new SolidBrush(this.ForeColor);
                 try
                 {
                     g.DrawLine(p, new Point(Value_Width, 0), new Point(Value_Width, this.Height - Value_Height));
                     g.DrawLine(p, new Point(Value_Width, this.Height - Value_Height),new Point(this.Width, this.Height - Value_Height));
 
-                    g.DrawString("" + this.m_MaxValue, this.Font, new SolidBrush(this.ForeColor), 0, 0);
-                    g.DrawString("" + this.m_MinValue, this.Font, new SolidBrush(this.ForeColor), 0, this.Height - Value_Height);
+                    g.DrawString("" + this.m_MaxValue, this.Font, b, 0, 0);
+                    g.DrawString("" + this.m_MinValue, this.Font, b, 0, this.Height - Value_Height);
                 }
                 finally
                 {
                     p.Dispose();
+                    b.Dispose();
                 } 
             }
             return bmp;
