@@ -49,9 +49,24 @@ namespace PCDViewer.Tests.CalvoZo
             Assert.Equal(Color.Red.ToArgb(), b.GetPixel(4, 0).ToArgb());
 
             b.DrawLine(Color.Blue, 4, 4, 0, 2);
-            foreach (Point p in new[] { new Point(4, 4), new Point(3, 3), new Point(2, 2), new Point(1, 2) })
+            foreach (Point p in new[] { new Point(4, 4), new Point(3, 3), new Point(2, 2), new Point(1, 2), new Point(0, 2) })
                 Assert.Equal(Color.Blue.ToArgb(), b.Bitmap.GetPixel(p.X, p.Y).ToArgb());
-            Assert.Equal(Color.Black.ToArgb(), b.Bitmap.GetPixel(0, 2).ToArgb());
+        }
+
+        [Fact]
+        public void WaterCrestsSpreadAndDisplaceThePicture()
+        {
+            Bitmap source = new Bitmap(9, 9);
+            for (int x = 0; x < 9; x++)
+                for (int y = 0; y < 9; y++)
+                    source.SetPixel(x, y, Color.FromArgb(x * 20, y * 20, 0));
+            System.Type t = typeof(AutoLockBitmap).Assembly.GetType("CalvoZo.Graphical.WaterBase");
+            object water = System.Activator.CreateInstance(t, source, (short)4);
+            t.GetMethod("PutDrop").Invoke(water, new object[] { 4, 4, (short)4 });
+            t.GetMethod("UpdateWavemap").Invoke(water, null);
+            Bitmap b = (Bitmap)t.GetMethod("RenderToBitmap").Invoke(water, null);
+            // The crest of 2 around the drop moves pixel (4,5) two to the right and two down.
+            Assert.Equal(source.GetPixel(6, 7).ToArgb(), b.GetPixel(4, 5).ToArgb());
         }
     }
 }

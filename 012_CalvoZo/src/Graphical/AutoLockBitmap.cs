@@ -100,8 +100,9 @@ namespace CalvoZo.Graphical
 					B = ptr[(0) * width + 0];
 					G = ptr[(0) * width + 1];
 					R = ptr[(0) * width + 2];
-					// 24bpp pixels have no alpha byte, so they are opaque.
-					if (width > 3)
+					// 24bpp pixels have no alpha byte and the fourth byte of 32bpp RGB is unused, so
+					// both are opaque.
+					if (width > 3 && Bitmap.PixelFormat != PixelFormat.Format32bppRgb)
 						A = ptr[(0) * width + 3];
 					else
 						A = 255;
@@ -192,13 +193,14 @@ namespace CalvoZo.Graphical
 		{
 			int sx = x1;
 			int sy = y1;
-			// The end point itself is never drawn. E.g. (0,0) to (3,1) sets (0,0), (1,1), (2,1).
+			// Both ends are drawn. E.g. (0,0) to (3,1) sets (0,0), (1,1), (2,1), (3,1).
 			while ((sx != x2) || (sy != y2))
 			{
 				SetPixel(sx, sy, DrawColor);
 				sx += System.Math.Sign(x2 - sx);
 				sy += System.Math.Sign(y2 - sy);
 			}
+			SetPixel(x2, y2, DrawColor);
 		}
 	}
 }

@@ -75,9 +75,6 @@ namespace CalvoZo.Graphical
 					if(m_WaveMap[m_NW, x, y] != 0)
 						new_height -= (short)(new_height / m_Damping);
 
-					if(new_height > 0)
-						new_height = 0;
-
 					m_WaveMap[m_NW, x, y] = new_height;
 				}
 			}
