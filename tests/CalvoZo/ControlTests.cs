@@ -183,6 +183,16 @@ namespace PCDViewer.Tests.CalvoZo
         }
 
         [Fact]
+        public void GraphPaintsItsAxesIntoThePaintGraphics()
+        {
+            Control g = (Control)Activator.CreateInstance(typeof(WindowEffects).Assembly.GetType("CalvoZo.Graph.ucGraph"));
+            g.Size = new Size(100, 80);
+            g.ForeColor = Color.Lime;
+            using (Show(g))
+                Assert.True(Count(Draw(g), Color.Lime) > 100);
+        }
+
+        [Fact]
         public void AnalogClockDrawsTheHourHand()
         {
             ucAnalogClock c = new ucAnalogClock { Size = new Size(101, 101), HandHoursColor = Color.Lime };
@@ -280,6 +290,22 @@ namespace PCDViewer.Tests.CalvoZo
                     Assert.True(bounds.Width < 30 || bounds.Height < 30, effect.Method.Name + " " + bounds);
                 }
             }
+        }
+
+        [Fact]
+        public void WindowEffectsEndWhenAPixelTakesLongerThanAPass()
+        {
+            // 100 ms a pixel: a 4 px window takes about 0.3 s per effect.
+            bool done = false;
+            System.Threading.Thread t = new System.Threading.Thread(() =>
+            {
+                using (Form f = new Form { FormBorderStyle = FormBorderStyle.None, Size = new Size(4, 4) })
+                    foreach (Action<Form, int> effect in new Action<Form, int>[] { WindowEffects.ShrinkElliptic, WindowEffects.ShrinkCubic, WindowEffects.ShrinkHorizontal, WindowEffects.ShrinkVertical })
+                        effect(f, 1000000);
+                done = true;
+            }) { IsBackground = true };
+            t.Start();
+            Assert.True(t.Join(10000) && done);
         }
     }
 }
