@@ -96,7 +96,7 @@ CREATE TABLE CIS_TEXT_VARIABLES (
 	ID int NOT NULL PRIMARY KEY, VARIABLE_NAME varchar(100) NULL, TABLE_NAME varchar(100) NULL, FIELD_NAME varchar(100) NULL);
 
 -- Seed rows: the "no country" rows that new customers get (0 and -1), and the first customer,
--- whose number the next customer number counts on.
+-- the Mandant.
 INSERT INTO CIS_COUNTRY (ID, COUNTRY_DE) VALUES (0, '');
 INSERT INTO CIS_COUNTRY (ID, COUNTRY_DE) VALUES (-1, '');
 INSERT INTO CIS_CUSTOMER (ID, CUSTOMER_NO, INT_NO, COUNTRY_ID, TYPE_ID, NAME, FLAG_MANDANT) VALUES (1, 1, 1, 0, 0, 'Mandant', 1);

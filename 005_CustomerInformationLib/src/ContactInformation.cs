@@ -15,8 +15,8 @@ namespace CustomerInformationLib
     {
         #region private fields
 		/// <summary>
-		/// Not serialized. After deserialization this field is null, because field initializers do
-		/// not run then.
+		/// Not serialized. Field initializers do not run on deserialization, so OnDeserialized
+		/// sets it again.
 		/// </summary>
 		[NonSerialized()]
 		Connector CTlz = new Connector();
@@ -31,6 +31,15 @@ namespace CustomerInformationLib
         #endregion
 
 		string conName;
+		/// <summary>
+		/// Deserialization leaves the not serialized Connector null; a new one is made here.
+		/// </summary>
+		[System.Runtime.Serialization.OnDeserialized()]
+		private void OnDeserialized(System.Runtime.Serialization.StreamingContext context)
+		{
+			CTlz = new Connector();
+		}
+
 		public ContactInformation()
 		{
 			_AutoUpdate = false;
@@ -228,15 +237,13 @@ namespace CustomerInformationLib
 						"FROM CIS_CUSTOMER_MEMBER WHERE ID = " + CustomerMemberID + ";";
 			//CONNECTION ÖFFNEN UND ABFRAGEN
 			SqlCommand cmd = new SqlCommand(sql, new SqlConnection(CTlz.ConnStringSQL(conName)));
-			// If the connection cannot be opened, the method returns silently and the fields stay
-			// unchanged.
 			try
 			{
 				cmd.Connection.Open();
 			}
 			catch (Exception)
 			{
-				return;
+				throw;
 			}
 			SqlDataReader dr = cmd.ExecuteReader();
 			if (dr.HasRows)
@@ -338,8 +345,7 @@ namespace CustomerInformationLib
 
 		#region public methods
 		/// <summary>
-		/// Writes five columns. PHONE_PRIVATE is not in this statement, so it reaches the database
-		/// only through the PhonePrivate setter with autoUpdate on. Null fields are written as "".
+		/// Writes the six contact columns. Null fields are written as "".
 		/// </summary>
 		public void SaveCustomerMemberContactInfos()
 		{
@@ -348,6 +354,7 @@ namespace CustomerInformationLib
 							", MOBILE = @mobile" +
 							", PHONE = @phone" +
 							", INTERNET = @internet" +
+							", PHONE_PRIVATE = @phoneprivate" +
 							" WHERE ID = " + _CustomerMemberID;
 			SqlCommand cmd = new SqlCommand(sql, new SqlConnection(CTlz.ConnStringSQL(conName)));
 			cmd.Parameters.AddWithValue("@email", _Email ?? "");
@@ -355,6 +362,7 @@ namespace CustomerInformationLib
 			cmd.Parameters.AddWithValue("@mobile", _Mobile ?? "");
 			cmd.Parameters.AddWithValue("@phone", _Phone ?? "");
 			cmd.Parameters.AddWithValue("@internet", _WebSite ?? "");
+			cmd.Parameters.AddWithValue("@phoneprivate", _PhonePrivate ?? "");
 			cmd.Connection.Open();
 			cmd.ExecuteNonQuery();
 			cmd.Connection.Close();

@@ -19,8 +19,7 @@ namespace CustomerInformationLib
 	public class Customer
 	{
 		/// <summary>
-		/// Marked NonSerialized, so a deserialized Customer has no Connector, and every database
-		/// call that uses this field fails until one is assigned again.
+		/// Marked NonSerialized; OnDeserialized gives a deserialized Customer a new one.
 		/// </summary>
 		[NonSerialized()]
 		private Connector CTlz = new Connector();
@@ -51,6 +50,15 @@ namespace CustomerInformationLib
 		#endregion
 
 		#region Konstruktoren
+		/// <summary>
+		/// Deserialization leaves the not serialized Connector null; a new one is made here.
+		/// </summary>
+		[System.Runtime.Serialization.OnDeserialized()]
+		private void OnDeserialized(System.Runtime.Serialization.StreamingContext context)
+		{
+			CTlz = new Connector();
+		}
+
 		public Customer()
 		{
 			_ActionHistory = "";
@@ -215,7 +223,6 @@ namespace CustomerInformationLib
 		#region StandardSystemID
 		/// <summary>
 		/// With autoUpdate on, the value is written straight to STANDARD_PROJECT_ID.
-		/// SaveCustomerMainInfos does not write this column.
 		/// </summary>
 		public int standardSystemID
 		{
@@ -578,10 +585,6 @@ namespace CustomerInformationLib
 		#endregion
 
 		#region ShortName
-		/// <summary>
-		/// SaveCustomerMainInfos does not write SHORT_NAME, so this value reaches the database only
-		/// through autoUpdate.
-		/// </summary>
 		[Category("Allgemeine Informationen"),
 		Description("")]
 		public string ShortName
@@ -745,13 +748,13 @@ namespace CustomerInformationLib
 					if (autoUpdate)
 					{
 						this._Country = value;
-						this._CountryID = GetData.GetCountryID(this._Country);
+						this._CountryID = GetData.GetCountryID(this._Country, conName);
 						this.updateValues("CountryID", _CountryID);
 					}
 					else
 					{
 						this._Country = value;
-						this._CountryID = GetData.GetCountryID(this._Country);
+						this._CountryID = GetData.GetCountryID(this._Country, conName);
 					}
 				}
 			}
@@ -774,13 +777,13 @@ namespace CustomerInformationLib
 					if (autoUpdate)
 					{
 						this._CountryID = value;
-						this._Country = GetData.GetCountryName(this._CountryID);
+						this._Country = GetData.GetCountryName(this._CountryID, conName);
 						this.updateValues("CountryID", _CountryID);
 					}
 					else
 					{
 						this._CountryID = value;
-						this._Country = GetData.GetCountryName(_CountryID);
+						this._Country = GetData.GetCountryName(_CountryID, conName);
 					}
 				}
 			}
@@ -1148,6 +1151,8 @@ namespace CustomerInformationLib
 				", CATCHWORD = @Catchword" +
 				", FLAG_MANDANT = " + MandantFlag +
 				", FLAG_MAINTENANCE = " + CreditorFlag +
+				", SHORT_NAME = @ShortName" +
+				", STANDARD_PROJECT_ID = " + _StandardSystemID +
 				" WHERE ID = " + _ID;
 
 			SqlCommand myCommand = new SqlCommand(_SQLstring, new SqlConnection(CTlz.ConnStringSQL(conName)));
@@ -1166,6 +1171,7 @@ namespace CustomerInformationLib
 			myCommand.Parameters.AddWithValue("@Notice", SqlText(_Notice));
 			myCommand.Parameters.AddWithValue("@ActionHistory", SqlText(_ActionHistory));
 			myCommand.Parameters.AddWithValue("@Catchword", SqlText(_Catchword));
+			myCommand.Parameters.AddWithValue("@ShortName", SqlText(_ShortName));
 			//Verbindung öffnen.
 			myCommand.Connection.Open();
 			myCommand.ExecuteNonQuery();
@@ -1197,7 +1203,8 @@ namespace CustomerInformationLib
 			{
 				while (myReader.Read())
 				{
-					CustomerNO = Convert.ToInt32(myReader["MaxNo"]);
+					if (!myReader.IsDBNull(0))
+						CustomerNO = Convert.ToInt32(myReader["MaxNo"]);
 				}
 			}
 			myCommand.Connection.Close();
@@ -1211,12 +1218,13 @@ namespace CustomerInformationLib
 				NextCustomerID = 1;
 
 			// New rows always start with country 0, type 2, creditor and debitor 0, all flags 0,
-			// and today's short date as text. UP_EDITOR_ID is the editor's ID.
+			// and today's date. UP_EDITOR_ID is the editor's ID.
 			SQLstring = "INSERT INTO CIS_CUSTOMER (ID, CUSTOMER_NO, INT_NO, COUNTRY_ID, TYPE_ID, CREDITOR_NO, DEBITOR_NO, PO_ZIP, ZIP, INTERNET,  PHONE, FAX, NOTICE, ENTRY_DATE, EDITOR, FLAG_PROVIDER, FLAG_MAINTENANCE, FLAG_OWNER, FLAG_SUPPLIER, FLAG_MANUFACTURER, UP_EDITOR_ID,FLAG_MANDANT) VALUES (" +
-				NextCustomerID + ", " + CustomerNO + ", " + CustomerNO + ", 0, 2,0,0,'','','','','','Kundenerfassung','" + DateTime.Now.ToShortDateString() + "', @Editor, 0,0,0,0,0, " + editor.ID + ", 0)";
+				NextCustomerID + ", " + CustomerNO + ", " + CustomerNO + ", 0, 2,0,0,'','','','','','Kundenerfassung', @EntryDate, @Editor, 0,0,0,0,0, " + editor.ID + ", 0)";
 
 			myCommand = new SqlCommand(SQLstring, new SqlConnection(CTlz.ConnStringSQL("CIS")));
 			myCommand.Parameters.AddWithValue("@Editor", SqlText(editor.Surname));
+			myCommand.Parameters.AddWithValue("@EntryDate", DateTime.Now.Date);
 			//Verbindung öffnen.
 			myCommand.Connection.Open();
 			myCommand.ExecuteNonQuery();
@@ -1321,7 +1329,8 @@ namespace CustomerInformationLib
 			{
 				while (myReader.Read())
 				{
-					CustomerNO = Convert.ToInt32(myReader["MaxNo"]);
+					if (!myReader.IsDBNull(0))
+						CustomerNO = Convert.ToInt32(myReader["MaxNo"]);
 				}
 			}
 			myCommand.Connection.Close();
@@ -1333,7 +1342,7 @@ namespace CustomerInformationLib
 				NextCustomerID = 1;
 
 			// EDITOR is empty and UP_EDITOR_ID is -1, because no editor is passed in.
-			SQLstring = "INSERT INTO CIS_CUSTOMER (ID, CUSTOMER_NO, INT_NO, COUNTRY_ID, TYPE_ID, CREDITOR_NO, DEBITOR_NO, PO_ZIP, ZIP, INTERNET,  PHONE, FAX, NOTICE, ENTRY_DATE, EDITOR, FLAG_PROVIDER, FLAG_MAINTENANCE, FLAG_OWNER, FLAG_SUPPLIER, FLAG_MANUFACTURER, UP_EDITOR_ID,FLAG_MANDANT, ICS_NO, POSTBOX, ADDRESS, CITY, EMAIL) VALUES (" +
+			SQLstring = "INSERT INTO CIS_CUSTOMER (ID, CUSTOMER_NO, INT_NO, COUNTRY_ID, TYPE_ID, CREDITOR_NO, DEBITOR_NO, PO_ZIP, ZIP, INTERNET,  PHONE, FAX, NOTICE, ENTRY_DATE, EDITOR, FLAG_PROVIDER, FLAG_MAINTENANCE, FLAG_OWNER, FLAG_SUPPLIER, FLAG_MANUFACTURER, UP_EDITOR_ID,FLAG_MANDANT, ICS_NO, POSTBOX, ADDRESS, CITY, EMAIL, NAME, REGION) VALUES (" +
 				NextCustomerID + ", " + //id
 				CustomerNO + ", " + // customer_no
 				CustomerNO + ", " + //int_no
@@ -1344,13 +1353,15 @@ namespace CustomerInformationLib
 				"@ZIP," +//zip
 				"@WebSite," +//internet
 				"@Phone ," +//phone
-				"@Fax,'Über ICS-PLMFile importiert','" +
-				DateTime.Now.ToShortDateString() + "', '', 0,0,0,0,0, -1, 0,"
+				"@Fax,'Über ICS-PLMFile importiert'," +
+				"@EntryDate, '', 0,0,0,0,0, -1, 0,"
 				+ "@ICSNo," //ics_no, flag_mandant
 				+ "@PostBox," //Postbox
 				+ "@Address," //address
 				+ "@City," //city
-				+ "@EMail)"; //email
+				+ "@EMail," //email
+				+ "@Name," //name
+				+ "@Region)"; //region
 
 
 			myCommand = new SqlCommand(SQLstring, new SqlConnection(CTlz.ConnStringSQL("CIS")));
@@ -1364,6 +1375,9 @@ namespace CustomerInformationLib
 			myCommand.Parameters.AddWithValue("@Address", SqlText(CarryInCustomerObject.Address));
 			myCommand.Parameters.AddWithValue("@City", SqlText(CarryInCustomerObject.City));
 			myCommand.Parameters.AddWithValue("@EMail", SqlText(CarryInCustomerObject.eMail));
+			myCommand.Parameters.AddWithValue("@Name", SqlText(CarryInCustomerObject.Name));
+			myCommand.Parameters.AddWithValue("@Region", SqlText(CarryInCustomerObject.Region));
+			myCommand.Parameters.AddWithValue("@EntryDate", DateTime.Now.Date);
 			//Verbindung öffnen.
 			myCommand.Connection.Open();
 			myCommand.ExecuteNonQuery();
@@ -1458,7 +1472,8 @@ namespace CustomerInformationLib
 			{
 				while (myReader.Read())
 				{
-					CustomerNO = Convert.ToInt32(myReader["MaxNo"]);
+					if (!myReader.IsDBNull(0))
+						CustomerNO = Convert.ToInt32(myReader["MaxNo"]);
 				}
 			}
 			myCommand.Connection.Close();
@@ -1470,10 +1485,11 @@ namespace CustomerInformationLib
 				NextCustomerID = 1;
 
 			SQLstring = "INSERT INTO CIS_CUSTOMER (ID, NAME, CUSTOMER_NO, INT_NO, COUNTRY_ID, TYPE_ID, CREDITOR_NO, DEBITOR_NO, PO_ZIP, ZIP, INTERNET,  PHONE, FAX, NOTICE, ENTRY_DATE, EDITOR, FLAG_PROVIDER, FLAG_MAINTENANCE, FLAG_OWNER, FLAG_SUPPLIER, FLAG_MANUFACTURER, UP_EDITOR_ID,FLAG_MANDANT) VALUES (" +
-				NextCustomerID + ", 'NN', " + CustomerNO + ", " + CustomerNO + ", 0, 2,0,0,'','','','','','Kundenerfassung','" + DateTime.Now.ToShortDateString() + "', @Editor, 0,0,0,0,0, " + editor.ID + ", 0)";
+				NextCustomerID + ", 'NN', " + CustomerNO + ", " + CustomerNO + ", 0, 2,0,0,'','','','','','Kundenerfassung', @EntryDate, @Editor, 0,0,0,0,0, " + editor.ID + ", 0)";
 
 			myCommand = new SqlCommand(SQLstring, new SqlConnection(CTlz.ConnStringSQL(_conName)));
 			myCommand.Parameters.AddWithValue("@Editor", SqlText(editor.Surname));
+			myCommand.Parameters.AddWithValue("@EntryDate", DateTime.Now.Date);
 			//Verbindung öffnen.
 			myCommand.Connection.Open();
 			myCommand.ExecuteNonQuery();
@@ -1551,9 +1567,10 @@ namespace CustomerInformationLib
 			// Dummy Member anlegen
 
 			SQLstring = "insert into CIS_CUSTOMER_MEMBER(ID, CUSTOMER_ID, CUSTOMER_NO, PHONE, FAX, EDITOR, UP_DATE, SURNAME, DIVISION_ID, TITLE, MEMBER_STATE) values\t(" +
-				newMemberID + ", " + NextCustomerID + ", " + CustomerNO + ",'', '', @Editor,'" + DateTime.Now.ToShortDateString() + "', 'Dummy', " + newHierarchyID + ", 'Herr', 'Aktiv')";
+				newMemberID + ", " + NextCustomerID + ", " + CustomerNO + ",'', '', @Editor, @update, 'Dummy', " + newHierarchyID + ", 'Herr', 'Aktiv')";
 			myCommand = new SqlCommand(SQLstring, new SqlConnection(CTlz.ConnStringSQL(_conName)));
 			myCommand.Parameters.AddWithValue("@Editor", SqlText(editor.Surname));
+			myCommand.Parameters.AddWithValue("@update", DateTime.Now.Date);
 			myCommand.Connection.Open();
 			myCommand.ExecuteNonQuery();
 			myCommand.Connection.Close();
@@ -1568,8 +1585,9 @@ namespace CustomerInformationLib
 			myCommand.Connection.Close();
 
 
-			// The returned object uses conName "CIS", not _conName.
+			// The returned object uses _conName, like the rows above.
 			Customer NewCustomer = new Customer();
+			NewCustomer.conName = _conName;
 			NewCustomer.ID = NextCustomerID;
 			NewCustomer._CustomerNo = CustomerNO;
 			return NewCustomer;
@@ -1648,7 +1666,7 @@ namespace CustomerInformationLib
 				"CIS_CUSTOMER.COUNTRY_ID as countryid, CIS_COUNTRY.COUNTRY_DE, CIS_CUSTOMER.ACTION_HISTORY AS history, CIS_CUSTOMER.TYPE_ID AS type, " +
 				"CIS_CUSTOMER.CATCHWORD AS catchword, CIS_CUSTOMER.LOCK_ID as lockid, CIS_CUSTOMER.FLAG_MANDANT as mandant, CIS_CUSTOMER.FLAG_MAINTENANCE as wartung, CIS_CUSTOMER.STANDARD_PROJECT_ID" + 
 				", CIS_CUSTOMER.SHORT_NAME " +
-				"FROM         CIS_CUSTOMER INNER JOIN CIS_COUNTRY ON CIS_CUSTOMER.COUNTRY_ID = CIS_COUNTRY.ID where CIS_CUSTOMER.ID = "+_ID+";";
+				"FROM         CIS_CUSTOMER LEFT JOIN CIS_COUNTRY ON CIS_CUSTOMER.COUNTRY_ID = CIS_COUNTRY.ID where CIS_CUSTOMER.ID = "+_ID+";";
 
 			SqlCommand myCommand = new SqlCommand(SQLstring, new SqlConnection(CTlz.ConnStringSQL(conName)));
 			try
@@ -1865,6 +1883,7 @@ namespace CustomerInformationLib
 			}
 			else
 				tmpFila = "";
+			myConnection.Close();
 
 			return tmpFila;
 
@@ -1928,6 +1947,7 @@ namespace CustomerInformationLib
 			}
 			else
 				tmpFila = "";
+			myConnection.Close();
 
 			return tmpFila;
 

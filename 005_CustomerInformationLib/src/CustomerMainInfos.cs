@@ -43,6 +43,15 @@ namespace CustomerInformationLib
 		private string _Catchword;
 		
 		/// <summary>
+		/// Deserialization leaves the not serialized Connector null; a new one is made here.
+		/// </summary>
+		[System.Runtime.Serialization.OnDeserialized()]
+		private void OnDeserialized(System.Runtime.Serialization.StreamingContext context)
+		{
+			CTlz = new PlanetTools.Connector();
+		}
+
+		/// <summary>
 		/// Initialisiert ein<see cref= "CustomerMainInfos"/> .
 		/// </summary>
 
@@ -686,7 +695,7 @@ namespace CustomerInformationLib
 			"CIS_CUSTOMER.CATCHWORD AS catchword, CIS_CUSTOMER.LOCK_ID as lockid, " +
 			"CIS_CUSTOMER.FLAG_MANDANT as mandant, CIS_CUSTOMER.FLAG_MAINTENANCE as wartung, " +
 			"CIS_CUSTOMER.STANDARD_PROJECT_ID, CIS_CUSTOMER.SHORT_NAME " +
-			"FROM         CIS_CUSTOMER INNER JOIN " +
+			"FROM         CIS_CUSTOMER LEFT JOIN " +
 			"CIS_COUNTRY ON CIS_CUSTOMER.COUNTRY_ID = CIS_COUNTRY.ID where CIS_CUSTOMER.ID = " + this._ID + ";";
 		// The ID is concatenated into the query text, so this is only valid while _ID is an int.
 		// The connection string comes from CTlz for conName, which is "CIS" unless another name
@@ -694,17 +703,15 @@ namespace CustomerInformationLib
 		SqlCommand SqlCmd = new SqlCommand (sSql, new SqlConnection(CTlz.ConnStringSQL(conName)));
 		try 
 		{
-			// If the connection cannot be opened, the object keeps the defaults set by the
-			// constructor and no error reaches the caller.
 			SqlCmd.Connection.Open();
 		}
 		catch (Exception)
 		{
-			return;
+			throw;
 		} 
 		
-		// The INNER JOIN drops a customer whose COUNTRY_ID has no CIS_COUNTRY row. In that case no
-		// row comes back and the defaults stay in place.
+		// The LEFT JOIN keeps a customer whose COUNTRY_ID has no CIS_COUNTRY row; its country
+		// name is then empty.
 		SqlDataReader DtaRead = SqlCmd.ExecuteReader();
 		if (DtaRead.HasRows)
 		{
@@ -939,8 +946,7 @@ namespace CustomerInformationLib
 			else
 				{flagMaintenance = 0;}
 			// CUSTOMER_NO is sent as a quoted string, so SQL Server converts it back to the column
-			// type. The ints, CountryID and the flags go straight into the text. ShortName and
-			// standardSystemID are not part of this statement.
+			// type. The ints, CountryID and the flags go straight into the text.
 			sSql = "UPDATE CIS_CUSTOMER SET CUSTOMER_NO = '" + 
 				this._CustomerNo + "', ICS_NO = @ICSNo, CREDITOR_NO = " + 
 				this._CreditorNo + ", DEBITOR_NO = " + 
@@ -963,7 +969,9 @@ namespace CustomerInformationLib
 				this._LockID + ", CATCHWORD = @Catchword" + 
 				", FLAG_MANDANT = " + 
 				flagMandant + ", FLAG_MAINTENANCE = " + 
-				flagMaintenance + " WHERE ID = " + 
+				flagMaintenance + ", SHORT_NAME = @ShortName" +
+				", STANDARD_PROJECT_ID = " +
+				this._StandardSystemID + " WHERE ID = " + 
 				this._ID; 
 			SqlCommand SqlCmd = new SqlCommand (sSql, new SqlConnection(CTlz.ConnStringSQL(this.conName)));
 			// The ?? "" fallback stores NULL fields as empty strings, never as NULL.
@@ -982,6 +990,7 @@ namespace CustomerInformationLib
 			SqlCmd.Parameters.AddWithValue("@Notice", this._Notice ?? "");
 			SqlCmd.Parameters.AddWithValue("@ActionHistory", this._ActionHistory ?? "");
 			SqlCmd.Parameters.AddWithValue("@Catchword", this._Catchword ?? "");
+			SqlCmd.Parameters.AddWithValue("@ShortName", this._ShortName ?? "");
 			SqlCmd.Connection.Open();
 			SqlCmd.ExecuteNonQuery();
 			SqlCmd.Connection.Close();

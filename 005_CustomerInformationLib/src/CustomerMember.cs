@@ -19,8 +19,7 @@ namespace CustomerInformationLib
 		
 		
 		/// <summary>
-		/// Marked NonSerialized, so a deserialized instance has no Connector here and updateValues
-		/// cannot build its connection until one is assigned again.
+		/// Marked NonSerialized; OnDeserialized gives a deserialized instance a new one.
 		/// </summary>
 		[NonSerialized()]Connector CTlz = new Connector();
 		bool _AutoUpdate;
@@ -60,6 +59,15 @@ namespace CustomerInformationLib
 		bool m_CanPermit;
 		bool m_HasChecked;
 		bool m_HasPermited;
+
+		/// <summary>
+		/// Deserialization leaves the not serialized Connector null; a new one is made here.
+		/// </summary>
+		[System.Runtime.Serialization.OnDeserialized()]
+		private void OnDeserialized(System.Runtime.Serialization.StreamingContext context)
+		{
+			CTlz = new Connector();
+		}
 
 		/// <summary>
 		/// Erstellt ein neues Objekt des Datentyps CMember
@@ -239,10 +247,7 @@ namespace CustomerInformationLib
 						if (Convert.ToInt32(MyReader["DIVISION_ID"]) > 0 )
 						{
 							DivisionID = Convert.ToInt32(MyReader["DIVISION_ID"]);							
-							// Division details are always loaded from the "CIS" connection here,
-							// whatever conName is. The lazy DivisionData getter uses conName
-							// instead.
-							_DivisionData = new DivisionInformation(DivisionID,"CIS");													
+							_DivisionData = new DivisionInformation(DivisionID,conName);													
 						}
 					}
 					else
@@ -361,7 +366,7 @@ namespace CustomerInformationLib
 
 					if (FBID > 0)
 					{
-						_FBData = new FBInformation(FBID,"CIS");													
+						_FBData = new FBInformation(FBID,conName);													
 					}					
 					else
 					{
@@ -378,7 +383,7 @@ namespace CustomerInformationLib
 		private void updateValues(string Ident, object newValue)
 		{			
 			string updateValues = "";
-			string textValue = null;
+			object textValue = null;
 			switch	(Ident) {					
 					case	"CustomerID":
 						updateValues = "UPDATE CIS_CUSTOMER_MEMBER SET CUSTOMER_ID = " + Convert.ToInt32(newValue) + 
@@ -413,10 +418,8 @@ namespace CustomerInformationLib
 						updateValues = "UPDATE CIS_CUSTOMER_MEMBER SET MEMBER_STATE = @value WHERE ID = " + _ID;
 						break;
 					case	"Birthdate":	
-						// The date is written using the current culture's string form, so the
-						// server has to parse that format. For example, 03.04.1970 means 3 April
-						// only under a day-first setting.
-						updateValues = "UPDATE CIS_CUSTOMER_MEMBER SET BIRTHDATE = '" + Convert.ToDateTime(newValue) + "' WHERE ID = " + _ID;			
+						textValue = Convert.ToDateTime(newValue);
+						updateValues = "UPDATE CIS_CUSTOMER_MEMBER SET BIRTHDATE = @value WHERE ID = " + _ID;			
 						break;	
 					case	"EventState":
 						updateValues = "UPDATE CIS_CUSTOMER_MEMBER SET EVENT_STATE = '" + Convert.ToInt32(newValue) + "' WHERE ID = " + _ID;						
@@ -460,8 +463,8 @@ namespace CustomerInformationLib
 			
 			
 			SqlCommand myCmd = new SqlCommand(updateValues, new SqlConnection(CTlz.ConnStringSQL(conName)));
-			// Only text columns use @value, so the parameter is added only when a text value was
-			// set.
+			// Only text columns and the birth date use @value, so the parameter is added only when
+			// such a value was set.
 			if (textValue != null)
 			{
 				myCmd.Parameters.AddWithValue("@value", textValue);
@@ -476,8 +479,8 @@ namespace CustomerInformationLib
 		
 		/// <summary>
 		/// Builds a new instance from the row with the given ID on the "CIS" connection and returns
-		/// it. If the connection cannot be opened, or no row exists, the result is a default member
-		/// with ID 0. FB_ID is not selected, so FBID stays 0.
+		/// it. If no row exists, the result is a default member with ID 0; a connection that cannot
+		/// be opened throws. FB_ID is not selected, so FBID stays 0.
 		/// </summary>
 		public static CustomerMember cMember(int __CustomerMemberID)
 		{
@@ -500,8 +503,7 @@ namespace CustomerInformationLib
 			}
 			catch(Exception)
 			{
-				// An open failure returns the untouched default member rather than throwing.
-				return	MyCMember ;
+				throw;
 			}
 			
 			SqlDataReader MyReader = myCmd.ExecuteReader();
@@ -650,15 +652,15 @@ namespace CustomerInformationLib
 		}
 
 		/// <summary>
-		/// Same as cMember(int) but reads from the given connection name. The returned member still
-		/// has conName "CIS", so its lazy getters and any autoUpdate writes use "CIS", not
-		/// _conName.
+		/// Same as cMember(int) but reads from the given connection name, which the returned member
+		/// keeps for its lazy getters and autoUpdate writes.
 		/// </summary>
 		public static CustomerMember cMember(int __CustomerMemberID, string _conName)
 		{
 			Connector Mytlz = new Connector();
 			
 			CustomerMember MyCMember = new CustomerMember();
+			MyCMember.conName = _conName;
 			
 			string Select = "SELECT   ID, CUSTOMER_ID, TITLE, ROOM_ID, DIVISION_ID, TITLE2, FIRSTNAME, " + 
 							"SURNAME, NOTICE, RANK, MEMBER_STATE, EVENT_STATE, FLAG_NOMAIL, BIRTHDATE, PHONE_PRIVATE, FLAG_CARD, GENDER, FLAG_SPECIAL, INITIALS, SIGNATURE " +
@@ -674,7 +676,7 @@ namespace CustomerInformationLib
 			}
 			catch(Exception)
 			{
-				return	MyCMember ;
+				throw;
 			}
 			
 			SqlDataReader MyReader = myCmd.ExecuteReader();
@@ -825,7 +827,7 @@ namespace CustomerInformationLib
 		/// <summary>
 		/// Inserts a new member row for the customer and returns an instance for it. The row gets
 		/// the customer's phone and fax, the editor's surname (empty when editor is null), today's
-		/// short date and the placeholder surname "-----". On a SQL error the message is shown, and
+		/// date and the placeholder surname "-----". On a SQL error the message is shown, and
 		/// a member with the new ID is still returned.
 		/// </summary>
 		public static CustomerMember newCustomerMember(CustomerMember editor, Customer parentCustomer, int divisionID)
@@ -852,9 +854,7 @@ namespace CustomerInformationLib
 				MyCommand.Parameters.AddWithValue("@phone", parentCustomer.Phone + "");
 				MyCommand.Parameters.AddWithValue("@fax", parentCustomer.Fax + "");
 				MyCommand.Parameters.AddWithValue("@editor", Name + "");
-				// UP_DATE gets the date as text in the current culture's short format, not as a
-				// DateTime value.
-				MyCommand.Parameters.AddWithValue("@update", System.DateTime.Now.ToShortDateString());
+				MyCommand.Parameters.AddWithValue("@update", System.DateTime.Now.Date);
 				MyCommand.Connection.Open();			
 				MyCommand.ExecuteNonQuery();
 				MyCommand.Connection.Close();			
@@ -904,7 +904,7 @@ namespace CustomerInformationLib
 				MyCommand.Parameters.AddWithValue("@phone", parentCustomerInfos.Phone + "");
 				MyCommand.Parameters.AddWithValue("@fax", parentCustomerInfos.Fax + "");
 				MyCommand.Parameters.AddWithValue("@editor", Name + "");
-				MyCommand.Parameters.AddWithValue("@update", System.DateTime.Now.ToShortDateString());
+				MyCommand.Parameters.AddWithValue("@update", System.DateTime.Now.Date);
 				MyCommand.Connection.Open();			
 				MyCommand.ExecuteNonQuery();
 				MyCommand.Connection.Close();			
@@ -924,8 +924,8 @@ namespace CustomerInformationLib
 		
 		/// <summary>
 		/// Creates the row on the given connection. Here editor is dereferenced without a null
-		/// check, so a null editor throws before the insert. The returned member still uses conName
-		/// "CIS".
+		/// check, so a null editor throws before the insert. The returned member uses the same
+		/// connection.
 		/// </summary>
 		public static CustomerMember newCustomerMember(CustomerMember editor, Customer parentCustomer, string _conName, int divisionID)
 		{		
@@ -946,7 +946,7 @@ namespace CustomerInformationLib
 				MyCommand.Parameters.AddWithValue("@phone", parentCustomer.Phone + "");
 				MyCommand.Parameters.AddWithValue("@fax", parentCustomer.Fax + "");
 				MyCommand.Parameters.AddWithValue("@editor", editor.Surname + "");
-				MyCommand.Parameters.AddWithValue("@update", System.DateTime.Now.ToShortDateString());
+				MyCommand.Parameters.AddWithValue("@update", System.DateTime.Now.Date);
 				MyCommand.Connection.Open();			
 				MyCommand.ExecuteNonQuery();
 				MyCommand.Connection.Close();			
@@ -957,6 +957,7 @@ namespace CustomerInformationLib
 			}
 			CustomerMember CMember = new CustomerMember();
 			CMember.ID = newid;
+			CMember.conName = _conName;
 			CMember.ContactData.Phone = parentCustomer.Phone;
 			CMember.ContactData.Fax = parentCustomer.Fax;
 			CMember.CustomerID = parentCustomer.ID;
@@ -1232,7 +1233,7 @@ namespace CustomerInformationLib
 				{
 					_CustomerID = value;
 					updateValues("CustomerID",_CustomerID);
-					_CustomerMainInformations = new CustomerMainInfos(_CustomerID);										
+					_CustomerMainInformations = new CustomerMainInfos(_CustomerID, conName);										
 				}
 				else
 				{
@@ -1256,7 +1257,7 @@ namespace CustomerInformationLib
 							
 				if(CustomerID > -1)
 				{
-					_CustomerMainInformations = new CustomerMainInfos(CustomerID);
+					_CustomerMainInformations = new CustomerMainInfos(CustomerID, conName);
 				}
 				else
 				{
@@ -1711,18 +1712,17 @@ namespace CustomerInformationLib
 			}
 			set
 			{
-				// Both branches replace LocationData at once through the single-argument
-				// constructor, which does not use conName.
+				// Both branches replace LocationData at once.
 				if(autoUpdate)
 				{
 					_RoomID = value;
 					updateValues("RoomID",_RoomID);
-					_LocationData = new LocationInformation(_RoomID);
+					_LocationData = new LocationInformation(_RoomID, conName);
 				}
 				else
 				{
 					_RoomID = value;
-					_LocationData = new LocationInformation(_RoomID);
+					_LocationData = new LocationInformation(_RoomID, conName);
 				}
 			}
 		}
@@ -1792,9 +1792,8 @@ namespace CustomerInformationLib
 			get
 			{
 				// RawSignature returns the stored text with its placeholders intact, as needed for
-				// editing or saving it. Otherwise placeholders are filled on every read.
-				// m_Signature must be set before such a read, because the default constructors
-				// leave it null.
+				// editing or saving it. Otherwise placeholders are filled on every read; a
+				// signature never set (the default constructors leave it null) reads as "".
 				if(!RawSignature) 
 				{
 					string name = "";
@@ -1810,7 +1809,7 @@ namespace CustomerInformationLib
 					// Each placeholder includes its closing bracket, so replacing "<customer>"
 					// does not affect "<customerphone>" or "<customerfax>". Both "<position>" and
 					// "<intposition>" are filled with Rank.
-					sign = m_Signature.Replace("<name>", name)
+					sign = (m_Signature ?? "").Replace("<name>", name)
 					//		firstname	-> Vorname
 						.Replace("<firstname>", FirstName)
 					//		surname		-> Nachname

@@ -13,14 +13,22 @@ namespace CustomerInformationLib
 	public class CustomerMemberAdditionCollection:CollectionBase
 	{
 		/// <summary>
-		/// Not serialized, so after deserialization this field is null and any database call here
-		/// fails until it is set again.
+		/// Not serialized; OnDeserialized sets it again after deserialization.
 		/// </summary>
 		[NonSerialized]
 		private Connector CTlz=new Connector();
 		private Hashtable Keys=new Hashtable();
 		private CustomerMemberAdditionType _CustomerMemberAdditionType;
 		private int _CustomerMemberID; 
+
+		/// <summary>
+		/// Deserialization leaves the not serialized Connector null; a new one is made here.
+		/// </summary>
+		[System.Runtime.Serialization.OnDeserialized()]
+		private void OnDeserialized(System.Runtime.Serialization.StreamingContext context)
+		{
+			CTlz = new Connector();
+		}
 
 		public CustomerMemberAdditionCollection()
 		{
@@ -80,8 +88,7 @@ namespace CustomerInformationLib
 				case CustomerMemberAdditionType.phone:
 					sqlQuerry="SELECT ID, PHONE as value FROM CIS_CUSTOMER_MEMBER_ADDITIONS WHERE CUSTOMER_MEMBER_ID = @CustomerMemberID";
 					break;
-				// With no matching type the query text stays empty and the command fails; that
-				// failure is only swallowed if it surfaces as a SqlException.
+				// With no matching type the query text stays empty and the command fails.
 				default:
 					sqlQuerry="";
 					break;
@@ -106,6 +113,7 @@ namespace CustomerInformationLib
 			}
 			catch (SqlException)
 			{
+				throw;
 			}
 		}
 
@@ -159,9 +167,11 @@ namespace CustomerInformationLib
 			}
 			catch (SqlException)
 			{
+				throw;
 			}
 			catch(Exception)
 			{
+				throw;
 			}
 		}
 
@@ -211,9 +221,6 @@ namespace CustomerInformationLib
 			List.Remove(Item);
 		}
 
-		/// <summary>
-		/// The entry is removed from the list even when the delete failed with a SqlException.
-		/// </summary>
 		public void removeFromDB(CustomerMemberAdddition Item) 
 		{
 			string sqlDeleteQuerry="DELETE FROM CIS_CUSTOMER_MEMBER_ADDITIONS WHERE ID = @ID";
@@ -227,6 +234,7 @@ namespace CustomerInformationLib
 			}
 			catch (SqlException)
 			{
+				throw;
 			}
 			if(Keys.Contains(Item.ID))
 			{

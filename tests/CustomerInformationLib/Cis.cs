@@ -1,3 +1,4 @@
+using System.Configuration;
 using System.Data.SqlClient;
 using PlanetTools;
 
@@ -17,6 +18,16 @@ namespace PCDViewer.Tests.CustomerInformation
         {
             using (SqlConnection con = Open())
                 return new SqlCommand(sql, con).ExecuteScalar();
+        }
+
+        /// <summary>Points a connection name at another connection string; returns the one it had.</summary>
+        public static string Set(string name, string connectionString)
+        {
+            ConnectionStringSettingsCollection settings = ConfigurationManager.ConnectionStrings;
+            string before = settings[name]?.ConnectionString;
+            settings.Remove(name);
+            settings.Add(new ConnectionStringSettings(name, connectionString));
+            return before;
         }
 
         public static SqlConnection Open()

@@ -1,7 +1,10 @@
 using System;
 using System.ComponentModel;
 using System.Data;
+using System.Data.SqlClient;
+using System.IO;
 using System.Linq;
+using System.Runtime.Serialization.Formatters.Binary;
 using CustomerInformationLib;
 using PCDViewer.Tests.Support;
 using Xunit;
@@ -69,11 +72,12 @@ namespace PCDViewer.Tests.CustomerInformation
             m.ContactData.Phone = "0221-99";
             m.ContactData.autoUpdate = false;
             m.ContactData.Email = "neu@berg.de";
+            m.ContactData.PhonePrivate = "0221-5";
             m.ContactData.SaveCustomerMemberContactInfos();
 
             CustomerMember back = new CustomerMember(12);
             Assert.Equal(("Neumann", new DateTime(1980, 3, 4), true, "Büro"), (back.Surname, back.Birthdate, back.FlagCard, back.LocationData.RoomDescription));
-            Assert.Equal(("0221-99", "neu@berg.de"), (back.ContactData.Phone, back.ContactData.Email));
+            Assert.Equal(("0221-99", "neu@berg.de", "0221-5"), (back.ContactData.Phone, back.ContactData.Email, back.ContactData.PhonePrivate));
         }
 
         [Fact]
@@ -92,7 +96,81 @@ namespace PCDViewer.Tests.CustomerInformation
                 Assert.Equal((1, "-----", "Vertrieb"), (m.CustomerID, m.Surname, m.DivisionData.Description));
             }
             Assert.True(new CustomerMember(special.ID).IsSpecialMember);
+            Assert.Equal("", special.Signature);
             Assert.Equal(special.ID, CustomerMember.newSpecialMember(editor, mandant).ID);
+        }
+
+        [Fact]
+        public void CustomersAndMembersMadeOnAnotherConnectionStayOnIt()
+        {
+            // "Kunden" is this database, while "CIS" points at no server.
+            string cis = Cis.Set("CIS", "Data Source=127.0.0.1,1;Connect Timeout=1");
+            Cis.Set("Kunden", cis);
+            try
+            {
+                Customer c = Customer.newCustomer(new CustomerMember { Surname = "Admin" }, "Kunden");
+                c.autoUpdate = true;
+                c.Country = "Österreich";
+                CustomerMember m = CustomerMember.newCustomerMember(new CustomerMember(), c, "Kunden", 23);
+                m.autoUpdate = m.ContactData.autoUpdate = true;
+                m.Surname = "Neu";
+                m.ContactData.Phone = "0651-1";
+                m.RoomID = 1;
+                Assert.Equal(("NN", "Büro"), (m.CustomerMainInformations.Name, m.LocationData.RoomDescription));
+                Assert.Equal(("Vertrieb", "NN"), (new CustomerMember(m.ID, "Kunden").DivisionData.Description, CustomerMember.cMember(m.ID, "Kunden").CustomerMainInformations.Name));
+                m = new CustomerMember(m.ID, "Kunden");
+                Assert.Equal((43, "Neu", "0651-1"), (new Customer(c.ID, "Kunden").CountryID, m.Surname, m.ContactData.Phone));
+            }
+            finally
+            {
+                Cis.Set("CIS", cis);
+            }
+        }
+
+        [Fact]
+        public void AMemberReadFromADocumentCanBeSavedAgain()
+        {
+            Cis.Exec("INSERT INTO CIS_CUSTOMER_MEMBER (ID, CUSTOMER_ID, SURNAME) VALUES (90, 1, 'Kurz')");
+            CustomerMember m = new CustomerMember(90);
+            Assert.Equal(("Mandant", "", 0), (m.CustomerMainInformations.Name, m.ContactData.Email, m.MemberEmails.Count));
+            BinaryFormatter formatter = new BinaryFormatter();
+            MemoryStream stream = new MemoryStream();
+            formatter.Serialize(stream, new object[] { m, new Customer(1) });
+            stream.Position = 0;
+            object[] copy = (object[])formatter.Deserialize(stream);
+
+            m = (CustomerMember)copy[0];
+            m.autoUpdate = true;
+            m.Notice = "aus dem Dokument";
+            m.ContactData.Email = "kurz@berg.de";
+            m.ContactData.SaveCustomerMemberContactInfos();
+            m.MemberEmails.addNewCustomerAddition("kurz@privat.de");
+            m.CustomerMainInformations.SaveCustomerMainInfos();
+            ((Customer)copy[1]).SaveCustomerMainInfos();
+            m = new CustomerMember(90);
+            Assert.Equal(("aus dem Dokument", "kurz@berg.de", "kurz@privat.de"), (m.Notice, m.ContactData.Email, m.MemberEmails[0].AdditionValue));
+        }
+
+        [Fact]
+        public void FailedReadsAndWritesAreReported()
+        {
+            CustomerMemberAdditionCollection emails = new CustomerMember(10).MemberEmails;
+            // An addition of no known type has no column to be written to.
+            Assert.Throws<InvalidOperationException>(() => new CustomerMemberAdditionCollection { customerMemberAdditionType = (CustomerMemberAdditionType)5 }.addNewCustomerAddition("x"));
+            string cis = Cis.Set("CIS", "Data Source=127.0.0.1,1;Connect Timeout=1");
+            try
+            {
+                Assert.Throws<SqlException>(() => new CustomerMainInfos(2));
+                Assert.Throws<SqlException>(() => new ContactInformation(10));
+                Assert.Throws<SqlException>(() => CustomerMember.cMember(10));
+                Assert.Throws<SqlException>(() => new CustomerMemberAdditionCollection(CustomerMemberAdditionType.email, 10));
+                Assert.Throws<SqlException>(() => emails.removeFromDB(emails[0]));
+            }
+            finally
+            {
+                Cis.Set("CIS", cis);
+            }
+            Assert.Single(emails);
         }
 
         [Fact]
