@@ -51,7 +51,7 @@ namespace CustomerInformationLib
 		/// <returns></returns>
 		public int CopyData()
 		{
-			int retStatus=0;
+			int retStatus=-1;
 
 			//CUSTOMER
 			int countryID=0;
@@ -124,9 +124,7 @@ namespace CustomerInformationLib
 			try
 			{
 				SqlDataReader dr = sqlComm.ExecuteReader();
-				// If no source row exists, every variable keeps its initial default. The customer
-				// is then still inserted with ID m_CustomerID, zeros and empty strings, unless it
-				// already exists in the target.
+				// If no source row exists, the status stays -1 and the customer is not inserted.
 				while (dr.Read())
 				{
 					try
@@ -667,22 +665,26 @@ namespace CustomerInformationLib
 					{
 						iNoMail=0;
 					}
+
+					// This marks that a row was read completely. It is what allows the insert
+					// below.
+					retStatus=0;
 				}
 			}
 			catch(Exception ex)
 			{
-				// A read failure sets -1, but execution continues to the target check and possibly
-				// the insert, using whatever fields were read before the failure.
+				// A read failure sets -1, so the partly read row is not inserted.
 				retStatus=-1;
 			}
 
 			sqlComm.Connection.Close();
 
 			// An existing customer row in the target is not inserted again. The divisions,
-			// hierarchy, member and roles below are still attempted either way.
+			// hierarchy, member and roles below are still attempted either way, unless the source
+			// row could not be read and the target has none.
 			bool actCus=CheckTargetCustomer();
 
-			if(actCus==false)
+			if(actCus==false && retStatus==0)
 			{
 				// Apostrophes are removed from NOTICE only. All other text fields go to the insert
 				// unchanged.
@@ -764,7 +766,7 @@ namespace CustomerInformationLib
 				}
 				sqlCommInsertCustomer.Connection.Close();	
 			}
-			else
+			else if(actCus==true)
 			{
 				// If the customer already exists in the target, the status is reset to 0. A
 				// failure while reading the source row earlier in this method no longer counts, so
@@ -1319,8 +1321,8 @@ namespace CustomerInformationLib
 						xmlDocKey="";
 					}
 				}
-				// retStatus is 0 here even when no root row was found. In that case the insert
-				// below runs with the default values: ID 0 and -1 for the other IDs.
+				// retStatus is 0 here even when no root row was found. In that case tempparentID
+				// stays 0, nothing is inserted below and the result stays 0.
 				retStatus=0;
 			}
 			catch(Exception ex)
@@ -1333,7 +1335,7 @@ namespace CustomerInformationLib
 			// The root row is inserted before its children so that a child's PARENT_ID never
 			// points at a row missing from the target. Every deeper level keeps this
 			// parent-before-child order.
-			if(retStatus==0)
+			if(retStatus==0 && tempparentID>0)
 			{
 				string strInsertHierarchy="INSERT INTO CIS_CUSTOMER_HIERARCHY(ID, CUSTOMER_ID, DIVISION_ID, CUSTOMER_MEMBER_ID, PARENT_ID, TEXT_DE, SHORT_TEXT, FLAG_GROUPCHIEF, FLAG_MAINCHIEF, FLAG_LEADER, FLAG_HAS_LEADER, COST_KEY, DOCKEY, DOCSEPARATOR, USEFORDOCNAME, USEFORDOCNUMBER, DOC_KEY) VALUES(@ID, @CUSTOMER_ID, @DIVISION_ID, @CUSTOMER_MEMBER_ID, @PARENT_ID, @TEXT_DE, @SHORT_TEXT, @FLAG_GROUPCHIEF, @FLAG_MAINCHIEF, @FLAG_LEADER, @FLAG_HAS_LEADER, @COST_KEY, @DOCKEY, @DOCSEPARATOR, @USEFORDOCNAME, @USEFORDOCNUMBER, @DOC_KEY)";
 				SqlConnection sqlConInsert = new SqlConnection(this.m_TargetCon);
@@ -1391,9 +1393,9 @@ namespace CustomerInformationLib
 							{
 								id=-1;
 							}
-							// tempID ends up holding the ID of the last child read. Only that
-							// child's subtree is passed on to InsertGB. For example, children 20,
-							// 21 and 22 lead to InsertGB(22) only.
+							// Each child's subtree is passed on to InsertGB right after the child
+							// is inserted. For example, children 20, 21 and 22 lead to InsertGB(20),
+							// InsertGB(21) and InsertGB(22).
 							tempparentID=id;
 							tempID=id;
 							try
@@ -1565,7 +1567,7 @@ namespace CustomerInformationLib
 							try
 							{
 								sqlCommInsert2.ExecuteNonQuery();
-								// The status follows the last child insert only.
+								// The status follows the last child and its subtree only.
 								retStatus=0;
 							}
 							catch(Exception ex3)
@@ -1574,6 +1576,12 @@ namespace CustomerInformationLib
 							}
 							sqlCommInsert2.Connection.Close();
 
+							// The next level is entered only if the child was inserted and has a
+							// positive ID. If the root has no children, the result stays 0.
+							if(retStatus==0 && tempID>0)
+							{
+								retStatus=InsertGB(tempID);
+							}
 						}
 					}
 					catch(Exception ex2)
@@ -1582,27 +1590,19 @@ namespace CustomerInformationLib
 					}
 					sqlComm.Connection.Close();
 				}
-				// The next level is entered only if the root and child steps succeeded and at
-				// least one child with a positive ID was read. If the root has no children, tempID
-				// stays -1 and the result stays 0.
-				if(retStatus==0 && tempID>0)
-				{
-					retStatus=InsertGB(tempID);
-				}
 			}
 
 			return retStatus;
 		}
 
 		/// <summary>
-		/// Copies the children of hierarchy row gfID from source to target, then goes one level
-		/// deeper through InsertDiv using the last child's ID. The status starts at -1, so a node
-		/// without children returns -1. That value travels up through InsertHierarchy to CopyData
-		/// and stops the member and role steps.
+		/// Copies the children of hierarchy row gfID from source to target, each followed one level
+		/// deeper through InsertDiv. A node without children returns 0, as in InsertFB; a -1
+		/// travels up through InsertHierarchy to CopyData and stops the member and role steps.
 		/// </summary>
 		private int InsertGB(int gfID)
 		{
-			int retStatus=-1;
+			int retStatus=0;
 			int id=0;
 			int customerID=-1;
 			int divisionID=-1;
@@ -1640,7 +1640,7 @@ namespace CustomerInformationLib
 					{
 						id=-1;
 					}
-					// Only the last row's ID survives the loop and is passed to InsertDiv.
+					// Each row's ID is passed to InsertDiv right after the row is inserted.
 					tempID=id;
 					try
 					{
@@ -1816,12 +1816,13 @@ namespace CustomerInformationLib
 					{
 						retStatus=-1;	
 					}
-				}
-				// retStatus reflects only the last insert in the loop. An earlier failed insert is
-				// hidden if a later one succeeds.
-				if(retStatus==0 && tempID>0)
-				{
-					retStatus=InsertDiv(tempID);
+					sqlCommInsert.Connection.Close();
+					// retStatus reflects only the last row and its subtree. An earlier failure is
+					// hidden if a later row succeeds.
+					if(retStatus==0 && tempID>0)
+					{
+						retStatus=InsertDiv(tempID);
+					}
 				}
 			}
 			catch(Exception ex)
@@ -1834,12 +1835,12 @@ namespace CustomerInformationLib
 
 
 		/// <summary>
-		/// Copies the children of hierarchy row gbID, then calls InsertFB for the last child read.
-		/// As in InsertGB, having no children leaves the status at -1.
+		/// Copies the children of hierarchy row gbID, calling InsertFB for each child read.
+		/// As in InsertGB, having no children leaves the status at 0.
 		/// </summary>
 		private int InsertDiv(int gbID)
 		{
-			int retStatus=-1;
+			int retStatus=0;
 			int id=0;
 			int customerID=-1;
 			int divisionID=-1;
@@ -2054,12 +2055,12 @@ namespace CustomerInformationLib
 						retStatus=-1;	
 					}
 					sqlCommInsert.Connection.Close();
-				}
-				if(retStatus==0 && tempID>0)
-				{
-					// InsertFB's result is not used, so a failure at the deepest level does not
-					// change the status returned here.
-					InsertFB(tempID);
+					if(retStatus==0 && tempID>0)
+					{
+						// InsertFB's result is not used, so a failure at the deepest level does not
+						// change the status returned here.
+						InsertFB(tempID);
+					}
 				}
 			}
 			catch(Exception ex)
@@ -2105,8 +2106,7 @@ namespace CustomerInformationLib
 			try
 			{
 				SqlDataReader dr = sqlComm.ExecuteReader();
-				// An empty level counts as success here, unlike InsertGB and InsertDiv, where an
-				// empty level leaves -1.
+				// An empty level counts as success here, as in InsertGB and InsertDiv.
 				if(dr.HasRows==false)
 				{
 					retStatus=0;
@@ -2300,6 +2300,7 @@ namespace CustomerInformationLib
 					{
 						retStatus=-1;	
 					}
+					sqlCommInsert.Connection.Close();
 				}
 				
 			}
@@ -2532,7 +2533,7 @@ namespace CustomerInformationLib
 					{
 						retStatus=-1;	
 					}
-					
+					sqlCommInsert.Connection.Close();
 				}
 				// The member record is copied only if the last hierarchy insert succeeded.
 				// customerMemberID is taken from the last row read.
