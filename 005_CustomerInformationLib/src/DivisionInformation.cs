@@ -87,7 +87,7 @@ namespace CustomerInformationLib {
         [CategoryAttribute(""),
 		DescriptionAttribute(""),
 		BrowsableAttribute(false)]
-		bool Ready
+		public bool Ready
 		{
 			get{return _Ready;}
 			set{ _Ready = value;}

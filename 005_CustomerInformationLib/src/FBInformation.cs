@@ -101,7 +101,7 @@ namespace CustomerInformationLib
         [Description("")]
         [Category("")]
         [Browsable(false)]
-        bool Ready
+        public bool Ready
         {
             get { return _Ready; }
             set { _Ready = value; }

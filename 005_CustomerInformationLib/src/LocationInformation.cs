@@ -166,11 +166,11 @@ namespace CustomerInformationLib
 		}
 		#endregion
 
-		#region private bool properties
+		#region public bool properties
 		[Category("")]
 		[Browsable(false)]
 		[Description("")]
-		private bool Ready
+		public bool Ready
 		{
 			get { return _Ready; }
 			set { _Ready = value; }

@@ -135,6 +135,8 @@ namespace PCDViewer.Tests.CustomerInformation
             Assert.Equal(("Vertrieb", "V1", 22), (division.Description, division.DivisionNo, division.ParentID));
             Assert.Equal(("Innendienst", 23), (fb.Description, fb.ParentID));
             Assert.Equal(("B10217", "Halle", "Werk Köln"), (location.RoomName, location.BuildingDescription, location.LocationName));
+            Assert.True(division.Ready && fb.Ready && location.Ready);
+            Assert.False(new DivisionInformation(23, "Nirgends").Ready || new FBInformation(24, "Nirgends").Ready || new LocationInformation(1, "Nirgends").Ready);
             Assert.Equal((49, "Österreich"), (GetData.GetCountryID("deutschland"), GetData.GetCountryName(43)));
             TypeConverter countries = TypeDescriptor.GetProperties(typeof(CustomerMainInfos))["Country"].Converter;
             Assert.Equal(new[] { "Deutschland", "Österreich" }, countries.GetStandardValues().Cast<string>());
