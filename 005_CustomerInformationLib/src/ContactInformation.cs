@@ -237,13 +237,15 @@ namespace CustomerInformationLib
 						"FROM CIS_CUSTOMER_MEMBER WHERE ID = " + CustomerMemberID + ";";
 			//CONNECTION ÖFFNEN UND ABFRAGEN
 			SqlCommand cmd = new SqlCommand(sql, new SqlConnection(CTlz.ConnStringSQL(conName)));
+			// If the connection cannot be opened, the method returns silently and the fields stay
+			// unchanged.
 			try
 			{
 				cmd.Connection.Open();
 			}
 			catch (Exception)
 			{
-				throw;
+				return;
 			}
 			SqlDataReader dr = cmd.ExecuteReader();
 			if (dr.HasRows)

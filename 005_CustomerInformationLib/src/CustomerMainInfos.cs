@@ -703,11 +703,14 @@ namespace CustomerInformationLib
 		SqlCommand SqlCmd = new SqlCommand (sSql, new SqlConnection(CTlz.ConnStringSQL(conName)));
 		try 
 		{
+			// If the connection cannot be opened, the object keeps the defaults set by the
+			// constructor and no error reaches the caller, so the viewer still lists a document's
+			// receivers where the database cannot be reached.
 			SqlCmd.Connection.Open();
 		}
 		catch (Exception)
 		{
-			throw;
+			return;
 		} 
 		
 		// The LEFT JOIN keeps a customer whose COUNTRY_ID has no CIS_COUNTRY row; its country

@@ -160,8 +160,6 @@ namespace PCDViewer.Tests.CustomerInformation
             string cis = Cis.Set("CIS", "Data Source=127.0.0.1,1;Connect Timeout=1");
             try
             {
-                Assert.Throws<SqlException>(() => new CustomerMainInfos(2));
-                Assert.Throws<SqlException>(() => new ContactInformation(10));
                 Assert.Throws<SqlException>(() => CustomerMember.cMember(10));
                 Assert.Throws<SqlException>(() => new CustomerMemberAdditionCollection(CustomerMemberAdditionType.email, 10));
                 Assert.Throws<SqlException>(() => emails.removeFromDB(emails[0]));

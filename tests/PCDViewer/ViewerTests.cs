@@ -1,6 +1,7 @@
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
+using CompoundDocumentExport;
 using Xunit;
 
 namespace PCDViewer.Tests.Program
@@ -55,6 +56,15 @@ namespace PCDViewer.Tests.Program
             Ui.Answer(() => Ui.Context(viewer, "tvTree", "Extrahieren"), Ui.Press(DialogResult.OK));
             Assert.Equal("Plan A", File.ReadAllText(Path.Combine(output, "plan.txt")));
             Assert.Equal("Detail", File.ReadAllText(Path.Combine(output, "Pläne", "Details", "detail.txt")));
+
+            // A mailed document's receivers are listed where the customer database cannot be reached.
+            string mailed = Ui.Document(Dir, "b.pcs", false, true);
+            ExportDocument doc = new ExportDocument(mailed);
+            doc.CustomProperties["Receivers"].Visible = true;
+            doc.ReleaseDocument();
+            Ui.Answer(() => Ui.Menu(main, "Datei", "Öffnen"), Ui.File(mailed));
+            details = Ui.Get<ListView>(Ui.Active(main).Viewer, "lvDetails");
+            Assert.Equal(new[] { "Anna Berg", "Firma:", "Abteilung:", "Email:", "Telefon:", "Fax:" }, details.Items.Cast<ListViewItem>().Skip(1).Take(6).Select(i => i.Text));
         }
     }
 }
