@@ -51,7 +51,7 @@ namespace CompoundDocumentExport
 			get { return m_DisplayText; }
 			set 
 			{ 
-				if(m_ParentCollection != null && m_ParentCollection[value] != null)
+				if(m_ParentCollection != null && m_ParentCollection[value] != null && m_ParentCollection[value] != this)
 				{
 					throw new ApplicationException("A Directory with that name already exists.");
 				}

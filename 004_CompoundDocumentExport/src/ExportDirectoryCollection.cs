@@ -50,7 +50,7 @@ namespace CompoundDocumentExport
 
 		internal void Remove(ExportDirectory item)
 		{
-			if(item.DisplayText!=null  && item.DisplayText!=""  && Keys.Contains(item.DisplayText))
+			if(item.DisplayText!=null  && item.DisplayText!=""  && Keys[item.DisplayText] == item)
 			{
 				Keys.Remove(item.DisplayText);
 			}
@@ -77,9 +77,9 @@ namespace CompoundDocumentExport
 
 		public void CopyTo(ExportDirectory[] array, int index)
 		{
-			for(int x=0; x<array.Length; x++)
-				array[x].m_ParentCollection = this;
 			List.CopyTo(array, index);
+			for(int x=index; x<index+Count; x++)
+				array[x].m_ParentCollection = this;
 		}
 
 
@@ -114,7 +114,10 @@ namespace CompoundDocumentExport
 			Keys.Clear();
 			for(int x=0; x<this.Count; x++)
 			{
-				Keys.Add(this[x].DisplayText, this[x]);
+				if(this[x].DisplayText!=null  && this[x].DisplayText!=""  && !Keys.Contains(this[x].DisplayText))
+				{
+					Keys.Add(this[x].DisplayText, this[x]);
+				}
 			}
 		}
 

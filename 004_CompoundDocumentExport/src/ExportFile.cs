@@ -53,7 +53,7 @@ namespace CompoundDocumentExport
 			{
 				// The duplicate check runs before any stream is written, so a rejected name leaves
 				// the stored file unchanged.
-				if(m_ParentCollection != null && m_ParentCollection[value] != null)
+				if(m_ParentCollection != null && m_ParentCollection[value] != null && m_ParentCollection[value] != this)
 				{
 
 					throw new ApplicationException("A File with that name already exists.");
@@ -377,9 +377,9 @@ namespace CompoundDocumentExport
 		/// </summary>
 		public void Dispose()
 		{
-			if(m_ParentCollection[Filename] != null)
+			if(m_ParentCollection != null && m_ParentCollection.Contains(this))
 			{
-				m_ParentCollection.Remove(m_ParentCollection[Filename]);
+				m_ParentCollection.Remove(this);
 			}
 
 			m_Directory.Dispose();

@@ -51,7 +51,7 @@ namespace CompoundDocumentExport
 
 		internal void Remove(ExportFile item)
 		{
-			if(item.Filename!=null  && item.Filename!=""  && Keys.Contains(item.Filename))
+			if(item.Filename!=null  && item.Filename!=""  && Keys[item.Filename] == item)
 			{
 				Keys.Remove(item.Filename);
 			}
@@ -78,9 +78,9 @@ namespace CompoundDocumentExport
 
 		public void CopyTo(ExportFile[] array, int index)
 		{
-			for(int x=0; x<array.Length; x++)
-				array[x].m_ParentCollection = this;
 			List.CopyTo(array, index);
+			for(int x=index; x<index+Count; x++)
+				array[x].m_ParentCollection = this;
 		}
 
 
@@ -115,7 +115,10 @@ namespace CompoundDocumentExport
 			Keys.Clear();
 			for(int x=0; x<this.Count; x++)
 			{
-				Keys.Add(this[x].Filename, this[x]);
+				if(this[x].Filename!=null  && this[x].Filename!=""  && !Keys.Contains(this[x].Filename))
+				{
+					Keys.Add(this[x].Filename, this[x]);
+				}
 			}
 		}
 

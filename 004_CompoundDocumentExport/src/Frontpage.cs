@@ -241,7 +241,7 @@ namespace CompoundDocumentExport
 					if(m_Value.GetType() == typeof(Image))
 						BMP = new Bitmap((Image)m_Value);
 					else
-						BMP = (Bitmap)m_Value;
+						BMP = new Bitmap((Bitmap)m_Value);
 
 					string TargetText;
 					if(m_Interpret && m_Parent!=null)
@@ -291,6 +291,7 @@ namespace CompoundDocumentExport
 		public static Frontpage Deserialize(byte[] Content)
 		{	
 			System.Runtime.Serialization.Formatters.Binary.BinaryFormatter BF = new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter();
+			BF.Binder = new DocumentBinder();
 			System.IO.MemoryStream MS = new System.IO.MemoryStream(Content);
 
 			object DeSeriObj = BF.Deserialize(MS);

@@ -87,11 +87,11 @@ namespace CompoundDocumentExport
 
 		public void Remove(Property item)
 		{
-			if(item.Name!=null   && item.Name!=""  && Keys.Contains(item.Name))
+			if(item.Name!=null   && item.Name!=""  && Keys[item.Name] == item)
 			{
 				Keys.Remove(item.Name);
 			}
-			if(item.DisplayText!=null && item.Category!=null  && DisplayTextCategory.Contains(item.Category + "." + item.DisplayText))
+			if(item.DisplayText!=null && item.Category!=null  && DisplayTextCategory[item.Category + "." + item.DisplayText] == item)
 			{
 				DisplayTextCategory.Remove(item.Category +"."+ item.DisplayText);
 			}
@@ -186,6 +186,7 @@ namespace CompoundDocumentExport
 		{	
 			try{
 				System.Runtime.Serialization.Formatters.Binary.BinaryFormatter BF = new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter();
+				BF.Binder = new DocumentBinder();
 				MemoryStream MS = new MemoryStream(Content);
 
 				object DeSeriObj = BF.Deserialize(MS);
@@ -257,6 +258,13 @@ namespace CompoundDocumentExport
 				throw new NullReferenceException("The requested object is not contained in the collection.");
 		}
 
+
+		protected override void OnSetComplete(int index, object oldValue, object newValue)
+		{
+			((Property)oldValue).PropertyChanged -= new Property.PropertyChangedDelegate(item_PropertyChanged);
+			((Property)newValue).PropertyChanged += new Property.PropertyChangedDelegate(item_PropertyChanged);
+			UpdateKeys();
+		}
 
 		private void item_PropertyChanged(string Identifier)
 		{

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
 using System.Linq;
+using System.Runtime.Serialization;
 using System.Text;
 using CalvoZo;
 using CompoundDocumentAccess;
@@ -190,6 +191,8 @@ namespace PCDViewer.Tests.CompoundDocumentExport
             Bitmap black = new Bitmap(120, 60);
             using (Graphics g = Graphics.FromImage(black)) g.Clear(Color.Black);
             folder.Frontpage = new Frontpage("bild.png", black, "<Kunde>", new Point(2, 2));
+            Assert.NotNull(folder.Frontpage.Value);
+            Assert.DoesNotContain(Enumerable.Range(0, 120 * 60), i => black.GetPixel(i % 120, i / 120).R > 128);
 
             doc = Reopen(doc);
             Assert.Equal("Für Muster AG", doc.Frontpage.Value);
@@ -197,6 +200,75 @@ namespace PCDViewer.Tests.CompoundDocumentExport
             Bitmap shown = (Bitmap)doc.Directories["Ordner"].Frontpage.Value;
             Assert.Equal(new Size(120, 60), shown.Size);
             Assert.Contains(Enumerable.Range(0, 120 * 60), i => shown.GetPixel(i % 120, i / 120).R > 128);
+            doc.ReleaseDocument();
+        }
+
+        [Fact]
+        public void StreamsHoldingTypesThatNoDocumentHoldsAreRefused()
+        {
+            PropertyCollection props = new PropertyCollection();
+            props.Add("Version", "", new Version(1, 2), true, "");
+            Assert.Null(PropertyCollection.Deserialize(props.Serialize()));
+            Assert.Throws<SerializationException>(() => Frontpage.Deserialize(new Frontpage("v", new Version(1, 2)).Serialize()));
+        }
+
+        [Fact]
+        public void ReplacedAndRemovedPropertiesAreFoundByNameAndSaved()
+        {
+            ExportDocument doc = new ExportDocument(Pcs);
+            PropertyCollection props = doc.CustomProperties;
+            props.Add("A", "Alt", 1, true, "K");
+            props.Add("B", "Bee", 2, true, "K");
+            props.Add("C", "Cee", 3, true, "K");
+            Property twin = new Property("C", "Cee", 4, true, "K");
+            props.Add(twin);
+            props.Remove(twin);
+            Assert.Equal(new object[] { 3, 3 }, new[] { props["C"], props["K", "Cee"] }.Select(p => p.Value));
+            props["A"] = new Property("A", "Neu", 10, true, "K");
+            props["K", "Bee"] = new Property("B2", "Bee", 20, true, "K");
+            props[2] = new Property("C3", "Cee", 30, true, "K");
+            Assert.Equal(new object[] { 10, 20, 30, 30 }, new[] { props["K", "Neu"], props["B2"], props["C3"], props["K", "Cee"] }.Select(p => p.Value));
+            Assert.Null(props["K", "Alt"] ?? props["B"] ?? props["C"]);
+            props["A"].Value = 11;
+
+            doc = Reopen(doc);
+            Assert.Equal(11, doc.CustomProperties["A"].Value);
+            doc.ReleaseDocument();
+        }
+
+        [Fact]
+        public void NamelessAndTwinFoldersAndFilesKeepTheKeysOfTheOthers()
+        {
+            ExportDocument doc = new ExportDocument(Pcs);
+            doc.AddDirectory("");
+            doc.AddDirectory("");
+            ExportDirectory folder = doc.AddDirectory("A");
+            folder.DisplayText = "A";
+            foreach (string name in new[] { "ohne", "b", "zwilling" })
+                doc.AddFile(Bytes(name), name, new PropertyCollection());
+            doc.ReleaseDocument();
+            // A file without a stored name and a second "b", as documents from elsewhere may hold them.
+            CompoundDocument raw = new CompoundDocument(Pcs, true, true);
+            raw.Directories["DMSDocument_0"].Streams["Filename"].Remove();
+            raw.Directories["DMSDocument_2"].Streams["Filename"].SetContent("b");
+            raw.ReleaseDocument();
+
+            doc = new ExportDocument(Pcs);
+            ExportFile[] files = new ExportFile[3];
+            doc.Files.CopyTo(files, 0);
+            ExportDirectory[] folders = new ExportDirectory[3];
+            doc.Directories.CopyTo(folders, 0);
+            Assert.Equal("A", folders[2].DisplayText);
+            folders[2].DisplayText = "B";
+            files[1].Filename = "b";
+            files[2].Dispose();
+            files[0].Dispose();
+            Assert.Equal(new[] { "b" }, doc.Files.Cast<ExportFile>().Select(f => f.Filename));
+            Assert.Same(files[1], doc.Files["b"]);
+            Assert.Same(folders[2], doc.Directories["B"]);
+
+            doc = Reopen(doc);
+            Assert.Equal(new[] { "b" }, doc.Files.Cast<ExportFile>().Select(f => f.Filename));
             doc.ReleaseDocument();
         }
 
