@@ -445,7 +445,7 @@ namespace CompoundDocumentExport
 		private void btnOK_Click(object sender, System.EventArgs e)
 		{
 			UpdatePCD();
-			WriteOffice();
+			SendEmail();
 			this.DialogResult = DialogResult.OK;
 		}
 		#endregion
@@ -522,10 +522,12 @@ namespace CompoundDocumentExport
 					if(Receiver.Length != 0)
 						objMail.To += Receiver + ";";
 				}
-				// und versenden
+				// und versenden; die PCD dafür freigeben und danach wieder öffnen
+				m_Doc.ReleaseDocument();
 				try{SmtpMail.Send(objMail);}
 				catch(Exception ex){MessageBox.Show("Beim Versenden der Email an \"" + objMail.To + "\" trat folgender Fehler auf:\n" + 
 					ex.Message);}
+				m_Doc = new ExportDocument(m_Doc.Filepath);
 			}
 
 			// sonst pro Empfänger eine Email stellen
@@ -549,8 +551,8 @@ namespace CompoundDocumentExport
 						obj.CanPermit = ckbPermission.Checked;
 						obj.HasChecked = false;
 						obj.HasPermited = false;
-						obj.Username = GetMemberUsername(obj);
-						obj.password = GetMemberPassword(obj);
+						obj.Username = ((string[])Logins[lbRec.Items[i].ToString()])[0];
+						obj.password = ((string[])Logins[lbRec.Items[i].ToString()])[1];
 						CustomerMemberCollection receivers = new CustomerMemberCollection();
 						receivers.Add(obj);
 						if(m_Doc.CustomProperties["Receivers"] != null)
@@ -564,13 +566,17 @@ namespace CompoundDocumentExport
 							try
 							{
 								MailAttachment objAttach = new MailAttachment(m_Doc.Filepath, MailEncoding.Base64);
+								objMail.Attachments.Clear();
 								objMail.Attachments.Add(objAttach);
 							}
 							catch{}
 						}
+						// PCD zum Anhängen freigeben und danach wieder öffnen
+						m_Doc.ReleaseDocument();
 						try{SmtpMail.Send(objMail);}
 						catch(Exception ex){MessageBox.Show("Beim Versenden der Email an \"" + objMail.To + "\" trat folgender Fehler auf:\n" + 
 							ex.Message);}
+						m_Doc = new ExportDocument(m_Doc.Filepath);
 						Application.DoEvents();
 					}
 				}

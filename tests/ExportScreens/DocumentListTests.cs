@@ -32,7 +32,8 @@ namespace PCDViewer.Tests.ExportScreens
                 "INSERT INTO CIS_PO_PCD_STATE (ID, DISPLAY_TEXT) VALUES (1, 'Neu')",
                 "INSERT INTO CIS_PO_PCD_STATE (ID, DISPLAY_TEXT) VALUES (2, 'Versandt')",
                 "INSERT INTO CIS_PO_PCD_TYPE (ID, DISPLAY_TEXT) VALUES (1, 'Angebot')",
-                "INSERT INTO CIS_PO_PCD (ID, PATH, DESCRIPTION, CREATOR_ID, STATE_ID, TYPE_ID, NOTE) VALUES (1, '" + Pcs + "', 'Halle 3', 1, 1, 1, 'Bitte prüfen')");
+                "INSERT INTO CIS_PO_PCD (ID, PATH, DESCRIPTION, CREATOR_ID, STATE_ID, TYPE_ID, NOTE) VALUES (1, '" + Pcs + "', 'Halle 3', 1, 1, 1, 'Bitte prüfen')",
+                "UPDATE CIS_CUSTOMER SET SMTP_SERVER = '127.0.0.1' WHERE ID = 1");
         }
 
         public void Dispose()

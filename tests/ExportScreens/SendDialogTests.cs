@@ -1,6 +1,10 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
 using System.Windows.Forms;
 using CompoundDocumentExport;
 using CustomerInformationLib;
@@ -16,6 +20,7 @@ namespace PCDViewer.Tests.ExportScreens
     public class SendDialogTests : IClassFixture<CisDatabase>, IDisposable
     {
         readonly string pcs = Path.Combine(Path.GetTempPath(), "send" + Guid.NewGuid().ToString("N") + ".pcs");
+        readonly MailServer mails = new MailServer();
 
         public SendDialogTests()
         {
@@ -25,13 +30,64 @@ namespace PCDViewer.Tests.ExportScreens
                 "INSERT INTO CIS_CUSTOMER_MEMBER (ID, CUSTOMER_ID, FIRSTNAME, SURNAME, EMAIL, UID, PWD) VALUES (2, 1, 'Bernd', 'Brandt', 'bernd@x.de', 'bb', 'alt')",
                 "INSERT INTO CIS_CUSTOMER_MEMBER (ID, CUSTOMER_ID, FIRSTNAME, SURNAME) VALUES (3, 1, 'Clara', 'Busch')",
                 "INSERT INTO CIS_CUSTOMER_MEMBER (ID, CUSTOMER_ID, FIRSTNAME, SURNAME, EMAIL) VALUES (4, 1, 'Dora', 'Ahrens', 'dora@x.de')",
-                "INSERT INTO CIS_SITE_LOGIN (ID, CUSTOMER_MEMBER_ID, USERNAME, PASSWORD) VALUES (1, 2, 'bernd', 'pw2')");
+                "INSERT INTO CIS_SITE_LOGIN (ID, CUSTOMER_MEMBER_ID, USERNAME, PASSWORD) VALUES (1, 2, 'bernd', 'pw2')",
+                "UPDATE CIS_CUSTOMER SET SMTP_SERVER = '127.0.0.1' WHERE ID = 1");
             new ExportDocument(pcs).ReleaseDocument();
         }
 
         public void Dispose()
         {
+            mails.Dispose();
             File.Delete(pcs);
+            File.Delete(pcs + ".mail");
+        }
+
+        /// <summary>The PCD attached to a mail, opened as a document.</summary>
+        ExportDocument Attached(string mail)
+        {
+            string data = mail.Substring(mail.IndexOf("Base64\n\n") + 8);
+            File.WriteAllBytes(pcs + ".mail", Convert.FromBase64String(data.Remove(data.IndexOf("--")).Replace("\n", "")));
+            return new ExportDocument(pcs + ".mail");
+        }
+
+        /// <summary>The customer's SMTP server on 127.0.0.1 (SmtpMail sends to port 25); notes each mail's recipient.</summary>
+        sealed class MailServer : IDisposable
+        {
+            readonly TcpListener listener = new TcpListener(IPAddress.Loopback, 25);
+            public readonly List<string> To = new List<string>(), Mails = new List<string>();
+
+            public MailServer()
+            {
+                listener.Start();
+                new Thread(() =>
+                {
+                    try
+                    {
+                        while (true)
+                            using (TcpClient client = listener.AcceptTcpClient())
+                            using (StreamReader reader = new StreamReader(client.GetStream()))
+                            using (StreamWriter writer = new StreamWriter(client.GetStream()) { AutoFlush = true, NewLine = "\r\n" })
+                            {
+                                writer.WriteLine("220 bereit");
+                                for (string line; (line = reader.ReadLine()) != null && line != "QUIT"; writer.WriteLine("250 ok"))
+                                {
+                                    if (line.StartsWith("RCPT TO:"))
+                                        To.Add(line.Substring(8).Trim('<', '>', ' '));
+                                    string mail = "";
+                                    if (line == "DATA")
+                                        for (writer.WriteLine("354 weiter"); (line = reader.ReadLine()) != "." && line != null; mail += line + "\n") ;
+                                    if (mail != "")
+                                        Mails.Add(mail);
+                                }
+                                writer.WriteLine("221 tschuess");
+                            }
+                    }
+                    catch (SocketException) { }
+                    catch (ObjectDisposedException) { }
+                }) { IsBackground = true }.Start();
+            }
+
+            public void Dispose() => listener.Stop();
         }
 
         /// <summary>Shows the dialog as its callers do (ShowDialog) and lets the user work in it.</summary>
@@ -70,6 +126,8 @@ namespace PCDViewer.Tests.ExportScreens
             }));
             Assert.Equal(new[] { "anna@x.de", "bernd@x.de" }, found);   // Clara has no e-mail
             Assert.Equal(new[] { "bernd@x.de", "dora@x.de" }, kept);
+            Assert.Equal(kept, mails.To);
+            Assert.All(mails.Mails, mail => Assert.Single(mail.Split('\n'), line => line.StartsWith("Content-Disposition: attachment")));
 
             ExportDocument doc = new ExportDocument(pcs);
             Assert.Equal(1, ((CustomerMember)doc.CustomProperties["Sender"].Value).ID);
@@ -108,6 +166,9 @@ namespace PCDViewer.Tests.ExportScreens
 
             doc = new ExportDocument(pcs);
             Assert.True(Receivers(doc)[0].CanCheck);
+            Assert.Equal(new[] { "dora", "neu" }, new[] { Receivers(doc)[0].Username, Receivers(doc)[0].password });
+            doc.ReleaseDocument();
+            doc = Attached(mails.Mails.Single());
             Assert.Equal(new[] { "dora", "neu" }, new[] { Receivers(doc)[0].Username, Receivers(doc)[0].password });
             doc.ReleaseDocument();
         }
