@@ -481,7 +481,7 @@ namespace CompoundDocumentExport
 				if(FileAdding != null)
 				{
 					// Percent read so far, e.g. 40,000 of 160,000 bytes gives 25.
-					FileAdding(System.IO.Path.GetFileName(Filepath), (int)((float)((float)objStreamReader.BaseStream.Position / (float)objStreamReader.BaseStream.Length) * 100));
+					FileAdding(System.IO.Path.GetFileName(Filepath), (int)(((float)objStreamReader.BaseStream.Position / (float)objStreamReader.BaseStream.Length) * 100));
 				}
 				// A short last read is copied to an exact-length array so bytes past the end of
 				// the buffer are not appended.

@@ -261,11 +261,11 @@ namespace CompoundDocumentExport
 
 					if(!m_Background || m_OverlayBGColor!=m_OverlayColor)
 					{
-						g.DrawString(TargetText, m_OverlayFont, new SolidBrush(m_OverlayColor), (PointF)m_OverlayTopLeft);
+						g.DrawString(TargetText, m_OverlayFont, new SolidBrush(m_OverlayColor), m_OverlayTopLeft);
 					}
 					else
 					{
-						g.DrawString("BackgroundColor is the same as ForegroundColor", m_OverlayFont, new SolidBrush(Color.Red), (PointF)m_OverlayTopLeft);
+						g.DrawString("BackgroundColor is the same as ForegroundColor", m_OverlayFont, new SolidBrush(Color.Red), m_OverlayTopLeft);
 					}
 
 					return BMP;

@@ -31,7 +31,7 @@ namespace CompoundDocumentExport
 					SB.Append("\n");
 					foreach(System.Reflection.PropertyInfo pi in info)
 					{
-						object SI = (object)pi.GetValue(PO.SummaryProperties, null);
+						object SI = pi.GetValue(PO.SummaryProperties, null);
 						if(SI!=null)
 						{
 							SB.Append(pi.Name);
@@ -55,7 +55,7 @@ namespace CompoundDocumentExport
 						{
 							SB.Append(PO.CustomProperties[x].Name);
 							SB.Append("=");
-							SB.Append((object)PO.CustomProperties[x].Value);
+							SB.Append(PO.CustomProperties[x].Value);
 							SB.Append("\n");
 						}
 					}

@@ -557,7 +557,7 @@ namespace CompoundDocumentExport
 						receivers.Add(obj);
 						if(m_Doc.CustomProperties["Receivers"] != null)
 							m_Doc.CustomProperties["Receivers"] = 
-								new Property("Receivers", "Empfänger", (object)receivers, true, "Empfänger");
+								new Property("Receivers", "Empfänger", receivers, true, "Empfänger");
 						else
 							m_Doc.CustomProperties.Add("Receivers", "Empfänger", receivers, true, "Empfänger");
 						// PCD der Mail anhängen

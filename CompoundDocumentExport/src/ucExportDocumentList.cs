@@ -241,8 +241,7 @@ namespace CompoundDocumentExport
 
 		private void FillValueLists()
 		{
-			PlanetTools.Connector mScan = new PlanetTools.Connector();
-			System.Data.SqlClient.SqlConnection myConn = new System.Data.SqlClient.SqlConnection( mScan.ConnStringSQL( "CIS" ) );
+			System.Data.SqlClient.SqlConnection myConn = new System.Data.SqlClient.SqlConnection( new PlanetTools.Connector().ConnStringSQL( "CIS" ) );
 			System.Data.SqlClient.SqlCommand myCommand = new System.Data.SqlClient.SqlCommand("SELECT ID, DISPLAY_TEXT FROM CIS_PO_PCD_STATE", myConn);
 
 			// New instances replace the old lists, so a reload must rebind the grid for the
@@ -293,8 +292,7 @@ namespace CompoundDocumentExport
 			pmgPCD.DataSource = null;
 
 			System.Data.DataTable dtPCDs = new System.Data.DataTable("PCDs");
-			PlanetTools.Connector mScan = new PlanetTools.Connector();
-			System.Data.SqlClient.SqlConnection myConn = new System.Data.SqlClient.SqlConnection( mScan.ConnStringSQL( "CIS" ) );
+			System.Data.SqlClient.SqlConnection myConn = new System.Data.SqlClient.SqlConnection( new PlanetTools.Connector().ConnStringSQL( "CIS" ) );
 			// The INNER JOIN lists only documents whose CREATOR_ID matches a member row.
 			string sQuery = "SELECT CIS_PO_PCD.ID, " +
 				"PATH as Dateipfad, " +
@@ -431,8 +429,7 @@ namespace CompoundDocumentExport
 		{
 			if ( pmgPCD.ActiveRow == null ) return;
 
-			PlanetTools.Connector mScan = new PlanetTools.Connector();
-			System.Data.SqlClient.SqlConnection myConn = new System.Data.SqlClient.SqlConnection( mScan.ConnStringSQL( "CIS" ) );
+			System.Data.SqlClient.SqlConnection myConn = new System.Data.SqlClient.SqlConnection( new PlanetTools.Connector().ConnStringSQL( "CIS" ) );
 
 			// aktualisieren der geänderten Daten
 			System.Data.SqlClient.SqlCommand myCommand = new System.Data.SqlClient.SqlCommand(
