@@ -72,11 +72,11 @@ namespace CompoundDocumentExport
             else
             {
                 m_Doc = new CompoundDocument(Path, true, true);
-                string DMSDocumentInfo = "DocumentInfo";
+                string DocumentInfo = "DocumentInfo";
                 string DocumentDatabase = "DocumentDatabase";
                 string GUID = "GUID";
 
-                m_Doc.AddFile(ref DMSDocumentInfo);
+                m_Doc.AddFile(ref DocumentInfo);
                 m_Doc.AddFile(ref DocumentDatabase);
                 // The GUID is written once at creation and never changed afterwards.
                 m_Doc.AddFile(ref GUID, System.Guid.NewGuid().ToString());
@@ -595,7 +595,7 @@ namespace CompoundDocumentExport
             string DMSDocument = "DMSDocument";
             string CustomProperties = "CustomProperties";
             string FilenameStream = "Filename";
-            string ExtendedFileProperties_ = "ExtendedFileProperties";
+            string ExtendedFilePropertiesStream = "ExtendedFileProperties";
 
             m_Doc.AddDirectory(ref DocumentName);
             m_Doc.Directories[DocumentName].AddFile(ref DMSDocumentInfo, "");
@@ -604,7 +604,7 @@ namespace CompoundDocumentExport
             m_Doc.Directories[DocumentName].AddFile(ref FilenameStream, Filename);
             // The ExtendedFileProperties stream is written only when a value is given.
             if (ExtendedFileProperties != null)
-                m_Doc.Directories[DocumentName].AddFile(ref ExtendedFileProperties_, ExtendedFileProperties);
+                m_Doc.Directories[DocumentName].AddFile(ref ExtendedFilePropertiesStream, ExtendedFileProperties);
 
             int n = m_Files.Add(new ExportFile(m_Doc.Directories[DocumentName]));
             return m_Files[n];

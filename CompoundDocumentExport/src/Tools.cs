@@ -31,12 +31,12 @@ namespace CompoundDocumentExport
 					SB.Append("\n");
 					foreach(System.Reflection.PropertyInfo pi in info)
 					{
-						object SI = pi.GetValue(PO.SummaryProperties, null);
-						if(SI!=null)
+						object Value = pi.GetValue(PO.SummaryProperties, null);
+						if(Value!=null)
 						{
 							SB.Append(pi.Name);
 							SB.Append("=");
-							SB.Append(SI);
+							SB.Append(Value);
 							SB.Append("\n");
 						}
 					}

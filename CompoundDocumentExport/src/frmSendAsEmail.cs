@@ -546,15 +546,15 @@ namespace CompoundDocumentExport
 					if(Receiver.Length != 0)
 					{
 						objMail.To = Receiver;
-						CustomerMember obj = (CustomerMember)Members[lbRec.Items[i].ToString()];
-						obj.CanCheck = ckbCheck.Checked;
-						obj.CanPermit = ckbPermission.Checked;
-						obj.HasChecked = false;
-						obj.HasPermited = false;
-						obj.Username = ((string[])Logins[lbRec.Items[i].ToString()])[0];
-						obj.password = ((string[])Logins[lbRec.Items[i].ToString()])[1];
+						CustomerMember Mem = (CustomerMember)Members[lbRec.Items[i].ToString()];
+						Mem.CanCheck = ckbCheck.Checked;
+						Mem.CanPermit = ckbPermission.Checked;
+						Mem.HasChecked = false;
+						Mem.HasPermited = false;
+						Mem.Username = ((string[])Logins[lbRec.Items[i].ToString()])[0];
+						Mem.password = ((string[])Logins[lbRec.Items[i].ToString()])[1];
 						CustomerMemberCollection receivers = new CustomerMemberCollection();
-						receivers.Add(obj);
+						receivers.Add(Mem);
 						if(m_Doc.CustomProperties["Receivers"] != null)
 							m_Doc.CustomProperties["Receivers"] = 
 								new Property("Receivers", "Empfänger", receivers, true, "Empfänger");
