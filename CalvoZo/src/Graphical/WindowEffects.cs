@@ -28,20 +28,20 @@ namespace CalvoZo.Graphical
             long start = DateTime.Now.Ticks ;
             long tick;
 
-            int CurrentHeight = Window.Width, CurrentWidth = Window.Height;
+            int CurrentWidth = Window.Width, CurrentHeight = Window.Height;
 
-            while(CurrentHeight>1 && CurrentWidth >1)
+            while(CurrentWidth>1 && CurrentHeight >1)
             {
                 GraphicsPath EllipsePath = new GraphicsPath();
                 try
                 {
-                    EllipsePath.AddEllipse(Window.Width / 2 - CurrentHeight / 2, Window.Height / 2 - CurrentWidth / 2, CurrentHeight, CurrentWidth);
+                    EllipsePath.AddEllipse(Window.Width / 2 - CurrentWidth / 2, Window.Height / 2 - CurrentHeight / 2, CurrentWidth, CurrentHeight);
                     // Integer division means a pass shorter than TickDivisor ticks shrinks
                     // nothing; the remainder is kept for the next pass.
                     tick = (int)(DateTime.Now.Ticks - start) / TickDivisor;
                     start += tick * TickDivisor;
-                    CurrentHeight -= (int)tick;
                     CurrentWidth -= (int)tick;
+                    CurrentHeight -= (int)tick;
 
                     Window.Region = new Region(EllipsePath);
 
@@ -63,18 +63,18 @@ namespace CalvoZo.Graphical
             long tick;
 
             // Save the Height and Width Members of Form.
-            int CurrentHeight = Window.Width, CurrentWidth = Window.Height;
+            int CurrentWidth = Window.Width, CurrentHeight = Window.Height;
 
-            while(CurrentHeight>1 && CurrentWidth >1)
+            while(CurrentWidth>1 && CurrentHeight >1)
             {
                 GraphicsPath RectanglePath = new GraphicsPath();
                 try 
                 {
-                    RectanglePath.AddRectangle(new Rectangle(Window.Width / 2 - CurrentHeight / 2, Window.Height / 2 - CurrentWidth / 2, CurrentHeight, CurrentWidth));
+                    RectanglePath.AddRectangle(new Rectangle(Window.Width / 2 - CurrentWidth / 2, Window.Height / 2 - CurrentHeight / 2, CurrentWidth, CurrentHeight));
                     tick = (int)(DateTime.Now.Ticks - start) / TickDivisor;
                     start += tick * TickDivisor;
-                    CurrentHeight -= (int)tick;
                     CurrentWidth -= (int)tick;
+                    CurrentHeight -= (int)tick;
 
                     Window.Region = new Region(RectanglePath);
 
@@ -129,17 +129,17 @@ namespace CalvoZo.Graphical
             long start = DateTime.Now.Ticks;
             long tick;
 
-            int CurrentHeight = Window.Width;
+            int CurrentWidth = Window.Width;
 
-            while (CurrentHeight > 1)
+            while (CurrentWidth > 1)
             {
                 GraphicsPath RectanglePath = new GraphicsPath();
                 try
                 {
-                    RectanglePath.AddRectangle(new Rectangle(Window.Width / 2 - CurrentHeight / 2, 0, CurrentHeight, Window.Height));
+                    RectanglePath.AddRectangle(new Rectangle(Window.Width / 2 - CurrentWidth / 2, 0, CurrentWidth, Window.Height));
                     tick = (int)(DateTime.Now.Ticks - start) / TickDivisor;
                     start += tick * TickDivisor;
-                    CurrentHeight -= (int)tick;
+                    CurrentWidth -= (int)tick;
 
                     Window.Region = new Region(RectanglePath);
 
