@@ -123,7 +123,7 @@ namespace CalvoZo.Graphical
                 // Test all possible formats, and return one that matches
                 if (test != (uint)TRImageFormat.Unknown)
                 {
-                    bool bFailed = true;
+                    bool bMatches = true;
                     // On little-endian hardware these are the signature bytes in file order; a
                     // zero byte here is a wildcard, so Bmp needs only two leading bytes to match.
                     byte[] bytes = BitConverter.GetBytes(test);
@@ -136,15 +136,15 @@ namespace CalvoZo.Graphical
                             if (bytes[i] != 0x00 /* ignore zeros, as they are not significant */ &&
                                 bytes[i] != headerData[i])
                             {
-                                // Despite its name, clearing bFailed marks a mismatch; the format
-                                // is returned only when it stays true.
-                                bFailed = false;
+                                // Clearing bMatches marks a mismatch; the format is returned only
+                                // when it stays true.
+                                bMatches = false;
                                 break;
                             }
                         }
 
                         // We're out of the loop, so we should be valid
-                        if (bFailed)
+                        if (bMatches)
                         {
                             // This round-trips the numeric value through its name to get the enum
                             // value; a value declared under two names would resolve to only one of

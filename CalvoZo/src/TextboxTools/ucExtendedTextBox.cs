@@ -226,11 +226,11 @@ namespace CalvoZo.TextboxTools
         {
             string Path = TempPath + m_ParentForm.ProductName + "_" + m_Parent.Name + ".qry";
 
-            using (System.IO.StreamWriter Reader = new System.IO.StreamWriter(Path, false))
+            using (System.IO.StreamWriter Writer = new System.IO.StreamWriter(Path, false))
             {
                 for (int i = 0; i < m_Queries.Count; i++)
-                    Reader.WriteLine(m_Queries[i].ToString());
-                Reader.Close();
+                    Writer.WriteLine(m_Queries[i].ToString());
+                Writer.Close();
             }
 
         }
