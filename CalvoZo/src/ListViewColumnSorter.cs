@@ -64,13 +64,9 @@ namespace CalvoZo
 
         public int Compare(ListViewItem x, ListViewItem y)
         {
-            // The casts are redundant; both arguments are already ListViewItem.
-            ListViewItem X = (ListViewItem)x;
-            ListViewItem Y = (ListViewItem)y;
-
             // A current column index beyond an item's subitems throws here.
-            string X_Text = X.SubItems[this.CurrentColumn].Text;
-            string Y_Text = Y.SubItems[this.CurrentColumn].Text;
+            string X_Text = x.SubItems[this.CurrentColumn].Text;
+            string Y_Text = y.SubItems[this.CurrentColumn].Text;
 
             int CompareValue = 0;
             int X_Int, Y_Int;

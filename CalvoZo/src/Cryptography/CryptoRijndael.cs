@@ -119,12 +119,11 @@ namespace CalvoZo.Cryptography
 			UTF8Encoding myEncoder = new UTF8Encoding();
 
 			// Encode the string into an array of bytes.
-			byte [] encryptedData = Data;
 			byte [] key = myEncoder.GetBytes(Key);
 			byte [] iv = myEncoder.GetBytes(Iv);
 
 			//Decrypt the data using another array of bytes.
-			string data = myEncoder.GetString(Decrypt(encryptedData, key, iv));
+			string data = myEncoder.GetString(Decrypt(Data, key, iv));
 			//Remove the padding, which adds extra new lines to the end of the decrypted string.
 			char[] trimChars = new char[1];
 			// new char[1] holds a single '\0', so Trim removes NUL characters at both ends of the

@@ -8,12 +8,11 @@ namespace CalvoZo.Cryptography
     {
         public static string GetHash(string input, Encoding encoding)
         {
-            MD5CryptoServiceProvider x = new MD5CryptoServiceProvider();
+            MD5CryptoServiceProvider md5 = new MD5CryptoServiceProvider();
             byte[] bytes = encoding.GetBytes(input);
-            byte[] hash = x.ComputeHash(bytes);
+            byte[] hash = md5.ComputeHash(bytes);
             // The 16-byte hash becomes a 24-character Base64 string.
-            string result = Convert.ToBase64String(hash);
-            return result;
+            return Convert.ToBase64String(hash);
         }
 
         public static string GetHash(string input)

@@ -26,8 +26,7 @@ namespace CalvoZo.Cryptography
             byte[] encodedInput = (encoding ?? System.Text.Encoding.Default).GetBytes(input);
             byte[] hashedOutput = cryptoInstance.ComputeHash(encodedInput);
 
-            string returnValue = Convert.ToBase64String(hashedOutput);
-            return returnValue;
+            return Convert.ToBase64String(hashedOutput);
         }
 
         /// <summary>

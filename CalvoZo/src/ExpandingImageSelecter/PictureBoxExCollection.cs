@@ -17,8 +17,7 @@ namespace CalvoZo.ExpandingImageSelecter
             // The Hashtable throws on a duplicate Name before the list is touched, so names must
             // be unique and the two stores stay aligned.
             this.Keys.Add(item.Name, item);
-            int loc = this.List.Add(item);
-            return loc;            
+            return this.List.Add(item);
         }
 
         internal void Insert(int index, PictureBoxEx item)

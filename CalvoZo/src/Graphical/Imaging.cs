@@ -187,8 +187,7 @@ namespace CalvoZo.Graphical
         {
             // The wrapper is never disposed here, so when the pixels are written back depends on
             // AutoLockBitmap itself.
-            AutoLockBitmap bitmap = new AutoLockBitmap(image);
-            BlackAndWhite(bitmap, Cutoff);
+            BlackAndWhite(new AutoLockBitmap(image), Cutoff);
         }
 
         /// <summary>
@@ -224,8 +223,7 @@ namespace CalvoZo.Graphical
         /// <param name="image">The image on which to apply this effect.</param>
         public static void Negative(Bitmap image)
         {
-            AutoLockBitmap bitmap = new AutoLockBitmap(image);
-            Negative(bitmap);
+            Negative(new AutoLockBitmap(image));
         }
 
         /// <summary>
@@ -254,8 +252,7 @@ namespace CalvoZo.Graphical
         /// <param name="image">The image on which to apply this effect.</param>
         public static void GreyScale(Bitmap image)
         {
-            AutoLockBitmap bitmap = new AutoLockBitmap(image);
-            GreyScale(bitmap);
+            GreyScale(new AutoLockBitmap(image));
         }
 
         /// <summary>
@@ -287,8 +284,7 @@ namespace CalvoZo.Graphical
         /// will darken the image.</param>
         public static void Darken(Bitmap image, sbyte Value)
         {
-            AutoLockBitmap bitmap = new AutoLockBitmap(image);
-            Darken(bitmap, Value);
+            Darken(new AutoLockBitmap(image), Value);
         }
 
         /// <summary>
@@ -364,8 +360,7 @@ namespace CalvoZo.Graphical
         /// If the final color value exceeds 255 or is less than 0, it will be given a value of 255 or 0, respectively.</param>
         public static void Overlay(Bitmap image, int Red, int Green, int Blue)
         {
-            AutoLockBitmap bitmap = new AutoLockBitmap(image);
-            Overlay(bitmap, Red, Green, Blue);
+            Overlay(new AutoLockBitmap(image), Red, Green, Blue);
         }
 
         /// <summary>

@@ -87,7 +87,7 @@ namespace CalvoZo.Graphical
 		{
 			// Drawing goes into a copy, so the source image stays unchanged between frames.
 			Bitmap	new_image	=	new Bitmap(m_Image.Bitmap);
-			short dx, dy, http, httUp;
+			short dx, dy;
 			Color new_color = Color.Empty;
 
 			for(int y=1;y<yLen-1;y++)
@@ -100,29 +100,26 @@ namespace CalvoZo.Graphical
 					dx = (short)(m_WaveMap[m_CT, x + 1, y] - m_WaveMap[m_CT, x, y]);
 					dy = (short)(m_WaveMap[m_CT, x, y + 1] - m_WaveMap[m_CT, x, y]);
 
-					http = dx;
-					httUp = dy;
-
 					if(dx != 0 || dy != 0)
 					{
 						if(dx < 0)
 						{
 							if(dy < 0)
 							{
-								if(x - http > 0 && y - httUp > 0 && x - http < m_Image.Width && y - httUp < m_Image.Height)
-									new_color = m_Image.GetPixel(x - http, y - httUp);
-								else if(x - http > 0 && y + httUp > 0 && x - http < m_Image.Width && y + httUp < m_Image.Height)
-									new_color = m_Image.GetPixel(x - http, y + httUp);
+								if(x - dx > 0 && y - dy > 0 && x - dx < m_Image.Width && y - dy < m_Image.Height)
+									new_color = m_Image.GetPixel(x - dx, y - dy);
+								else if(x - dx > 0 && y + dy > 0 && x - dx < m_Image.Width && y + dy < m_Image.Height)
+									new_color = m_Image.GetPixel(x - dx, y + dy);
 							}
 						}
 						else
 						{
 							if(dy < 0)
 							{
-								if(x + http > 0 && y - httUp > 0 && x + http < m_Image.Width && y - httUp < m_Image.Height)
-									new_color = m_Image.GetPixel(x + http, y - httUp);
-								else if(x + http > 0 && y + httUp > 0 && x + http < m_Image.Width && y + httUp < m_Image.Height)
-									new_color = m_Image.GetPixel(x + http, y + httUp);
+								if(x + dx > 0 && y - dy > 0 && x + dx < m_Image.Width && y - dy < m_Image.Height)
+									new_color = m_Image.GetPixel(x + dx, y - dy);
+								else if(x + dx > 0 && y + dy > 0 && x + dx < m_Image.Width && y + dy < m_Image.Height)
+									new_color = m_Image.GetPixel(x + dx, y + dy);
 							}
 						}
 					}

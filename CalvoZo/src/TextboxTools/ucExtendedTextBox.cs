@@ -27,8 +27,7 @@ namespace CalvoZo.TextboxTools
 
         internal int Add(TextBox Box)
         {
-            ExtAutoCompInfo Item = new ExtAutoCompInfo(Box);
-            return Add(Item);
+            return Add(new ExtAutoCompInfo(Box));
         }
         /// <summary>
         /// Map and list must change together; if the map Add throws on a duplicate, the list is
