@@ -123,7 +123,7 @@ namespace CalvoZo.Graphical
                 // Test all possible formats, and return one that matches
                 if (test != (uint)TRImageFormat.Unknown)
                 {
-                    bool bFailed = true;
+                    bool bMatches = true;
                     // On little-endian hardware these are the signature bytes in file order; a
                     // zero byte here is a wildcard, so Bmp needs only two leading bytes to match.
                     byte[] bytes = BitConverter.GetBytes(test);
@@ -136,15 +136,15 @@ namespace CalvoZo.Graphical
                             if (bytes[i] != 0x00 /* ignore zeros, as they are not significant */ &&
                                 bytes[i] != headerData[i])
                             {
-                                // Despite its name, clearing bFailed marks a mismatch; the format
-                                // is returned only when it stays true.
-                                bFailed = false;
+                                // Clearing bMatches marks a mismatch; the format is returned only
+                                // when it stays true.
+                                bMatches = false;
                                 break;
                             }
                         }
 
                         // We're out of the loop, so we should be valid
-                        if (bFailed)
+                        if (bMatches)
                         {
                             // This round-trips the numeric value through its name to get the enum
                             // value; a value declared under two names would resolve to only one of
@@ -187,8 +187,7 @@ namespace CalvoZo.Graphical
         {
             // The wrapper is never disposed here, so when the pixels are written back depends on
             // AutoLockBitmap itself.
-            AutoLockBitmap bitmap = new AutoLockBitmap(image);
-            BlackAndWhite(bitmap, Cutoff);
+            BlackAndWhite(new AutoLockBitmap(image), Cutoff);
         }
 
         /// <summary>
@@ -224,8 +223,7 @@ namespace CalvoZo.Graphical
         /// <param name="image">The image on which to apply this effect.</param>
         public static void Negative(Bitmap image)
         {
-            AutoLockBitmap bitmap = new AutoLockBitmap(image);
-            Negative(bitmap);
+            Negative(new AutoLockBitmap(image));
         }
 
         /// <summary>
@@ -254,8 +252,7 @@ namespace CalvoZo.Graphical
         /// <param name="image">The image on which to apply this effect.</param>
         public static void GreyScale(Bitmap image)
         {
-            AutoLockBitmap bitmap = new AutoLockBitmap(image);
-            GreyScale(bitmap);
+            GreyScale(new AutoLockBitmap(image));
         }
 
         /// <summary>
@@ -287,8 +284,7 @@ namespace CalvoZo.Graphical
         /// will darken the image.</param>
         public static void Darken(Bitmap image, sbyte Value)
         {
-            AutoLockBitmap bitmap = new AutoLockBitmap(image);
-            Darken(bitmap, Value);
+            Darken(new AutoLockBitmap(image), Value);
         }
 
         /// <summary>
@@ -364,8 +360,7 @@ namespace CalvoZo.Graphical
         /// If the final color value exceeds 255 or is less than 0, it will be given a value of 255 or 0, respectively.</param>
         public static void Overlay(Bitmap image, int Red, int Green, int Blue)
         {
-            AutoLockBitmap bitmap = new AutoLockBitmap(image);
-            Overlay(bitmap, Red, Green, Blue);
+            Overlay(new AutoLockBitmap(image), Red, Green, Blue);
         }
 
         /// <summary>
