@@ -102,23 +102,23 @@ namespace PLMMultiView
         /// </summary>
         public int m_dwCookie;
 
-        public void NewHyperlinkClicked(int a, int b, int c, string d)
+        public void NewHyperlinkClicked(int lRCID, int lBmkID, int lDrawingID, string bstrComplURL)
         {
             // An event raised with no subscriber is dropped silently, so the viewer never gets an
             // exception back from an unhandled click.
             if (m_NewHyperlinkClickedDelegate != null)
             {
-                m_NewHyperlinkClickedDelegate(a, b, c, d);
+                m_NewHyperlinkClickedDelegate(lRCID, lBmkID, lDrawingID, bstrComplURL);
                 return;
             }
         }
 
-        public void HyperlinkClicked(int a, string b)
+        public void HyperlinkClicked(int lRCID, string bstrURL)
         {
             // Same rule as NewHyperlinkClicked: a null delegate means the click is ignored.
             if (m_HyperlinkClickedDelegate != null)
             {
-                m_HyperlinkClickedDelegate(a, b);
+                m_HyperlinkClickedDelegate(lRCID, bstrURL);
                 return;
             }
         }
