@@ -21,7 +21,7 @@ namespace PLMMultiView
             UCOMIConnectionPoint tmp = null;
             Guid tmpGUID = new Guid(new Byte[]{145,106,45,219,139,173,174,65,164,126,116,181,87,119,55,186});
             m_ConnectionPointContainer.FindConnectionPoint(ref tmpGUID,out tmp);
-            m_ConnectionPoint = (UCOMIConnectionPoint)tmp;
+            m_ConnectionPoint = tmp;
             m_aEventSinkHelpers = new ArrayList();
         }
             
