@@ -23,7 +23,7 @@ namespace PLMMVLib
             // kept for the life of the provider, so Init can run again after a full
             // unsubscription.
             this.m_ConnectionPointContainer.FindConnectionPoint(ref _uuid, out tmpConnectionPoint);
-            this.m_ConnectionPoint = ((System.Runtime.InteropServices.ComTypes.IConnectionPoint)(tmpConnectionPoint));
+            this.m_ConnectionPoint = tmpConnectionPoint;
             // A fresh list is made on every Init. That is valid only because Init runs only when
             // no sinks are advised.
             this.m_aEventSinkHelpers = new ArrayList();
