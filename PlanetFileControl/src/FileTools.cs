@@ -90,8 +90,7 @@ namespace PlanetFileControl
 			// identifier.
 			foreach (ManagementObject WmiObject in Searcher.Get())
 			{  
-				int nType = Convert.ToInt32(WmiObject["DriveType"]);
-                return nType;
+                return Convert.ToInt32(WmiObject["DriveType"]);
 			}
             return -1;
 		}
@@ -204,20 +203,20 @@ namespace PlanetFileControl
 		{
 			if (File.Exists(Path))
 			{
-				System.IO.FileAttributes a = File.GetAttributes(Path);
+				System.IO.FileAttributes attributes = File.GetAttributes(Path);
 
 				FileDetails fd = new FileDetails();
 				// -1 marks a file that has no DMSID assigned yet.
 				fd.DMSID = -1;
-				fd.Archive = ((a & System.IO.FileAttributes.Archive) == System.IO.FileAttributes.Archive);
-				fd.Hidden = ((a & System.IO.FileAttributes.Hidden) == System.IO.FileAttributes.Hidden);
-                fd.Compressed = ((a & System.IO.FileAttributes.Compressed) == System.IO.FileAttributes.Compressed);
-				fd.Encrypted = ((a & System.IO.FileAttributes.Encrypted) == System.IO.FileAttributes.Encrypted);
-				fd.ReadOnly = ((a & System.IO.FileAttributes.ReadOnly) == System.IO.FileAttributes.ReadOnly);
-				fd.System = ((a & System.IO.FileAttributes.System) == System.IO.FileAttributes.System);
-				fd.Temporary = ((a & System.IO.FileAttributes.Temporary) == System.IO.FileAttributes.Temporary);
+				fd.Archive = ((attributes & System.IO.FileAttributes.Archive) == System.IO.FileAttributes.Archive);
+				fd.Hidden = ((attributes & System.IO.FileAttributes.Hidden) == System.IO.FileAttributes.Hidden);
+                fd.Compressed = ((attributes & System.IO.FileAttributes.Compressed) == System.IO.FileAttributes.Compressed);
+				fd.Encrypted = ((attributes & System.IO.FileAttributes.Encrypted) == System.IO.FileAttributes.Encrypted);
+				fd.ReadOnly = ((attributes & System.IO.FileAttributes.ReadOnly) == System.IO.FileAttributes.ReadOnly);
+				fd.System = ((attributes & System.IO.FileAttributes.System) == System.IO.FileAttributes.System);
+				fd.Temporary = ((attributes & System.IO.FileAttributes.Temporary) == System.IO.FileAttributes.Temporary);
 				// Since File.Exists is false for folders, this flag is only reached for files.
-				fd.Directory = ((a & System.IO.FileAttributes.Directory) == System.IO.FileAttributes.Directory);			
+				fd.Directory = ((attributes & System.IO.FileAttributes.Directory) == System.IO.FileAttributes.Directory);			
 
 				// The name is everything after the last backslash; a path using only forward
 				// slashes keeps its whole text as the name.
@@ -338,16 +337,16 @@ namespace PlanetFileControl
 		/// </summary>
 		public static int GetFileCount(string Path)
 		{
-			int c = 0;
+			int count = 0;
 			if (Directory.Exists(Path))
 			{
-				c = Directory.GetFiles(Path).Length;
+				count = Directory.GetFiles(Path).Length;
 			}
 			else
 			{
 				throw new DirectoryNotFoundException("Der angegebene Ordner \"" + Path + "\" existiert nicht.");
 			}
-			return c;
+			return count;
 		}
 		#endregion
 
