@@ -17,8 +17,8 @@ namespace PCSViewerPluginBase
         /// <summary>
         /// Delegate for event processing when a PCSViewerPlugin is added to the list.
         /// </summary>
-        /// <param name="File"> The added File object. </param>
-        public delegate void PluginAddedDelegate( IPCSViewerPlugin File );
+        /// <param name="Plugin"> The added Plugin object. </param>
+        public delegate void PluginAddedDelegate( IPCSViewerPlugin Plugin );
         /// <summary>
         /// Gets raised when a PCSViewerPlugin is added.
         /// </summary>
