@@ -68,8 +68,7 @@ namespace CompoundDocumentAccess
 				}
 				else
 				{
-					APIImports.IStorage tmpStorage = Parent.Storage;
-					tmpStorage.OpenStorage(Name, null, m_AccessMode, null, 0, out m_myStorage);
+					Parent.Storage.OpenStorage(Name, null, m_AccessMode, null, 0, out m_myStorage);
 				}
 				return m_myStorage;
 			}
@@ -127,7 +126,7 @@ namespace CompoundDocumentAccess
 				return;
 			}
 			APIImports.IEnumSTATSTG EnumStats;
-			Storage.EnumElements(0, (System.IntPtr)0, 0, out EnumStats);
+			Storage.EnumElements(0, 0, 0, out EnumStats);
 			System.Runtime.InteropServices.STATSTG[] Stats = new System.Runtime.InteropServices.STATSTG[1];
 			uint Counter;
 			while (EnumStats.Next(1, Stats, out Counter) == 0)

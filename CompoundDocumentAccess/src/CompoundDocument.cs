@@ -131,7 +131,7 @@ namespace CompoundDocumentAccess
 				return;
 			}
 			APIImports.IEnumSTATSTG EnumStats;
-			Storage.EnumElements(0, (System.IntPtr)0, 0, out EnumStats);
+			Storage.EnumElements(0, 0, 0, out EnumStats);
 			System.Runtime.InteropServices.STATSTG[] Stats = new System.Runtime.InteropServices.STATSTG[1];
 			uint Counter;
 			// Next returns 0 only when it filled the one requested entry; any other result ends

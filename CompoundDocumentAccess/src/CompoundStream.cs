@@ -52,7 +52,7 @@ namespace CompoundDocumentAccess
 				{
 					if (ParentDocument != null)
 					{
-						ParentDocument.Document.OpenStream(Name, (System.IntPtr)0, m_AccessMode, 0, out m_myStream);
+						ParentDocument.Document.OpenStream(Name, 0, m_AccessMode, 0, out m_myStream);
 					}
 					else
 					{
@@ -61,7 +61,7 @@ namespace CompoundDocumentAccess
 				}
 				else
 				{
-					Parent.Storage.OpenStream(Name, (System.IntPtr)0, m_AccessMode, 0, out m_myStream);
+					Parent.Storage.OpenStream(Name, 0, m_AccessMode, 0, out m_myStream);
 				}
 				return m_myStream;
 			}
