@@ -205,12 +205,12 @@ namespace CompoundDocumentAccess
 				}
 			}
 			APIImports.IStorage myStorage = Storage;
-			System.Runtime.InteropServices.UCOMIStream myNewStorage;
-			myStorage.CreateStream(Name, m_AccessMode, 0, 0, out myNewStorage);
-			myNewStorage.Write(Content, Content.Length, (System.IntPtr)0);
-			myNewStorage.Commit(0);
+			System.Runtime.InteropServices.UCOMIStream myNewStream;
+			myStorage.CreateStream(Name, m_AccessMode, 0, 0, out myNewStream);
+			myNewStream.Write(Content, Content.Length, (System.IntPtr)0);
+			myNewStream.Commit(0);
 			myStorage.Commit(0);
-			Marshal.ReleaseComObject(myNewStorage); //freeing it for access to subdirectory and underlying files
+			Marshal.ReleaseComObject(myNewStream); //freeing it for access to subdirectory and underlying files
 			CompoundStream NewStream = new CompoundStream(Name, this, ParentDocument);
 			Streams.Add(NewStream);
 		}

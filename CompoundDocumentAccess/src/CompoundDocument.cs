@@ -251,14 +251,14 @@ namespace CompoundDocumentAccess
 				}
 			}
 			APIImports.IStorage myStorage = Document;
-			System.Runtime.InteropServices.UCOMIStream myNewStorage;
-			myStorage.CreateStream(Name, m_AccessMode, 0, 0, out myNewStorage);
-			myNewStorage.Write(Content, Content.Length, (System.IntPtr)0);
+			System.Runtime.InteropServices.UCOMIStream myNewStream;
+			myStorage.CreateStream(Name, m_AccessMode, 0, 0, out myNewStream);
+			myNewStream.Write(Content, Content.Length, (System.IntPtr)0);
 			// The stream is committed before its parent so the written bytes are part of what the
 			// parent commit stores.
-			myNewStorage.Commit(0);
+			myNewStream.Commit(0);
 			myStorage.Commit(0);
-			Marshal.ReleaseComObject(myNewStorage); //freeing it for access to subdirectory and underlying files
+			Marshal.ReleaseComObject(myNewStream); //freeing it for access to subdirectory and underlying files
 			CompoundStream NewStream = new CompoundStream(Name, null, this);
 			Streams.Add(NewStream);
 		}
