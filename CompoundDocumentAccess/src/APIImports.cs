@@ -804,7 +804,7 @@ public partial class APIImports
     /// </summary>
     public static IPropertySetStorage GetProperties(string Path)
     {
-        object x = null;
+        object propertySetStorage = null;
         var status = StgOpenStorageEx(
             Path,
             STGM_SHARE_EXCLUSIVE | STGM_ACCESS_READWRITE,
@@ -813,9 +813,9 @@ public partial class APIImports
             IntPtr.Zero, // STGOPTIONS
             IntPtr.Zero, // reserved
             ref guidIPropertySetStorage,
-            out x
+            out propertySetStorage
         );
-        if (status == 0) return (IPropertySetStorage) x;
+        if (status == 0) return (IPropertySetStorage) propertySetStorage;
         Marshal.ThrowExceptionForHR(status);
 
         // Reached only if ThrowExceptionForHR does not throw, which happens for HRESULTs that are
@@ -837,7 +837,7 @@ public partial class APIImports
     public static IStorage OpenStorage
         (string Path, bool Read, bool Write)
     {
-        IStorage x = null;
+        IStorage storage = null;
         var Mode = 0;
         int status;
 
@@ -852,9 +852,9 @@ public partial class APIImports
 
         // Null priority storage and a zero exclude pointer mean a plain open with nothing skipped;
         // reserved must be zero.
-        status = StgOpenStorage(Path, null, Mode, IntPtr.Zero, 0, out x);
+        status = StgOpenStorage(Path, null, Mode, IntPtr.Zero, 0, out storage);
 
-        if (status == 0) return x;
+        if (status == 0) return storage;
         Marshal.ThrowExceptionForHR(status);
         // Reached only for a nonzero status that ThrowExceptionForHR does not treat as a failure.
         return null;
@@ -876,7 +876,7 @@ public partial class APIImports
     public static IStorage CreateStorage
         (string Path, bool Read, bool Write)
     {
-        IStorage x = null;
+        IStorage storage = null;
         var Mode = 0;
         int status;
 
@@ -888,9 +888,9 @@ public partial class APIImports
         Mode |= STGM_SHARE_EXCLUSIVE;
 
         // The reserved argument must be zero.
-        status = StgCreateDocfile(Path, Mode, 0, out x);
+        status = StgCreateDocfile(Path, Mode, 0, out storage);
 
-        if (status == 0) return x;
+        if (status == 0) return storage;
         Marshal.ThrowExceptionForHR(status);
         return null;
     }
