@@ -25,7 +25,7 @@ namespace CompoundDocumentAccess
 				NewStream.AddContent(Buffer, false);
 			}
 			Reader.Close();
-			NewStream.Stream.Commit(0);
+			NewStream.Stream.Commit((int)APIImports.STGC.STGC_DEFAULT);
 		}
 	}
 }

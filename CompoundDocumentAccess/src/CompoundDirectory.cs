@@ -175,7 +175,7 @@ namespace CompoundDocumentAccess
 			APIImports.IStorage myStorage = Storage;
 			APIImports.IStorage myNewStorage;
 			myStorage.CreateStorage(CompoundName, m_AccessMode, 0, 0, out myNewStorage);
-			myStorage.Commit(0);
+			myStorage.Commit((int)APIImports.STGC.STGC_DEFAULT);
 			Marshal.ReleaseComObject(myNewStorage); //freeing it for access to subdirectory and underlying files
 			CompoundDirectory NewDirectory = new CompoundDirectory(CompoundName, this, ParentDocument);
 			string[] Directories = System.IO.Directory.GetDirectories(Path);
@@ -208,8 +208,8 @@ namespace CompoundDocumentAccess
 			System.Runtime.InteropServices.UCOMIStream myNewStream;
 			myStorage.CreateStream(Name, m_AccessMode, 0, 0, out myNewStream);
 			myNewStream.Write(Content, Content.Length, (System.IntPtr)0);
-			myNewStream.Commit(0);
-			myStorage.Commit(0);
+			myNewStream.Commit((int)APIImports.STGC.STGC_DEFAULT);
+			myStorage.Commit((int)APIImports.STGC.STGC_DEFAULT);
 			Marshal.ReleaseComObject(myNewStream); //freeing it for access to subdirectory and underlying files
 			CompoundStream NewStream = new CompoundStream(Name, this, ParentDocument);
 			Streams.Add(NewStream);
@@ -246,7 +246,7 @@ namespace CompoundDocumentAccess
 			APIImports.IStorage myStorage = Storage;
 			APIImports.IStorage myNewStorage;
 			myStorage.CreateStorage(Name, m_AccessMode, 0, 0, out myNewStorage);
-			myStorage.Commit(0);
+			myStorage.Commit((int)APIImports.STGC.STGC_DEFAULT);
 			Marshal.ReleaseComObject(myNewStorage); //freeing it for access to subdirectory and underlying files
 			CompoundDirectory NewDirectory = new CompoundDirectory(Name, this, ParentDocument);
 			Directories.Add(NewDirectory);
@@ -265,12 +265,12 @@ namespace CompoundDocumentAccess
 			if (Parent != null)
 			{
 				Parent.Storage.RenameElement(m_Name, Name);
-				Parent.Storage.Commit(0);
+				Parent.Storage.Commit((int)APIImports.STGC.STGC_DEFAULT);
 			}
 			else if (ParentDocument != null)
 			{
 				ParentDocument.Document.RenameElement(m_Name, Name);
-				ParentDocument.Document.Commit(0);
+				ParentDocument.Document.Commit((int)APIImports.STGC.STGC_DEFAULT);
 			}
 			// m_Name is updated before reopening because the Storage getter opens by Name.
 			m_Name = Name;

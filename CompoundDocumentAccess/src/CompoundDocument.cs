@@ -215,7 +215,7 @@ namespace CompoundDocumentAccess
 			// The new storage is released at once so the CompoundDirectory below can reopen it by
 			// name through its own Storage property.
 			myStorage.CreateStorage(CompoundName, m_AccessMode, 0, 0, out myNewStorage);
-			myStorage.Commit(0);
+			myStorage.Commit((int)APIImports.STGC.STGC_DEFAULT);
 			Marshal.ReleaseComObject(myNewStorage); //freeing it for access to subdirectory and underlying files
 			CompoundDirectory NewDirectory = new CompoundDirectory(CompoundName, null, this);
 			string[] Directories = System.IO.Directory.GetDirectories(Path);
@@ -256,8 +256,8 @@ namespace CompoundDocumentAccess
 			myNewStream.Write(Content, Content.Length, (System.IntPtr)0);
 			// The stream is committed before its parent so the written bytes are part of what the
 			// parent commit stores.
-			myNewStream.Commit(0);
-			myStorage.Commit(0);
+			myNewStream.Commit((int)APIImports.STGC.STGC_DEFAULT);
+			myStorage.Commit((int)APIImports.STGC.STGC_DEFAULT);
 			Marshal.ReleaseComObject(myNewStream); //freeing it for access to subdirectory and underlying files
 			CompoundStream NewStream = new CompoundStream(Name, null, this);
 			Streams.Add(NewStream);
@@ -296,7 +296,7 @@ namespace CompoundDocumentAccess
 			APIImports.IStorage myStorage = Document;
 			APIImports.IStorage myNewStorage;
 			myStorage.CreateStorage(Name, m_AccessMode, 0, 0, out myNewStorage);
-			myStorage.Commit(0);
+			myStorage.Commit((int)APIImports.STGC.STGC_DEFAULT);
 			Marshal.ReleaseComObject(myNewStorage); //freeing it for access to subdirectory and underlying files
 			CompoundDirectory NewDirectory = new CompoundDirectory(Name, null, this);
 			Directories.Add(NewDirectory);

@@ -128,7 +128,7 @@ namespace CompoundDocumentAccess
 			// remain past the new data.
 			Stream.SetSize(Data.Length);
 			Stream.Write(Data, Data.Length, (System.IntPtr)0);
-			Stream.Commit(0);
+			Stream.Commit((int)APIImports.STGC.STGC_DEFAULT);
 		}
 		
 		public unsafe void AddContent(byte[] Data, bool Commit)
@@ -142,7 +142,7 @@ namespace CompoundDocumentAccess
 			Stream.Write(Data, Data.Length, (System.IntPtr)0);
 			if (Commit == true)
 			{
-				Stream.Commit(0);
+				Stream.Commit((int)APIImports.STGC.STGC_DEFAULT);
 			}
 		}
 		
@@ -169,12 +169,12 @@ namespace CompoundDocumentAccess
 			if (Parent != null)
 			{
 				Parent.Storage.RenameElement(m_Name, Name);
-				Parent.Storage.Commit(0);
+				Parent.Storage.Commit((int)APIImports.STGC.STGC_DEFAULT);
 			}
 			else if (ParentDocument != null)
 			{
 				ParentDocument.Document.RenameElement(m_Name, Name);
-				ParentDocument.Document.Commit(0);
+				ParentDocument.Document.Commit((int)APIImports.STGC.STGC_DEFAULT);
 			}
 			m_Name = Name;
 			m_myStream = this.Stream;

@@ -120,14 +120,14 @@ namespace CompoundDocumentAccess
 			{
 				APIImports.IStorage parentStorage = Parent.Storage;
 				parentStorage.DestroyElement(Name);
-				parentStorage.Commit(0);
+				parentStorage.Commit((int)APIImports.STGC.STGC_DEFAULT);
 				return;
 			}
 			else if (ParentDocument != null)
 			{
 				APIImports.IStorage parentStorage = ParentDocument.Document;
 				parentStorage.DestroyElement(Name);
-				parentStorage.Commit(0);
+				parentStorage.Commit((int)APIImports.STGC.STGC_DEFAULT);
 				return;
 			}
 		}
