@@ -68,8 +68,7 @@ namespace CompoundDocumentAccess
 				}
 				else
 				{
-					APIImports.IStorage tmpStorage = Parent.Storage;
-					tmpStorage.OpenStorage(Name, null, m_AccessMode, null, 0, out m_myStorage);
+					Parent.Storage.OpenStorage(Name, null, m_AccessMode, null, 0, out m_myStorage);
 				}
 				return m_myStorage;
 			}
@@ -127,7 +126,7 @@ namespace CompoundDocumentAccess
 				return;
 			}
 			APIImports.IEnumSTATSTG EnumStats;
-			Storage.EnumElements(0, (System.IntPtr)0, 0, out EnumStats);
+			Storage.EnumElements(0, 0, 0, out EnumStats);
 			System.Runtime.InteropServices.STATSTG[] Stats = new System.Runtime.InteropServices.STATSTG[1];
 			uint Counter;
 			while (EnumStats.Next(1, Stats, out Counter) == 0)
@@ -176,7 +175,7 @@ namespace CompoundDocumentAccess
 			APIImports.IStorage myStorage = Storage;
 			APIImports.IStorage myNewStorage;
 			myStorage.CreateStorage(CompoundName, m_AccessMode, 0, 0, out myNewStorage);
-			myStorage.Commit(0);
+			myStorage.Commit((int)APIImports.STGC.STGC_DEFAULT);
 			Marshal.ReleaseComObject(myNewStorage); //freeing it for access to subdirectory and underlying files
 			CompoundDirectory NewDirectory = new CompoundDirectory(CompoundName, this, ParentDocument);
 			string[] Directories = System.IO.Directory.GetDirectories(Path);
@@ -206,12 +205,12 @@ namespace CompoundDocumentAccess
 				}
 			}
 			APIImports.IStorage myStorage = Storage;
-			System.Runtime.InteropServices.UCOMIStream myNewStorage;
-			myStorage.CreateStream(Name, m_AccessMode, 0, 0, out myNewStorage);
-			myNewStorage.Write(Content, Content.Length, (System.IntPtr)0);
-			myNewStorage.Commit(0);
-			myStorage.Commit(0);
-			Marshal.ReleaseComObject(myNewStorage); //freeing it for access to subdirectory and underlying files
+			System.Runtime.InteropServices.UCOMIStream myNewStream;
+			myStorage.CreateStream(Name, m_AccessMode, 0, 0, out myNewStream);
+			myNewStream.Write(Content, Content.Length, (System.IntPtr)0);
+			myNewStream.Commit((int)APIImports.STGC.STGC_DEFAULT);
+			myStorage.Commit((int)APIImports.STGC.STGC_DEFAULT);
+			Marshal.ReleaseComObject(myNewStream); //freeing it for access to subdirectory and underlying files
 			CompoundStream NewStream = new CompoundStream(Name, this, ParentDocument);
 			Streams.Add(NewStream);
 		}
@@ -247,7 +246,7 @@ namespace CompoundDocumentAccess
 			APIImports.IStorage myStorage = Storage;
 			APIImports.IStorage myNewStorage;
 			myStorage.CreateStorage(Name, m_AccessMode, 0, 0, out myNewStorage);
-			myStorage.Commit(0);
+			myStorage.Commit((int)APIImports.STGC.STGC_DEFAULT);
 			Marshal.ReleaseComObject(myNewStorage); //freeing it for access to subdirectory and underlying files
 			CompoundDirectory NewDirectory = new CompoundDirectory(Name, this, ParentDocument);
 			Directories.Add(NewDirectory);
@@ -266,12 +265,12 @@ namespace CompoundDocumentAccess
 			if (Parent != null)
 			{
 				Parent.Storage.RenameElement(m_Name, Name);
-				Parent.Storage.Commit(0);
+				Parent.Storage.Commit((int)APIImports.STGC.STGC_DEFAULT);
 			}
 			else if (ParentDocument != null)
 			{
 				ParentDocument.Document.RenameElement(m_Name, Name);
-				ParentDocument.Document.Commit(0);
+				ParentDocument.Document.Commit((int)APIImports.STGC.STGC_DEFAULT);
 			}
 			// m_Name is updated before reopening because the Storage getter opens by Name.
 			m_Name = Name;

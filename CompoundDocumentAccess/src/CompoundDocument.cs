@@ -131,7 +131,7 @@ namespace CompoundDocumentAccess
 				return;
 			}
 			APIImports.IEnumSTATSTG EnumStats;
-			Storage.EnumElements(0, (System.IntPtr)0, 0, out EnumStats);
+			Storage.EnumElements(0, 0, 0, out EnumStats);
 			System.Runtime.InteropServices.STATSTG[] Stats = new System.Runtime.InteropServices.STATSTG[1];
 			uint Counter;
 			// Next returns 0 only when it filled the one requested entry; any other result ends
@@ -215,7 +215,7 @@ namespace CompoundDocumentAccess
 			// The new storage is released at once so the CompoundDirectory below can reopen it by
 			// name through its own Storage property.
 			myStorage.CreateStorage(CompoundName, m_AccessMode, 0, 0, out myNewStorage);
-			myStorage.Commit(0);
+			myStorage.Commit((int)APIImports.STGC.STGC_DEFAULT);
 			Marshal.ReleaseComObject(myNewStorage); //freeing it for access to subdirectory and underlying files
 			CompoundDirectory NewDirectory = new CompoundDirectory(CompoundName, null, this);
 			string[] Directories = System.IO.Directory.GetDirectories(Path);
@@ -251,14 +251,14 @@ namespace CompoundDocumentAccess
 				}
 			}
 			APIImports.IStorage myStorage = Document;
-			System.Runtime.InteropServices.UCOMIStream myNewStorage;
-			myStorage.CreateStream(Name, m_AccessMode, 0, 0, out myNewStorage);
-			myNewStorage.Write(Content, Content.Length, (System.IntPtr)0);
+			System.Runtime.InteropServices.UCOMIStream myNewStream;
+			myStorage.CreateStream(Name, m_AccessMode, 0, 0, out myNewStream);
+			myNewStream.Write(Content, Content.Length, (System.IntPtr)0);
 			// The stream is committed before its parent so the written bytes are part of what the
 			// parent commit stores.
-			myNewStorage.Commit(0);
-			myStorage.Commit(0);
-			Marshal.ReleaseComObject(myNewStorage); //freeing it for access to subdirectory and underlying files
+			myNewStream.Commit((int)APIImports.STGC.STGC_DEFAULT);
+			myStorage.Commit((int)APIImports.STGC.STGC_DEFAULT);
+			Marshal.ReleaseComObject(myNewStream); //freeing it for access to subdirectory and underlying files
 			CompoundStream NewStream = new CompoundStream(Name, null, this);
 			Streams.Add(NewStream);
 		}
@@ -296,7 +296,7 @@ namespace CompoundDocumentAccess
 			APIImports.IStorage myStorage = Document;
 			APIImports.IStorage myNewStorage;
 			myStorage.CreateStorage(Name, m_AccessMode, 0, 0, out myNewStorage);
-			myStorage.Commit(0);
+			myStorage.Commit((int)APIImports.STGC.STGC_DEFAULT);
 			Marshal.ReleaseComObject(myNewStorage); //freeing it for access to subdirectory and underlying files
 			CompoundDirectory NewDirectory = new CompoundDirectory(Name, null, this);
 			Directories.Add(NewDirectory);
