@@ -440,7 +440,7 @@ namespace CompoundDocumentExport
                 m_Doc.Streams["DocumentDatabase"].AddContent(Content, false);
 
             // Write data back to file
-            m_Doc.Streams["DocumentDatabase"].Stream.Commit(0);
+            m_Doc.Streams["DocumentDatabase"].Stream.Commit((int)CompoundDocumentAccess.APIImports.STGC.STGC_DEFAULT);
 
             SR.Close();
         }

@@ -343,7 +343,7 @@ namespace CompoundDocumentExport
 
 		public void Commit()
 		{
-			m_Directory.Storage.Commit(0);
+			m_Directory.Storage.Commit((int)APIImports.STGC.STGC_DEFAULT);
 		}
 
 		# endregion
