@@ -682,9 +682,9 @@ namespace CustomerInformationLib
 			// An existing customer row in the target is not inserted again. The divisions,
 			// hierarchy, member and roles below are still attempted either way, unless the source
 			// row could not be read and the target has none.
-			bool actCus=CheckTargetCustomer();
+			bool existsInTarget=CheckTargetCustomer();
 
-			if(actCus==false && retStatus==0)
+			if(existsInTarget==false && retStatus==0)
 			{
 				// Apostrophes are removed from NOTICE only. All other text fields go to the insert
 				// unchanged.
@@ -766,7 +766,7 @@ namespace CustomerInformationLib
 				}
 				sqlCommInsertCustomer.Connection.Close();	
 			}
-			else if(actCus==true)
+			else if(existsInTarget==true)
 			{
 				// If the customer already exists in the target, the status is reset to 0. A
 				// failure while reading the source row earlier in this method no longer counts, so
@@ -792,8 +792,8 @@ namespace CustomerInformationLib
 			{
 				// This checks the member table in the target. If the member already exists there,
 				// both its hierarchy rows and its member record are skipped.
-				actCus=CheckTargetMember();
-				if(actCus==false)
+				existsInTarget=CheckTargetMember();
+				if(existsInTarget==false)
 				{
 					InsertMember(m_MemberID);
 				}
@@ -818,7 +818,7 @@ namespace CustomerInformationLib
 		/// <returns></returns>
 		private bool CheckTargetCustomer()
 		{
-			bool x=false;
+			bool exists=false;
 			string strQuery="SELECT ID FROM CIS_CUSTOMER WHERE ID = " + m_CustomerID + "";
 
 			SqlConnection sqlCon=new SqlConnection(m_TargetCon);
@@ -829,11 +829,11 @@ namespace CustomerInformationLib
 				SqlDataReader dr = sqlComm.ExecuteReader();
 				if(dr.HasRows==true)
 				{
-					x=true;
+					exists=true;
 				}
 				else
 				{
-					x=false;
+					exists=false;
 				}
 			}
 			catch(Exception ex)
@@ -841,7 +841,7 @@ namespace CustomerInformationLib
 
 			}
 			sqlComm.Connection.Close();
-			return x;
+			return exists;
 		}
 
 		/// <summary>
@@ -850,7 +850,7 @@ namespace CustomerInformationLib
 		/// </summary>
 		private bool CheckTargetMember()
 		{
-			bool x=false;
+			bool exists=false;
 			string strQuery="SELECT ID FROM CIS_CUSTOMER_MEMBER WHERE ID = " + m_MemberID + "";
 
 			SqlConnection sqlCon=new SqlConnection(m_TargetCon);
@@ -859,14 +859,14 @@ namespace CustomerInformationLib
 			try
 			{
 				SqlDataReader dr = sqlComm.ExecuteReader();
-				x=dr.HasRows;
+				exists=dr.HasRows;
 			}
 			catch(Exception ex)
 			{
 
 			}
 			sqlComm.Connection.Close();
-			return x;
+			return exists;
 		}
 
 		/// <summary>
@@ -875,7 +875,7 @@ namespace CustomerInformationLib
 		/// </summary>
 		private bool CheckTargetRole(int roleID)
 		{
-			bool x=false;
+			bool exists=false;
 			string strQuery="SELECT ID FROM ADM_ROLES WHERE ID = " + roleID + "";
 
 			SqlConnection sqlCon=new SqlConnection(m_TargetCon);
@@ -886,11 +886,11 @@ namespace CustomerInformationLib
 				SqlDataReader dr = sqlComm.ExecuteReader();
 				if(dr.HasRows==true)
 				{
-					x=true;
+					exists=true;
 				}
 				else
 				{
-					x=false;
+					exists=false;
 				}
 			}
 			catch(Exception ex)
@@ -898,7 +898,7 @@ namespace CustomerInformationLib
 
 			}
 			sqlComm.Connection.Close();
-			return x;
+			return exists;
 		}
 
 		/// <summary>
@@ -907,7 +907,7 @@ namespace CustomerInformationLib
 		/// </summary>
 		private bool CheckRoleAssign(int roleID,int memberID)
 		{
-			bool x=false;
+			bool exists=false;
 			string strQuery="SELECT CUSTOMER_MEMBER_ID FROM ADM_ROLE_ASSIGN WHERE CUSTOMER_MEMBER_ID = " + memberID + " AND ROLE_ID = " + roleID + "";
 
 			SqlConnection sqlCon=new SqlConnection(m_TargetCon);
@@ -918,11 +918,11 @@ namespace CustomerInformationLib
 				SqlDataReader dr = sqlComm.ExecuteReader();
 				if(dr.HasRows==true)
 				{
-					x=true;
+					exists=true;
 				}
 				else
 				{
-					x=false;
+					exists=false;
 				}
 			}
 			catch(Exception ex)
@@ -930,7 +930,7 @@ namespace CustomerInformationLib
 
 			}
 			sqlComm.Connection.Close();
-			return x;
+			return exists;
 		}
 
 		/// <summary>

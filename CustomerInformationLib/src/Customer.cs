@@ -1113,19 +1113,17 @@ namespace CustomerInformationLib
 		{
 			string _SQLstring = "";
 			int MandantFlag = 0;
-			int CreditorFlag = 0;
+			int MaintenanceFlag = 0;
 
 			if (this._FlagMandant)
 				MandantFlag = 1;
 			else
 				MandantFlag = 0;
 
-			// Despite its name, CreditorFlag holds FlagMaintenance and is written to
-			// FLAG_MAINTENANCE.
 			if (this._FlagMaintenance)
-				CreditorFlag = 1;
+				MaintenanceFlag = 1;
 			else
-				CreditorFlag = 0;
+				MaintenanceFlag = 0;
 
 			// CUSTOMER_NO is put in quotes as text, so SQL Server converts it to the column type.
 			_SQLstring = "UPDATE CIS_CUSTOMER SET CUSTOMER_NO = '" + _CustomerNo +
@@ -1150,7 +1148,7 @@ namespace CustomerInformationLib
 				", LOCK_ID = " + _LockID +
 				", CATCHWORD = @Catchword" +
 				", FLAG_MANDANT = " + MandantFlag +
-				", FLAG_MAINTENANCE = " + CreditorFlag +
+				", FLAG_MAINTENANCE = " + MaintenanceFlag +
 				", SHORT_NAME = @ShortName" +
 				", STANDARD_PROJECT_ID = " + _StandardSystemID +
 				" WHERE ID = " + _ID;

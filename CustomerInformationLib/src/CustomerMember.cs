@@ -976,10 +976,10 @@ namespace CustomerInformationLib
 		{
 			CustomerMember cmemb = new CustomerMember();
 			
-			int existsi = specialMemberexists(parentCustomer);
+			int existingID = specialMemberexists(parentCustomer);
 			
 			// specialMemberexists returns -1 when no special member exists.
-			if (existsi < 0)
+			if (existingID < 0)
 			{
 				Connector Mytlz = new Connector();
 				int newid = Mytlz.GetNewIDFromTable("CIS_CUSTOMER_MEMBER","CIS");
@@ -1012,7 +1012,7 @@ namespace CustomerInformationLib
 			else 
 			{
 				// The existing special member is fully loaded from "CIS" through the constructor.
-				cmemb = new CustomerMember(existsi);
+				cmemb = new CustomerMember(existingID);
 			}
 			
 			return	cmemb;

@@ -34,9 +34,9 @@ namespace CustomerInformationLib
 		{
 		}
 
-		public CustomerMemberAdditionCollection(CustomerMemberAdditionType __customerMemberEditionType, int __customerMemberID)
+		public CustomerMemberAdditionCollection(CustomerMemberAdditionType __customerMemberAdditionType, int __customerMemberID)
 		{
-			_CustomerMemberAdditionType=__customerMemberEditionType;
+			_CustomerMemberAdditionType=__customerMemberAdditionType;
 			_CustomerMemberID=__customerMemberID;
 			// Loads at construction, so the type and member ID must be known before the list is
 			// filled.
