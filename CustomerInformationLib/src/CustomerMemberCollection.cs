@@ -104,7 +104,7 @@ namespace CustomerInformationLib
 		/// Adds without touching the key table, so duplicates are allowed and GetInformationForID
 		/// and KeyExists do not see this entry.
 		/// </summary>
-		public void Add2D2(CustomerMember Item)
+		public void AddWithoutKey(CustomerMember Item)
 		{
             List.Add(Item);
         }
@@ -165,11 +165,11 @@ namespace CustomerInformationLib
         }
 
 		/// <summary>
-		/// Returns null for an ID added only through Add2D2 or not present at all.
+		/// Returns null for an ID added only through AddWithoutKey or not present at all.
 		/// </summary>
-		public CustomerMember GetInformationForID(int RCID)
+		public CustomerMember GetInformationForID(int customerMemberID)
 		{
-			return (CustomerMember)Keys[RCID];
+			return (CustomerMember)Keys[customerMemberID];
 		}
 
 		protected override void OnValidate(Object value)
