@@ -1845,15 +1845,13 @@ namespace CustomerInformationLib
 
 			myConnection.Open();
 			SqlDataReader myReader = myCommand.ExecuteReader();
-			object FirmenObjekt = null;
 			if (myReader.HasRows)
 			{
 				while (myReader.Read())
 				{
 					if (!myReader.IsDBNull(0))
 					{
-						FirmenObjekt = myReader.GetValue(0);
-						byte[] FirmaArray = (byte[])FirmenObjekt;
+						byte[] FirmaArray = (byte[])myReader.GetValue(0);
 
 						//prüfen ob das logo .net unterstützt
 						if (CalvoZo.Graphical.Imaging.FormatIsNetSupported(FirmaArray))
@@ -1911,15 +1909,13 @@ namespace CustomerInformationLib
 
 			myConnection.Open();
 			SqlDataReader myReader = myCommand.ExecuteReader();
-			object FirmenObjekt = null;
 			if (myReader.HasRows)
 			{
 				while (myReader.Read())
 				{
 					if (!myReader.IsDBNull(0))
 					{
-						FirmenObjekt = myReader.GetValue(0);
-						byte[] FirmaArray = (byte[])FirmenObjekt;
+						byte[] FirmaArray = (byte[])myReader.GetValue(0);
 
 						//prüfen ob das logo .net unterstützt
 						if (CalvoZo.Graphical.Imaging.FormatIsNetSupported(FirmaArray))

@@ -1693,7 +1693,7 @@ namespace CustomerInformationLib
 				if(autoUpdate)
 				{
 					_Birthdate = value;
-					updateValues("Birthdate",(object)_Birthdate);		
+					updateValues("Birthdate",_Birthdate);		
 				}
 				else
 				{

@@ -270,7 +270,7 @@ namespace CustomerInformationLib
 				CustomerMember cm=new CustomerMember();
 				// Loaded without a connection name, unlike FillCustomerMemberCollection; duplicate
 				// IDs in the array collapse to one entry.
-				cm=CustomerMember.cMember(Convert.ToInt32(ids.GetValue(i)));
+				cm=CustomerMember.cMember(ids[i]);
 				cmc.Add(cm);
 			}
 			return cmc;
