@@ -536,8 +536,8 @@ namespace CustomerInformationLib
 					}
 
 					// Unlike fillCMemberObject, this sets RoomID through the property. That setter
-					// immediately builds a LocationInformation, even for -1, and line 506 then
-					// clears it again so the getter rebuilds it lazily.
+					// immediately builds a LocationInformation, even for -1, and the LocationData = null
+					// below clears it again so the getter rebuilds it lazily.
 					if ( ! MyReader.IsDBNull(3)) {
 						MyCMember.RoomID = Convert.ToInt32(MyReader["ROOM_ID"]);
 					} else {
