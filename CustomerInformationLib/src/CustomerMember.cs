@@ -536,8 +536,8 @@ namespace CustomerInformationLib
 					}
 
 					// Unlike fillCMemberObject, this sets RoomID through the property. That setter
-					// immediately builds a LocationInformation, even for -1, and line 506 then
-					// clears it again so the getter rebuilds it lazily.
+					// immediately builds a LocationInformation, even for -1, and the LocationData = null
+					// below clears it again so the getter rebuilds it lazily.
 					if ( ! MyReader.IsDBNull(3)) {
 						MyCMember.RoomID = Convert.ToInt32(MyReader["ROOM_ID"]);
 					} else {
@@ -976,10 +976,10 @@ namespace CustomerInformationLib
 		{
 			CustomerMember cmemb = new CustomerMember();
 			
-			int existsi = specialMemberexists(parentCustomer);
+			int existingID = specialMemberexists(parentCustomer);
 			
 			// specialMemberexists returns -1 when no special member exists.
-			if (existsi < 0)
+			if (existingID < 0)
 			{
 				Connector Mytlz = new Connector();
 				int newid = Mytlz.GetNewIDFromTable("CIS_CUSTOMER_MEMBER","CIS");
@@ -1012,7 +1012,7 @@ namespace CustomerInformationLib
 			else 
 			{
 				// The existing special member is fully loaded from "CIS" through the constructor.
-				cmemb = new CustomerMember(existsi);
+				cmemb = new CustomerMember(existingID);
 			}
 			
 			return	cmemb;
@@ -1693,7 +1693,7 @@ namespace CustomerInformationLib
 				if(autoUpdate)
 				{
 					_Birthdate = value;
-					updateValues("Birthdate",(object)_Birthdate);		
+					updateValues("Birthdate",_Birthdate);		
 				}
 				else
 				{
