@@ -392,19 +392,19 @@ namespace PCDViewer
 				else
 				{
 					// URL string
-					string[] testsplit = m_args[0].Split('@');
+					string[] linkParts = m_args[0].Split('@');
 
-					OpenFile(testsplit[0].Replace("pcs://", ""));
-					if(testsplit.Length > 1 && this.MdiChildren.Length > 0)
-						((frmDocument)this.MdiChildren[this.MdiChildren.Length - 1]).FocusElement(testsplit[1]);
+					OpenFile(linkParts[0].Replace("pcs://", ""));
+					if(linkParts.Length > 1 && this.MdiChildren.Length > 0)
+						((frmDocument)this.MdiChildren[this.MdiChildren.Length - 1]).FocusElement(linkParts[1]);
 				}
 			}
 
 			// If the first parameter is -c
 			if(m_args.Length > 1)
 			{
-				string test = m_args[0];
-				int index = Array.IndexOf<string>(new string[]{"-c", "-create"}, test);
+				string option = m_args[0];
+				int index = Array.IndexOf<string>(new string[]{"-c", "-create"}, option);
 
 				if(index > -1)
 				{
