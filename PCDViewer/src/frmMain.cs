@@ -444,16 +444,16 @@ namespace PCDViewer
 
 			// Create the name of the new PCS document
 			string startdrive = Path.GetPathRoot(Paths[0]);
-			string s;
+			string name;
 			if(Directory.Exists(Paths[0]))
 			{
-				s = Path.GetFileName(Paths[0]);
+				name = Path.GetFileName(Paths[0]);
 			}
 			else
 			{
-				s = Path.GetDirectoryName(Paths[0]).TrimEnd('\\');
+				name = Path.GetDirectoryName(Paths[0]).TrimEnd('\\');
 			}
-			string newpcsname = Path.Combine(startdrive, s + Global.DefaultExtension);
+			string newpcsname = Path.Combine(startdrive, name + Global.DefaultExtension);
 
 			if(File.Exists(newpcsname))
 				File.Delete(newpcsname);
@@ -521,17 +521,17 @@ namespace PCDViewer
   
 				this.m_Documents.Add(ed);
 				// Plugin event handling
-				bool Cancel = true;
+				bool Accepted = true;
 				foreach(IPCSViewerPlugin plugin in PluginManager.Instance.Plugins)
 				{
 					if(plugin.IsActive)
 					{
 						if(!plugin.OnOpen(ed))
-							Cancel = false;
+							Accepted = false;
 					}
 				}
 
-				if(!Cancel)
+				if(!Accepted)
 				{
 					this.m_Documents.Remove(ed);
 					ed.ReleaseDocument();
