@@ -394,7 +394,7 @@ namespace PCDViewer
 			this.miFilterDCC.Enabled = false;
 			this.miFilterDCC.Index = 0;
 			this.miFilterDCC.Text = "DCC";
-			this.miFilterDCC.Click += new System.EventHandler(this.menuItem2_Click);
+			this.miFilterDCC.Click += new System.EventHandler(this.miFilterDCC_Click);
 			// 
 			// miFilterSSB
 			// 
@@ -1058,13 +1058,13 @@ namespace PCDViewer
 							}
 							else if (Properties[j].Value.GetType().ToString().EndsWith("[]"))
 							{
-								Array a = (Array)Properties[j].Value;
-								string s = "";
-								for (int l = 0; l < a.Length; l++)
-									s += a.GetValue(l).ToString() + ", ";
+								Array Values = (Array)Properties[j].Value;
+								string sValues = "";
+								for (int l = 0; l < Values.Length; l++)
+									sValues += Values.GetValue(l).ToString() + ", ";
 
 								lvItem = new ListViewItem(Properties[j].DisplayText);
-								lvItem.SubItems.Add(s);
+								lvItem.SubItems.Add(sValues);
 								lvDetails.Items.Add(lvItem);
 							}
 							else
@@ -1669,8 +1669,7 @@ namespace PCDViewer
 
 		private void tvTree_DragDrop(object sender, System.Windows.Forms.DragEventArgs e)
 		{
-			Array a = (Array)e.Data.GetData(DataFormats.FileDrop);
-			AddItems((string[])a);
+			AddItems((string[])e.Data.GetData(DataFormats.FileDrop));
 		}
 
 		private void miDCC_Click(object sender, System.EventArgs e)
@@ -1795,7 +1794,7 @@ namespace PCDViewer
 			}
 		}
 
-		private void menuItem2_Click(object sender, System.EventArgs e)
+		private void miFilterDCC_Click(object sender, System.EventArgs e)
 		{
 			frmTree tfrmTree = new frmTree();
 			CalvoZo.TRTree tTree = (CalvoZo.TRTree)m_Doc.CustomProperties["DCCTree"].Value;
@@ -1892,7 +1891,7 @@ namespace PCDViewer
 			}
 			else if (e.Node.Tag.GetType() == typeof(ExportFile))
 			{
-				ExportFile File = (ExportFile)(ExportFile)e.Node.Tag;
+				ExportFile File = (ExportFile)e.Node.Tag;
 				if (!File.AllowModify)
 					e.CancelEdit = true;
 			}
@@ -2040,9 +2039,9 @@ namespace PCDViewer
 			{
 				Items = new IExportBaseItem[lvFiles.SelectedItems.Count];
 
-				for (int i0 = 0; i0 < Items.Length; i0++)
+				for (int i = 0; i < Items.Length; i++)
 				{
-					Items[i0] = (IExportBaseItem)lvFiles.SelectedItems[i0].Tag;
+					Items[i] = (IExportBaseItem)lvFiles.SelectedItems[i].Tag;
 				}
 				Items[Items.Length-1].CustomProperties.PropertyChanged += new PropertyCollection.PropertyChangedDelegate(CustomProperties_PropertyChanged);
 			}
