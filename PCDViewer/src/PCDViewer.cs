@@ -70,8 +70,7 @@ namespace PCDViewer
 							{
 								// Needs a public parameterless constructor, or the throw is caught
 								// below.
-								object obj = Activator.CreateInstance(type);
-								IPCSViewerPlugin plugin = (IPCSViewerPlugin)obj;
+								IPCSViewerPlugin plugin = (IPCSViewerPlugin)Activator.CreateInstance(type);
 								plugins.Add(plugin);
 							}
 						}
