@@ -62,7 +62,7 @@ namespace TextOnDemand
 			args.Node = node;
 			if (QueryStateAllowedForNode != null)
 				QueryStateAllowedForNode(this, args);
-			if ((args.StatesAllowed & position) == 0)
+			if ((args.StatesAllowed & position) == DropLinePositionEnum.None)
 				position = args.StatesAllowed & (offset < bounds.Height / 2 ? DropLinePositionEnum.AboveNode : DropLinePositionEnum.BelowNode);
 			SetDropHighlight(position == DropLinePositionEnum.None ? null : node, position);
 		}
