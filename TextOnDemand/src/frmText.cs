@@ -1648,27 +1648,27 @@ namespace TextOnDemand
             // hierarchy IDs, or a boxed Int32 application ID from trvApp. An Int32 payload makes
             // GetData return null, so the Clone call throws and the catch reads the Int32 instead.
             aSelNodeCol = (Infragistics.Win.UltraWinTree.SelectedNodesCollection)e.Data.GetData(typeof(Infragistics.Win.UltraWinTree.SelectedNodesCollection));
-            int strID = 0;
+            int dropID = 0;
             // von CIS_TEXT_HIERACHY
             try
             {
                 aSelNodeCol = (aSelNodeCol.Clone()) as Infragistics.Win.UltraWinTree.SelectedNodesCollection;
-                strID = Convert.ToInt32(aSelNodeCol[0].Tag);
+                dropID = Convert.ToInt32(aSelNodeCol[0].Tag);
             }
             catch
             {
                 if (e.Data.GetDataPresent(typeof(System.Int32)))
-                strID = (int)e.Data.GetData(typeof(System.Int32));
+                dropID = (int)e.Data.GetData(typeof(System.Int32));
             }
             
-            if(strID > 0)
+            if(dropID > 0)
             {
                 string strSql = "";
                 int intID = 0;
                 int intRet = -1;
                 
                 // bDragFromApp is set true only when a drag starts in trvApp and false when one
-                // starts in trvText. It decides whether strID is a node ID (move texts) or an
+                // starts in trvText. It decides whether dropID is a node ID (move texts) or an
                 // application ID (link texts).
                 if(!bDragFromApp)
                 {
@@ -1676,7 +1676,7 @@ namespace TextOnDemand
                     {
                         intID = Convert.ToInt32(dgRow.Cells["ID"].Value.ToString());
 						// Moves the selected texts under the dropped hierarchy node.
-						strSql = "UPDATE CIS_TEXTE SET NODE_ID = " + strID + " WHERE ID = " + intID + "";
+						strSql = "UPDATE CIS_TEXTE SET NODE_ID = " + dropID + " WHERE ID = " + intID + "";
                         intRet = new TextOnDemand(m_Connection).ExecuteSQL(strSql);
                         if(intRet != 0)
                         {
@@ -1692,13 +1692,13 @@ namespace TextOnDemand
                         intID = Convert.ToInt32(dgRow.Cells["ID"].Value.ToString());
                         // The link row is inserted only when it does not already exist, so
                         // dropping the same texts on the same application twice adds nothing.
-                        bExist = new TextOnDemand(m_Connection).CheckAppTextExist(intID, strID);
+                        bExist = new TextOnDemand(m_Connection).CheckAppTextExist(intID, dropID);
                         if(!bExist)
                         {
                             // The ID is read again for every row, after the previous insert. With
                             // a current maximum of 41, two dropped rows get 42 and 43.
                             int maxID = new TextOnDemand(m_Connection).GetMaxID("CIS_APPLICATIONS_TEXT", "ID") + 1;
-                            strSql = "INSERT INTO CIS_APPLICATIONS_TEXT(ID, TEXT_ID, ADM_APPLICATION_ID) VALUES(" + maxID + ", " + intID + ", " + strID + ")";
+                            strSql = "INSERT INTO CIS_APPLICATIONS_TEXT(ID, TEXT_ID, ADM_APPLICATION_ID) VALUES(" + maxID + ", " + intID + ", " + dropID + ")";
                             intRet = new TextOnDemand(m_Connection).ExecuteSQL(strSql);
                         }
                     }
@@ -2167,16 +2167,16 @@ namespace TextOnDemand
             // Wenn "irgendwas" erg. Knoten, "Neuer Knoten" anzeigen verwenden
 			if(e.Button==MouseButtons.Right)
 			{
-				ButtonTool btn2 = (ButtonTool) utm.Tools["Neuer Knoten"];
-				ButtonTool btn3 = (ButtonTool) utm.Tools["Umbenennen"];
+				ButtonTool btnNewNode = (ButtonTool) utm.Tools["Neuer Knoten"];
+				ButtonTool btnRename = (ButtonTool) utm.Tools["Umbenennen"];
                 if(trvText.Nodes.Count == 0)
                 {
-                    btn2.SharedProps.Enabled = false;
-                    btn3.SharedProps.Enabled = false;
+                    btnNewNode.SharedProps.Enabled = false;
+                    btnRename.SharedProps.Enabled = false;
                     return;
                 }
-                btn2.SharedProps.Enabled = true;
-                btn3.SharedProps.Enabled = true;
+                btnNewNode.SharedProps.Enabled = true;
+                btnRename.SharedProps.Enabled = true;
 			}
         }
 
@@ -2365,11 +2365,11 @@ namespace TextOnDemand
 				}
 				catch
 				{
-					int strID = 0;
+					int dropID = 0;
 					try
 					{
 						if (e.Data.GetDataPresent(typeof(System.Int32)))
-							strID = (int)e.Data.GetData(typeof(System.Int32));
+							dropID = (int)e.Data.GetData(typeof(System.Int32));
 					}
 					catch{}
 
@@ -2619,14 +2619,14 @@ namespace TextOnDemand
 		
 			int maxID = new TextOnDemand(m_Connection).GetMaxID("CIS_TEXTE", "ID") + 1;
 			// The text ID is kept apart because maxID is reused for the link row's ID.
-			int txtID = maxID;
+			int textID = maxID;
 			
             string strSql = "INSERT INTO CIS_TEXTE(ID, KBZ, BEZEICHNUNG, NODE_ID) VALUES(" + maxID + ", '', '', " + m_NodeID + ")";
             int intRet = new TextOnDemand(m_Connection).ExecuteSQL(strSql);
 			if(intRet == 0)
 			{
 				maxID = new TextOnDemand(m_Connection).GetMaxID("CIS_APPLICATIONS_TEXT", "ID") + 1;
-				strSql = "INSERT INTO CIS_APPLICATIONS_TEXT(ID, TEXT_ID, ADM_APPLICATION_ID) VALUES(" + maxID + ", " + txtID + ", " + m_AppID + ")";
+				strSql = "INSERT INTO CIS_APPLICATIONS_TEXT(ID, TEXT_ID, ADM_APPLICATION_ID) VALUES(" + maxID + ", " + textID + ", " + m_AppID + ")";
 				intRet = new TextOnDemand(m_Connection).ExecuteSQL(strSql);
 				
 				// Grid füllen und Zeile auswählen
@@ -2634,7 +2634,7 @@ namespace TextOnDemand
 				dgrText.Rows[0].Selected = false;
 				foreach (UltraGridRow dgRow in dgrText.Rows)
 				{
-					if(dgRow.Cells["ID"].Value.ToString() == txtID.ToString())
+					if(dgRow.Cells["ID"].Value.ToString() == textID.ToString())
 					{
 						dgRow.Activated = true;
 						dgRow.Selected  = true;
@@ -2688,22 +2688,22 @@ namespace TextOnDemand
 		{
 			UltraToolbarsManager utm = this.utmVariablen;
 			ButtonTool btn1 = (ButtonTool) utm.Tools["Neue Variable"];
-			ButtonTool btn2 = (ButtonTool) utm.Tools["Variable bearbeiten"];
-			ButtonTool btn3 = (ButtonTool) utm.Tools["Variable löschen"];
-			btn2.SharedProps.Enabled = false;
-			btn3.SharedProps.Enabled = false;
+			ButtonTool btnEdit = (ButtonTool) utm.Tools["Variable bearbeiten"];
+			ButtonTool btnDelete = (ButtonTool) utm.Tools["Variable löschen"];
+			btnEdit.SharedProps.Enabled = false;
+			btnDelete.SharedProps.Enabled = false;
 			if(e.Button==MouseButtons.Right)
 			{
 				// Editing needs exactly one selected variable. Deleting works for one or more.
 				if(lvVar.SelectedItems.Count == 1)
                 {
-					btn2.SharedProps.Enabled = true;
-					btn3.SharedProps.Enabled = true;
+					btnEdit.SharedProps.Enabled = true;
+					btnDelete.SharedProps.Enabled = true;
 				}
 				if(lvVar.SelectedItems.Count > 1)
 				{
-					btn2.SharedProps.Enabled = false;
-					btn3.SharedProps.Enabled = true;
+					btnEdit.SharedProps.Enabled = false;
+					btnDelete.SharedProps.Enabled = true;
 				}
 			}
 		}
