@@ -2000,7 +2000,6 @@ namespace TextOnDemand
         /// </summary>
         private void utm1_ToolClick(object sender, Infragistics.Win.UltraWinToolbars.ToolClickEventArgs e)
         {
-            int intRet = 0;
             ButtonTool btnExpand;
             ButtonTool btnCollaps;
 
@@ -2050,7 +2049,6 @@ namespace TextOnDemand
         /// </summary>
         private void FillRootNodes()
         {
-            int intCnt = 0;
             trvText.Nodes.Clear();
             // PARENT_ID = -1 marks root nodes. NODE_POS gives their display order.
             string strSql = "SELECT * FROM CIS_TEXT_HIERARCHY WHERE PARENT_ID = -1 ORDER BY NODE_POS";
@@ -2088,7 +2086,6 @@ namespace TextOnDemand
                     catch (System.Exception)
                     {
                     }
-                    intCnt++;
                 }
             }
             catch (System.Exception)
@@ -2163,7 +2160,6 @@ namespace TextOnDemand
         private void trvText_MouseDown(object sender, System.Windows.Forms.MouseEventArgs e)
         {
             UltraToolbarsManager utm = this.utm1;
-            ButtonTool btn1 = (ButtonTool) utm.Tools["Neuer Rootknoten"];
             // Wenn "irgendwas" erg. Knoten, "Neuer Knoten" anzeigen verwenden
 			if(e.Button==MouseButtons.Right)
 			{
@@ -2687,7 +2683,6 @@ namespace TextOnDemand
 		private void lvVar_MouseDown(object sender, System.Windows.Forms.MouseEventArgs e)
 		{
 			UltraToolbarsManager utm = this.utmVariablen;
-			ButtonTool btn1 = (ButtonTool) utm.Tools["Neue Variable"];
 			ButtonTool btnEdit = (ButtonTool) utm.Tools["Variable bearbeiten"];
 			ButtonTool btnDelete = (ButtonTool) utm.Tools["Variable löschen"];
 			btnEdit.SharedProps.Enabled = false;
